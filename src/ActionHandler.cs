@@ -1,0 +1,6 @@
+#pragma warning disable
+/// <summary>
+/// Action invoked with a context.
+/// </summary>
+internal delegate void ActionHandler(ActionContext context);
+#pragma warning restore

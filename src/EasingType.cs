@@ -1,0 +1,10 @@
+/// <summary>
+/// Easing curves for animations.
+/// </summary>
+internal enum EasingType
+{
+	Linear,
+	Accleration,
+	Deceleration,
+	EaseInEaseOut
+}

@@ -1,0 +1,14 @@
+using System;
+
+internal sealed class ExceptionMatcher<T> : IExceptionFilter where T : Exception
+{
+	private readonly Type exceptionType = typeof(T);
+
+	/// <summary>
+	/// Matches T and any subclass; a null exception never matches.
+	/// </summary>
+	public bool __n994d74bf7683bfece0e9f103(Exception exc)
+	{
+		return exceptionType.IsInstanceOfType(exc);
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Reports which navigation target kind a command has.
+/// </summary>
+internal interface ICommandKind
+{
+	NavigationTargetKind GetKind();
+}

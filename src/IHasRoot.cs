@@ -1,0 +1,7 @@
+/// <summary>
+/// Exposes a root as IResettable2.
+/// </summary>
+internal interface IHasRoot
+{
+    IResettable2 Root();
+}

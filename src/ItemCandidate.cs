@@ -1,0 +1,12 @@
+/// <summary>
+/// Holds one reader; default(ItemCandidate) has a null Reader.
+/// </summary>
+[Marker]
+internal struct ItemCandidate
+{
+	public readonly ExceptionBase Reader;
+	public ItemCandidate(ExceptionBase reader)
+	{
+		Reader = reader;
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Selects how a least-squares fit is solved.
+/// </summary>
+internal enum LeastSquaresMethod
+{
+	NormalEquations,
+	QR,
+	Svd
+}
