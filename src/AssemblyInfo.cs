@@ -18,5 +18,6 @@ using System.Runtime.InteropServices;
 // to COM components.  If you need to access a type in this assembly from
 // COM, set the ComVisible attribute to true on that type.
 [assembly: ComVisible(false)]
+[assembly: InternalsVisibleTo("LoadSlammer.Tests")]
 
 [assembly: AssemblyVersion("1.0.0.140")]
