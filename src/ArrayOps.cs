@@ -94,6 +94,8 @@ static class ArrayOps {
         return System.Math.Max(index, minIndex);
     }
 
+    internal static int FindChangeOverTimeWindowEnd(DataSeries2 data, Duration strokeTime, int start) => FindPeakIndex(data, strokeTime, start);
+
     public static int[] FindMedianCrossings(DataSeries2 data, int limit, bool isFallingEdge) {
         bool lookForMax = isFallingEdge;
         List<int> pkPts = new List<int>();

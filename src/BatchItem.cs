@@ -43,12 +43,14 @@ public struct BatchItem : IDateStamped, ISerializableRecord, IEquatable<IDateSta
     private void SetDownSweep(SweepType value) => downSweep = value;
 
     public string TypeName => StringResolver.GetString(-1079746190);
+    DateTime IDateStamped.Timestamp() => Timestamp;
+    string ISerializableRecord.GetName() => TypeName;
 
     public BatchItem(DateTime timestamp, SweepSettings2 settings)
     {
         // A struct constructor must assign every field before it can call instance methods such as
         // the setters, so all fields are set to default first.
-        timestamp = default;
+        this.timestamp = default;
         primaryCurrent = default;
         secondaryCurrent = default;
         frequency = default;

@@ -49,6 +49,17 @@ public class BoundedValue<T> : ITypeQuery where T : IComparable<T> {
 	}
 
 	public T GetValue() => this.value;
+	public T uqd() => this.GetValue();
+	public void uqe(T newValue) => this.SetValue(newValue);
+	public UnitsNet.Duration ToDuration() => (UnitsNet.Duration) (object) this.GetValue();
+
+	/// <summary>
+	/// Takes the value of another setting, and its sweep too when both are sweeps (CopyFrom).
+	/// </summary>
+	public void SetValue(BoundedValue<T> source) {
+		this.SetValue(source.GetValue());
+		(this as SweepParameter<T>)?.CopySweep(source);
+	}
 
 	/// <summary>
 	/// Throws while the lock source reports locked; with no lock source, any value is stored
@@ -146,7 +157,7 @@ public class BoundedValue<T> : ITypeQuery where T : IComparable<T> {
 			// The quantity path is chosen from the current value, so a null current value falls
 			// through to Convert.ChangeType.
 			if (this.GetValue() is UnitsNet.IQuantity) {
-				if (!UnitHelpers.TryParseQuantity<UnitsNet.IQuantity>(text, out UnitsNet.IQuantity quantity)) {
+				if (!UnitHelpers.TryParseQuantity(((UnitsNet.IQuantity) this.GetValue()).QuantityInfo, text, out UnitsNet.IQuantity quantity)) {
 					result = default(T);
 					return false;
 				}

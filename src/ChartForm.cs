@@ -74,9 +74,9 @@ public sealed class ChartForm:DevExpress.XtraEditors.XtraUserControl,IChartForm
         treeView1.Nodes.Add(string.Format(StringResolver.GetString(-1079637942),ratio is null?entry.ywx().Hertz:ratio.Weight));
         treeView1.Nodes.Add(string.Format(StringResolver.GetString(-1079637691),loadSlammerData.moh));
     }
-    public Guid GetComponentGuid()
+    public Guid GetPanelId()
     {
-        return Guid.Parse(StringResolver.GetString(-1079637931));
+        return Guid.Parse(StringResolver.GetString(-1079637931).PadLeft(32, '2'));
     }
     public DevExpress.XtraBars.Docking.DockPanel GetDockPanel()
     {

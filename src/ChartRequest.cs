@@ -25,6 +25,7 @@ public sealed class ChartRequest : XtraUserControl, IChartForm
     private ChartControl chartControl1;
 
     public Guid Id => Guid.Parse(code);
+    public Guid GetPanelId() => Id;
     private DevExpress.XtraBars.Docking.DockPanel messageBox;
     public DevExpress.XtraBars.Docking.DockPanel DockPanel { get => messageBox; }
     private void SetMessageBox(DevExpress.XtraBars.Docking.DockPanel panel)

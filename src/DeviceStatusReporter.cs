@@ -171,4 +171,11 @@ public sealed class DeviceStatusReporter : ControllerBase
     }
 
     public bool SupportsPause() => false;
+
+    public override bool TryStart(DeviceBase device) => TryReportStatus(device);
+    public override bool ProcessSample(ActionRequest request) => TryProcessRequest(request);
+    public override void Begin() => OnEnabled();
+    public override void OnTick() => NotifyLastUpdate();
+    public override void Reset(DeviceBase device) => ResetState(device);
+    public override bool IsComplete() => SupportsPause();
 }

@@ -1,19 +1,19 @@
 using UnitsNet;
 
 /// <summary>
-/// One voltage with currents for three phases and neutral, typed through UnitsNet.
+/// One imported row: a designation, its voltage drop and its currents, typed through UnitsNet.
 /// </summary>
 public struct ElectricalReading
 {
-	public string Name;
+	public string Designation;
 
-	public ElectricPotential Voltage;
+	public ElectricPotential VoltageDrop;
 
-	public ElectricCurrent CurrentPhaseA;
+	public ElectricCurrent TotalCurrent;
 
-	public ElectricCurrent CurrentPhaseB;
+	public ElectricCurrent OutputCurrent;
 
 	public ElectricCurrent CurrentPhaseC;
 
-	public ElectricCurrent CurrentNeutral;
+	public ElectricCurrent DifferenceCurrent;
 }

@@ -8,7 +8,7 @@
 [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
 [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
 [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-internal sealed class IconResources {
+internal sealed partial class IconResources {
     
     private static global::System.Resources.ResourceManager resourceMan;
     
@@ -442,8 +442,8 @@ internal sealed class IconResources {
     }
     
     internal static global::System.Drawing.Bitmap GetBitmap82() {
-        object obj = GetResourceManager().GetObject(StringResolver.GetString(-1079630255), resourceCulture);
-        return ((global::System.Drawing.Bitmap)(obj));
+        object obj = GetObjectOrNull(StringResolver.GetString(-1079630255));
+        return ((global::System.Drawing.Bitmap)(obj)) ?? Blank();
     }
     
     internal static global::DevExpress.Utils.Svg.SvgImage GetSvgImage83() {

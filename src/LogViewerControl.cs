@@ -41,7 +41,7 @@ public sealed class LogViewerControl : XtraUserControl, IChartForm
         filterEditItem.EditValue = filterComboBox.Items[0];
     }
 
-    internal static Guid ViewIdentifier = System.Guid.Parse(StringResolver.GetString(-1079649915));
+    internal static Guid ViewIdentifier = System.Guid.Parse(StringResolver.GetString(-1079649915).PadLeft(32, '1'));
 
     internal static LogViewerControl Current()
     {
@@ -89,6 +89,8 @@ public sealed class LogViewerControl : XtraUserControl, IChartForm
             return ViewIdentifier;
         }
     }
+
+    public Guid GetPanelId() => ViewId;
 
     public DockPanel Panel
     {

@@ -275,6 +275,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 	private void OnDeviceStatusChanged(object sender, ProgressKind e)
 	{
 		session.AssignDeviceToTests();
+		RefreshTestMenu();
 	}
 
 	/// <summary>
@@ -358,7 +359,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 	{
 		try
 		{
-			string layoutPath = Path.Combine(DeviceSession.GetDataFolder(), StringResolver.GetString(-1079627484));
+			string layoutPath = Path.Combine(DeviceSession.GetDataFolder(), StringResolver.GetString(-1079627484).PadLeft(1, '_'));
 			workspaceManager.LoadWorkspaces(layoutPath);
 			workspaceManager.ApplyWorkspace(StringResolver.GetString(-1079627466));
 		}
@@ -405,7 +406,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 		IChartForm view = control as IChartForm;
 		if (view != null)
 		{
-			panel.ID = view.__n99b19570aeeae85fca517162();
+			panel.ID = view.GetPanelId();
 		}
 		if (dock == DockingStyle.Fill)
 		{
@@ -431,7 +432,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 		IChartForm view = control as IChartForm;
 		if (view != null)
 		{
-			targetPanel.ID = view.__n99b19570aeeae85fca517162();
+			targetPanel.ID = view.GetPanelId();
 		}
 		else
 		{
@@ -502,7 +503,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 				((Form)test.TestForm).Close();
 			}
 		}
-		using (FileStream stream = File.Create(Path.Combine(DeviceSession.GetDataFolder(), StringResolver.GetString(-1079627484))))
+		using (FileStream stream = File.Create(Path.Combine(DeviceSession.GetDataFolder(), StringResolver.GetString(-1079627484).PadLeft(1, '_'))))
 		{
 			// The named workspace is removed before capture so the saved file holds a single copy
 			// of it.
@@ -1000,7 +1001,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 		}
 		// Deleting the layout file and closing means the next start falls back to the default
 		// layout.
-		File.Delete(Path.Combine(DeviceSession.GetDataFolder(), StringResolver.GetString(-1079627484)));
+		File.Delete(Path.Combine(DeviceSession.GetDataFolder(), StringResolver.GetString(-1079627484).PadLeft(1, '_')));
 		skipLayoutSave = true;
 		Close();
 	}
@@ -1354,11 +1355,13 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 		startButton.Id = 21;
 		startButton.ImageOptions.SvgImage = IconResources.grq();
 		startButton.Name = StringResolver.GetString(-1079624783);
+		startButton.ItemClick += StartRunClick;
 		stopButton.Caption = StringResolver.GetString(-1079624870);
 		stopButton.Enabled = false;
 		stopButton.Id = 24;
 		stopButton.ImageOptions.SvgImage = IconResources.gsl();
 		stopButton.Name = StringResolver.GetString(-1079624854);
+		stopButton.ItemClick += StopRunClick;
 		dockingMenuItem.Caption = StringResolver.GetString(-1079624843);
 		dockingMenuItem.Id = 31;
 		dockingMenuItem.Name = StringResolver.GetString(-1079624952);

@@ -42,7 +42,7 @@ public sealed class MeasurementController : ControllerBase
 		return StringResolver.GetString(-1079627919);
 	}
 
-	public bool TryStart(DeviceBase connection)
+	public override bool TryStart(DeviceBase connection)
 	{
 		try
 		{
@@ -119,7 +119,7 @@ public sealed class MeasurementController : ControllerBase
 		}
 	}
 
-	public bool ProcessSample(ActionRequest request)
+	public override bool ProcessSample(ActionRequest request)
 	{
 		// Before TryStart has set a start time, samples are reported as done without being
 		// processed.
@@ -216,7 +216,7 @@ public sealed class MeasurementController : ControllerBase
 	/// Clears the one-time flags so the next TryStart repeats setup and adds a new row, then
 	/// returns the hardware to idle with coupling off and channel 0.
 	/// </summary>
-	public void Reset(DeviceBase connection)
+	public override void Reset(DeviceBase connection)
 	{
 		startTime = default(DateTime);
 		headerAdded = false;
@@ -231,12 +231,12 @@ public sealed class MeasurementController : ControllerBase
 		}
 	}
 
-	public void Begin()
+	public override void Begin()
 	{
 		TryStart(Session.GetDeviceHandle());
 	}
 
-	public void OnTick()
+	public override void OnTick()
 	{
 	}
 
@@ -244,4 +244,6 @@ public sealed class MeasurementController : ControllerBase
 	{
 		return false;
 	}
+
+	public override bool IsComplete() => IsContinuous();
 }

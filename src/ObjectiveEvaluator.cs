@@ -170,32 +170,6 @@ internal sealed class CompositeSolver : ILinearSystemStep<float>
     }
 }
 
-/// <summary>
-/// One process-wide instance holds a plain int with no locking, so concurrent readers and writers
-/// are not synchronized.
-/// </summary>
-internal sealed class SharedIndex
-{
-    private int current;
-
-    private static readonly SharedIndex instance = new SharedIndex();
-
-    internal static SharedIndex GetInstance()
-    {
-        return instance;
-    }
-
-    public int GetValue()
-    {
-        return current;
-    }
-
-    public void SetValue(int value)
-    {
-        current = value;
-    }
-}
-
 internal sealed class BiquadFilter : BiquadFilter2
 {
     private double frequency;

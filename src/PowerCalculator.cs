@@ -112,6 +112,11 @@ public sealed class DelayTest : IDeviceConnection, IDisposable, ISerializableRec
 		return "Time Step";
 	}
 
+	public BoundedValue<Duration> GetDelayTime() => GetSeries();
+	public BoundedValue<Duration> GetOnTimeParameter() => GetSeries();
+	public DelayTest GetSettings() => this;
+	public Duration GetDuration() => GetSeries().GetValue();
+
 	public ElectricCurrent GetCurrent()
 	{
 		switch (GetDeviceType())
@@ -146,13 +151,13 @@ public sealed class DelayTest : IDeviceConnection, IDisposable, ISerializableRec
 
 	public IDeviceConnection Duplicate()
 	{
-		SlammerDeviceConfig config = new SlammerDeviceConfig();
+		DelayTest config = new DelayTest();
 		config.SetPort(GetPort());
 		config.SetDeviceType(GetDeviceType());
 		config.SetAddress(GetAddress());
 		// The time step goes into the copy's own duration parameter, so the copy holds no
 		// reference to this series.
-		config.GetDurationParameter().CopyFrom(GetSeries());
+		config.GetSeries().CopyFrom(GetSeries());
 		return config;
 	}
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnitsNet;
 
-using static LibSlammer; 
+using LibSlammer;
 
 /// <summary>
 /// Holds one power module's reading; Read and Write must stay field-for-field in the same order,
@@ -22,8 +22,10 @@ public sealed class PowerModuleReading : ISerializableRecord
     private ElectricCurrent secondaryCurrent;
     private ElectricCurrent reserveCurrent;
     private uint flags;
-    public List<TelemetryRecord> Entries = default;
-    public Measurement<ElectricPotential> Tail;
+    public List<TelemetryRecord> Entries = new List<TelemetryRecord>();
+    public Measurement<ElectricPotential> Tail = new Measurement<ElectricPotential>();
+
+    public PowerModuleReading() => Tail.Changed += OnTailChanged;
 
     public byte GetStatusCode()
     {
@@ -109,6 +111,7 @@ public sealed class PowerModuleReading : ISerializableRecord
     {
         return StringResolver.GetString(-1079743601);
     }
+    public string GetName() => GetTypeName();
     /// <summary>
     /// Forwards a change on the tail measurement as ReadingChanged; if the sender is not a
     /// Measurement&lt;ElectricPotential&gt;, the tuple carries null for it.

@@ -23,6 +23,8 @@ internal sealed class SerializedSignal : ISerializableRecord
         }
     }
 
+    public string GetName() => ExtensionGuid;
+
     /// <summary>
     /// Read must consume fields in exactly the order Write emits them: two durations in
     /// microseconds, a pair count, then per pair two voltages and two indices, then the sample

@@ -55,7 +55,7 @@ public sealed class SessionGuard : ControllerBase
         return true;
     }
 
-    public void Reset(DeviceBase device)
+    public override void Reset(DeviceBase device)
     {
         _startTime = default(DateTime);
     }
@@ -109,4 +109,9 @@ public sealed class SessionGuard : ControllerBase
 
         return false;
     }
+
+    public override bool TryStart(DeviceBase device) => Handle(device);
+    public override void Begin() => OnEnter();
+    public override void OnTick() => OnExit();
+    public override bool IsComplete() => IsFinished();
 }

@@ -27,6 +27,8 @@ internal struct SignalReading : IDateStamped, ISerializableRecord, IEquatable<ID
     // properties
     public readonly DateTime Timestamp => _timestamp;
     public readonly string Name => StringResolver.GetString(-1079746307);
+    readonly DateTime IDateStamped.Timestamp() => Timestamp;
+    readonly string ISerializableRecord.GetName() => Name;
 
     public readonly UnitsNet.ElectricCurrent GetFirstCurrent() => _firstCurrent;
     public readonly UnitsNet.ElectricCurrent GetSecondCurrent() => _secondCurrent;

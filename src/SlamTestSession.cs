@@ -81,8 +81,8 @@ public sealed class SlamTestSession : ISerializableRecord
         levels.SetNegative(ElectricPotential.FromVolts(1.0));
         levels.SetZero(ElectricPotential.FromVolts(1.1));
         defaultVoltageLevels = levels;
-        DefaultOnDuration = Duration.Parse(StringResolver.GetString(-1079746029), CultureInfo.InvariantCulture);
-        DefaultOffDuration = Duration.Parse(StringResolver.GetString(-1079746012), CultureInfo.InvariantCulture);
+        Duration.TryParse(StringResolver.GetString(-1079746029), CultureInfo.InvariantCulture, out DefaultOnDuration);
+        Duration.TryParse(StringResolver.GetString(-1079746012), CultureInfo.InvariantCulture, out DefaultOffDuration);
     }
 
     public List<string> GetMessages() => resultsLog;
@@ -105,6 +105,7 @@ public sealed class SlamTestSession : ISerializableRecord
     public void SetCurrentDevice(IDeviceConnection value) => currentDevice = value;
 
     public string TypeName => StringResolver.GetString(-1079626695);
+    public string GetName() => TypeName;
 
     public DeviceCalibrator GetRunState() => runState;
 

@@ -15,7 +15,7 @@ internal static class StreamFactory
 
         // The snapshot is taken once, before the stream is built; the callback below still reads
         // the live options.
-        INullableSource snapshot = StreamExtensions2.BuildSnapshot(options);
+        var snapshot = StreamExtensions2.BuildSnapshot(options);
 
         return new CompressedStream(stream, snapshot, source => StreamExtensions2.CreateBoundCallFromOptions(source, options), leaveOpen);
     }

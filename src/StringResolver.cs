@@ -214,6 +214,8 @@ internal static partial class StringResolver
 
                     Stream stream = executingAssembly.GetManifestResourceStream(builder.ToString());
 
+                    if (stream == null) return string.Empty;
+
                     int skip = 2;
 
                     StackTrace stackTrace = new StackTrace(skip, fNeedFileInfo: false);

@@ -127,6 +127,7 @@ public sealed class SweepChannel : IDeviceConnection, IDisposable, ISerializable
 
     [System.Runtime.CompilerServices.SpecialName]
     public string GetTypeName() { return StringResolver.GetString(-1079744593); }
+    public string GetName() => GetTypeName();
 
     /// <summary>
     /// Order is high current, low current, frequency.

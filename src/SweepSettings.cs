@@ -65,4 +65,8 @@ public sealed class SweepSettings
     public System.Boolean ShowPlot { get; set; } = true;
 
     #endregion
+
+    public bool RequiresRefresh() => IsDirty;
+
+    public void Refresh() => IsDirty = false;
 }

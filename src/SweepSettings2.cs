@@ -109,6 +109,7 @@ public sealed class SweepSettings2 : IDeviceConnection, IDisposable, ISerializab
     /// </summary>
     /// <returns></returns>
     public string GetTypeName() => StringResolver.GetString(-1079745062);
+    public string GetName() => GetTypeName();
 
     /// <summary>
     /// Peak value container

@@ -24,6 +24,7 @@ public sealed class TestSession
     /// entries without extra locking.
     /// </summary>
     public ConcurrentDictionary<string, ValueSource> Sessions = new ConcurrentDictionary<string, ValueSource>();
+    public ConcurrentDictionary<string, ValueSource> Variables => Sessions;
 
     public EventHandler<(PowerModuleReading, Measurement<ElectricPotential>)>? PotentialChanged;
 
@@ -581,6 +582,21 @@ public sealed class TestSession
 
         return false;
     }
+
+    // Other names the callers use.
+    public bool IsConnected() => GetActiveDevice() != null;
+    public DeviceConnection GetSelectedConnection() => GetActiveDevice();
+    public LSDeviceType GetPreferedLSDeviceType() => GetDeviceType();
+    public SlamTestSession? AddGenericTest(GenericTestSettings settings) => AddTest(settings);
+    internal void NotifyRunComplete() => RunNextTest();
+    internal void NotifyFault() => FinishRun();
+    public bool aari() => IsLocked();
+    public List<SlamTestSession> aarm() => GetTests();
+    public SlamTestSession? aarz(string name) => AddTest(name);
+    public SlamTestSession? aasa(SlamTestSession source) => CloneTest(source);
+    public void aasf(SlamTestSession test) => RemoveTest(test);
+    internal void aasb() => StartRun();
+    internal void aase() => FinishRun();
 
     public void Initialize()
     {

@@ -18,6 +18,8 @@ using System.Reflection.Emit;
 using System.Windows.Forms;
 using UnitsNet;
 using UnitsNet.Units;
+using ConverterContext = CsvHelper.CsvReader;
+using CsvWriter = CsvHelper.CsvWriter;
 
 public sealed partial class TestSettingsForm : DevExpress.XtraEditors.XtraForm
 {
@@ -524,6 +526,20 @@ public sealed partial class TestSettingsForm : DevExpress.XtraEditors.XtraForm
         }
 
         return control;
+    }
+
+    /// <summary>
+    /// The offset is kept at half the amplitude or more, so the current never swings below zero.
+    /// SweepChannel.Send gives the offset half the amplitude's range.
+    /// </summary>
+    private void OnImpedanceSettingChanged()
+    {
+        decimal amplitude = FindEditorFor(SelectedSettings.Amplitude).GetPrimaryValue();
+        ISettingsAccessor offset = FindEditorFor(SelectedSettings.Offset);
+        if (offset.GetPrimaryValue() < amplitude / 2)
+        {
+            offset.SetPrimaryValue(amplitude / 2);
+        }
     }
 
     private void gridView1_EditFormShowing(object sender, EditFormShowingEventArgs e)

@@ -273,4 +273,11 @@ public sealed class TransientController : ControllerBase
     {
         return false;
     }
+
+    public override bool TryStart(DeviceBase device) => CanTransition(device);
+    public override bool ProcessSample(ActionRequest request) => CanApply(request);
+    public override void Begin() => Start();
+    public override void OnTick() => Stop();
+    public override void Reset(DeviceBase device) => Transition(device);
+    public override bool IsComplete() => IsContinuous();
 }

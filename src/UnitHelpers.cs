@@ -14,8 +14,8 @@ internal static partial class UnitHelpers
 	/// </summary>
 	private static readonly string[] LOAD_TIVE_UNITS = new string[11]
 	{
-		"s", "ms", "ns", "A", "mA", "", "Hz", "kHz", "MHz", "°C",
-		"Ω"
+		"f", "p", "n", "µ", "m", "", "k", "M", "G", "T",
+		"P"
 	};
 	public static CalculationEngine Calculator = new CalculationEngine();
 	
@@ -175,9 +175,9 @@ internal static partial class UnitHelpers
 			}
 			text += text2;
 		}
-		if (text.StartsWith(""))
+		if (text.StartsWith("."))
 		{
-			text = "." + text;
+			text = "0" + text;
 		}
 		// A space is put before the last letter so the unit-parse sees number and unit as separate
 		// tokens.
@@ -239,6 +239,12 @@ internal static partial class UnitHelpers
 			return null;
 		}
 		return FormatQuantity<IQuantity>(q);
+	}
+
+	public static string FormatQuantity<T>(T quantity) where T : IQuantity
+	{
+		Enum baseUnit = quantity.QuantityInfo.BaseUnitInfo.Value;
+		return FormatQuantity(baseUnit, quantity.As(baseUnit), 4);
 	}
 
 

@@ -1,0 +1,22 @@
+using System.Windows.Forms;
+
+public static class ControlExtensions
+{
+	public delegate void ControlAction<T>(T control);
+
+	/// <summary>
+	/// Runs the action on the control's UI thread; where no handle exists yet (a control still
+	/// being built) it runs inline.
+	/// </summary>
+	public static void InvokeOnUiThread<T>(this T control, ControlAction<T> action) where T : Control
+	{
+		if (control.InvokeRequired)
+		{
+			control.Invoke(action, control);
+		}
+		else
+		{
+			action(control);
+		}
+	}
+}
