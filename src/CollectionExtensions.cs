@@ -71,7 +71,7 @@ static class CollectionExtensions
     /// Returns false with a default value both when the key is missing and when the stored value is
     /// not a T.
     /// </summary>
-    public static bool TryGet<T>(this IDictionary<string, object> dictionary, string key, [ParameterFlagAttribute3(true)] out T value)
+    public static bool TryGet<T>(this IDictionary<string, object> dictionary, string key, [ParameterFlagAttribute5(true)] out T value)
     {
         if (dictionary.TryGetValue(key, out object raw) && raw is T typed)
         {

@@ -50,7 +50,7 @@ internal sealed class ComplexLuSolver : ILinearSystemSolver<Complex32>
         return result;
     }
 
-    public void __nbf2217103eacc6d5080eacc6(Matrix<Complex32> matrix)
+    public void Initialize(Matrix<Complex32> matrix)
     {
         if (matrix == null)
         {
@@ -95,7 +95,7 @@ internal sealed class ComplexLuSolver : ILinearSystemSolver<Complex32>
     /// rhs is the right-hand side and lhs receives the solution: forward substitution with L, then
     /// back substitution with U.
     /// </summary>
-    public void __nad3f37bbba14a62716a442e9(Vector<Complex32> rhs, Vector<Complex32> lhs)
+    public void Solve(Vector<Complex32> rhs, Vector<Complex32> lhs)
     {
         if (decomposition == null)
         {

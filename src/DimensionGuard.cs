@@ -14,15 +14,15 @@ internal sealed class DimensionGuard<T0> : ILinearSystemSolver<T0> where T0 : st
     /// Throws unless the two matrix values agree, and stores that value as the size later vectors
     /// must match.
     /// </summary>
-    public void __nbf2217103eacc6d5080eacc6(Matrix<T0> matrix)
+    public void Initialize(Matrix<T0> matrix)
     {
-        if (matrix.akcb() != matrix.akbz())
+        if (matrix.RowCount != matrix.ColumnCount)
         {
             throw new ArgumentException(StringResolver.GetString(-1079722496), StringResolver.GetString(-1079731467));
         }
         else
         {
-            dimension = matrix.akcb();
+            dimension = matrix.RowCount;
         }
     }
 
@@ -30,7 +30,7 @@ internal sealed class DimensionGuard<T0> : ILinearSystemSolver<T0> where T0 : st
     /// Both vectors must have the same count, and it must equal the stored dimension. Before the
     /// matrix check runs, the dimension is 0, so only empty vectors pass.
     /// </summary>
-    public void __nad3f37bbba14a62716a442e9(Vector<T0> target, Vector<T0> source)
+    public void Solve(Vector<T0> target, Vector<T0> source)
     {
         if (source.Count != target.Count)
         {
@@ -41,6 +41,6 @@ internal sealed class DimensionGuard<T0> : ILinearSystemSolver<T0> where T0 : st
             throw new ArgumentException(StringResolver.GetString(-1079752253));
         }
 
-        target.alod(source);
+        target.CopyTo(source);
     }
 }

@@ -7,7 +7,7 @@ internal sealed class ExceptionMatcher<T> : IExceptionFilter where T : Exception
 	/// <summary>
 	/// Matches T and any subclass; a null exception never matches.
 	/// </summary>
-	public bool __n994d74bf7683bfece0e9f103(Exception exc)
+	public bool ShouldHandle(Exception exc)
 	{
 		return exceptionType.IsInstanceOfType(exc);
 	}

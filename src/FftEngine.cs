@@ -1,4 +1,5 @@
 using System;
+using NWaves.Utils;
 
 /// <summary>
 /// Real FFT of 2·halfSize samples, computed as a complex FFT of halfSize points whose result is
@@ -27,7 +28,7 @@ internal sealed class FftEngine
 
 	public FftEngine(int size)
 	{
-		Guard.nmf(size, StringResolver.GetString(-1079718225));
+		Guard.AgainstNotPowerOfTwo(size, StringResolver.GetString(-1079718225));
 		halfSize = size / 2;
 		workReal = new double[halfSize];
 		workImag = new double[halfSize];

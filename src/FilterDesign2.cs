@@ -13,7 +13,7 @@ internal static class FilterDesign2
         int i;
         var epsilon = Math.Sqrt(Math.Pow(10, reflc / 10) - 1);
 
-        var vi = MathUtil.ArcShinh(1 / epsilon) / order;
+        var vi = MathUtil.Asinh(1 / epsilon) / order;
         var f_shinh_vo = Math.Sinh(vi);
         var f_chinh_vo = Math.Cosh(vi);
 

@@ -1,4 +1,5 @@
 #pragma warning disable
+using SolverStatus = MathNet.Numerics.LinearAlgebra.Solvers.IterationStatus;
 /// <summary>
 /// Iterative solver step; the status reports whether iteration continues, converged or failed.
 /// </summary>

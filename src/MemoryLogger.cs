@@ -28,6 +28,7 @@ sealed class MemoryLogger:ITraceWriter
 	{
 		traceLevel=level;
 	}
+	public void Trace(TraceLevel level,String message,Exception? exception) => Write(level,message,exception);
 	/// <summary>
 	/// The level is written into the message but not compared with the minimum level, and the
 	/// exception is not added.

@@ -167,7 +167,7 @@ internal sealed class NamedItemCollection2 : global::System.Collections.ObjectMo
 		}
 	}
 
-	public bool TryGetItem(string key, [ParameterFlagAttribute4(true)] out Item2? item)
+	public bool TryGetItem(string key, [ParameterFlagAttribute5(true)] out Item2? item)
 	{
 		if (itemsByKey == null)
 		{

@@ -1,4 +1,5 @@
 using System;
+using ConvergenceException = MathNet.Numerics.NonConvergenceException;
 
 internal static class NewtonSolver
 {

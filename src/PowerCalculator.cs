@@ -207,16 +207,16 @@ internal sealed class StaticLoadParameters
 
 	public Duration MaxDuration;
 
-	private List<CalbeRen.ElectricPotentialObject> potentials = new List<CalbeRen.ElectricPotentialObject>();
+	private List<LibSlammer.ElectricPotentialObject> potentials = new List<LibSlammer.ElectricPotentialObject>();
 
 	private List<byte> bytes = new List<byte>();
 
-	public List<CalbeRen.ElectricPotentialObject> GetPotentials()
+	public List<LibSlammer.ElectricPotentialObject> GetPotentials()
 	{
 		return potentials;
 	}
 
-	public void SetPotentials(List<CalbeRen.ElectricPotentialObject> value)
+	public void SetPotentials(List<LibSlammer.ElectricPotentialObject> value)
 	{
 		potentials = value;
 	}

@@ -15,7 +15,7 @@ internal abstract class RandomSampler<T0>
         trials = 0;
         // The default source is set here, so GetRandom never returns null unless a subclass
         // changes this.
-        SetRandom(SystemRandomSource.aluz());
+        SetRandom(SystemRandomSource.Default);
     }
 
     public Random GetRandom()
@@ -25,7 +25,7 @@ internal abstract class RandomSampler<T0>
 
     public void SetRandom(Random random)
     {
-        _random = random ?? SystemRandomSource.aluz();
+        _random = random ?? SystemRandomSource.Default;
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using NWaves.Utils;
 
 /// <summary>
 /// Real-input FFT of a fixed length, computed through a complex FFT of half that length.
@@ -27,7 +28,7 @@ internal sealed class RealFft : IVersioned
     /// </summary>
     public RealFft(int N)
     {
-        Guard.Check(N, StringResolver.GetString(-1079718225));
+        Guard.AgainstNotPowerOfTwo(N, StringResolver.GetString(-1079718225));
 
         // The real signal of N samples is handled as N/2 complex samples, even samples as real
         // parts and odd ones as imaginary parts.
@@ -79,6 +80,8 @@ internal sealed class RealFft : IVersioned
     /// Reports the full real length N, not the half length kept in n.
     /// </summary>
     public int Version { get { return this.n * 2; } }
+
+    int IVersioned.Version() => Version;
     #region Public methods
 
     /// <summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using NWaves.Filters.Base;
 
 internal sealed class ReciprocalSequence : FirFilter
 {

@@ -156,6 +156,8 @@ internal sealed class SeriesProduct : IScalarFunction
     return dy[0];
   }
 
+  double IScalarFunction.Inverse(double x) => Differentiate1(x);
+
   /// <inheritdoc />
   public double Offset(double x)
   {

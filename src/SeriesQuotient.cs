@@ -89,6 +89,8 @@ internal sealed class SeriesQuotient : IScalarFunction
     /// </summary>
     public double DerivativeAt(double x) => _firstDerivatives[FindClosestBelow(x)];
 
+    double IScalarFunction.Inverse(double x) => DerivativeAt(x);
+
     /// <summary>
     /// The 2nd derivative in a point is always zero.
     /// </summary>

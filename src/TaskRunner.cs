@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using MathNet.Numerics;
 
 /// <summary>
 /// Provides task scheduling.
@@ -16,8 +17,8 @@ internal static class TaskRunner
     {
         return new System.Threading.Tasks.ParallelOptions()
         {
-            MaxDegreeOfParallelism = ParallelOptions.GetMaxThreadCount(),
-            TaskScheduler = ParallelOptions.GetTaskScheduler()
+            MaxDegreeOfParallelism = Control.MaxDegreeOfParallelism,
+            TaskScheduler = Control.TaskScheduler
         };
     }
 
@@ -34,7 +35,7 @@ internal static class TaskRunner
         // The range is split evenly across threads, with at least one item per partition. For
         // example, 1000 items on 8 threads gives 125, and 5 items on 8 threads gives 1.
         ForRange(fromInclusive, toExclusive,
-            Math.Max(1, (toExclusive - fromInclusive) / ParallelOptions.GetMaxThreadCount()), action);
+            Math.Max(1, (toExclusive - fromInclusive) / Control.MaxDegreeOfParallelism), action);
     }
 
     /// <summary>
@@ -70,7 +71,7 @@ internal static class TaskRunner
 
         // Runs inline on the caller thread when fewer than two partitions fit. For example, 10
         // items with a size of 6 gives 12 > 10, so it runs inline.
-        if (ParallelOptions.GetMaxThreadCount() < 2 || partitionSize * 2 > total)
+        if (Control.MaxDegreeOfParallelism < 2 || partitionSize * 2 > total)
         {
             action(fromInclusive, toExclusive);
             return;
@@ -103,7 +104,7 @@ internal static class TaskRunner
 
         // In this sequential path actions run in order and the first exception propagates
         // directly; Parallel.Invoke instead wraps failures in an AggregateException.
-        if (ParallelOptions.GetMaxThreadCount() < 2)
+        if (Control.MaxDegreeOfParallelism < 2)
         {
             for (var i = 0; i < actions.Length; i++)
                 actions[i]();
@@ -141,7 +142,7 @@ internal static class TaskRunner
         if (fromInclusive == toExclusive - 1)
             return reduceFunc(new[] { mapFunc(fromInclusive) });
 
-        if (ParallelOptions.GetMaxThreadCount() < 2)
+        if (Control.MaxDegreeOfParallelism < 2)
         {
             var items = new T[toExclusive - fromInclusive];
             for (var i = 0; i < items.Length; i++)
@@ -207,7 +208,7 @@ internal static class TaskRunner
             return reduceFunc(new[] { mapFunc(0, array[0]) });
 
         // if we do not have enough threads to run in parallel, then run everything sequentially
-        if (ParallelOptions.GetMaxThreadCount() < 2)
+        if (Control.MaxDegreeOfParallelism < 2)
         {
             var items = new TOut[array.Length];
             for (var i = 0; i < items.Length; i++)

@@ -39,7 +39,7 @@ internal static class TypeMappingResolver
     /// types resolve and the factory has a matching method. Otherwise both outs are null and the
     /// result is false.
     /// </summary>
-    internal static bool TryBindOneParameter(Type genericType, Type argument, [ParameterFlagAttribute4(true)] out Type boundType, [ParameterFlagAttribute4(true)] out VariadicCallback<object> factory)
+    internal static bool TryBindOneParameter(Type genericType, Type argument, [ParameterFlagAttribute5(true)] out Type boundType, [ParameterFlagAttribute5(true)] out VariadicCallback<object> factory)
     {
         if (TypeChecks.kif(genericType))
         {
@@ -80,7 +80,7 @@ internal static class TypeMappingResolver
     /// Same steps as the one-argument case. Both arguments are applied in the same order to the
     /// target type and to a factory method taking one IEnumerable&lt;&gt;.
     /// </summary>
-    internal static bool TryBindTwoParameters(Type genericType, Type firstArgument, Type secondArgument, [ParameterFlagAttribute4(true)] out Type boundType, [ParameterFlagAttribute4(true)] out VariadicCallback<object> factory)
+    internal static bool TryBindTwoParameters(Type genericType, Type firstArgument, Type secondArgument, [ParameterFlagAttribute5(true)] out Type boundType, [ParameterFlagAttribute5(true)] out VariadicCallback<object> factory)
     {
         if (TypeChecks.kif(genericType))
         {

@@ -8,7 +8,7 @@ namespace CalbeRen {
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 3)]
     [Serializable]
-    internal readonly struct Int24 : IComparable, IFormattable, IConvertible {
+    internal readonly partial struct Int24 : IComparable, IFormattable, IConvertible {
         public Int24(int a) {
             if (a < (int)MinValue || a > (int)Int24.MaxValue)
                 throw new OverflowException();//超限;
@@ -305,7 +305,5 @@ namespace CalbeRen {
             MinValue = Int24.FromBits(8388608u);//2^23
             //MinValue:-2^23
         }
-        private static readonly Int24 MaxValue;
-        private static readonly Int24 MinValue;
     }
 }

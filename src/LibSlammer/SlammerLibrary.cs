@@ -1,6 +1,9 @@
 using System;
 using System.ComponentModel;
 using UnitsNet;
+using ElectricPotentialConverter = UnitsNet.QuantityTypeConverter<UnitsNet.ElectricPotential>;
+using FrequencyConverter = UnitsNet.QuantityTypeConverter<UnitsNet.Frequency>;
+using RatioConverter = UnitsNet.QuantityTypeConverter<UnitsNet.Ratio>;
 
 namespace LibSlammer {
 
