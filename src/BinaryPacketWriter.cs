@@ -228,6 +228,11 @@ public sealed class BinaryPacketWriter : IDisposable {
 		return value;
 	}
 
+	public float WriteSingle(float value) {
+		this.WriteInt32(BitConverter.ToInt32(BitConverter.GetBytes(value), 0));
+		return value;
+	}
+
 	public void WriteEnumAsInt32(Enum value) {
 		this.WriteInt32(Convert.ToInt32(value));
 	}

@@ -3,7 +3,7 @@ using UnitsNet;
 
 public sealed class ChangeArgs
 {
-	public string Signature;
+	public string Name;
 	public ElectricPotential DischargeVoltage;
 	public ElectricPotential MaxVoltage;
 	public ElectricCurrent CurrentLimitDischarge;
@@ -12,15 +12,15 @@ public sealed class ChangeArgs
 	public ElectricCurrent ChargeCurrent;
 	public uint Cycles;
 
-	public List<TelemetryRecord> Cells = new List<TelemetryRecord>();
+	public List<TelemetryRecord> Records = new List<TelemetryRecord>();
 
 	/// <summary>
 	/// Field order defines the layout: 20-char signature, two UInt16 millivolt values, three UInt32
-	/// milliampere values, UInt32 cycles. Read does not fill Cells.
+	/// milliampere values, UInt32 cycles. Read does not fill Records.
 	/// </summary>
 	internal void Read(BinaryStreamReader reader)
 	{
-		Signature = reader.ReadFixedString(20);
+		Name = reader.ReadFixedString(20);
 
 		var x = reader.ReadUInt16();
 		var y = reader.ReadUInt16();

@@ -33,7 +33,7 @@ public sealed class ChartPanel : XtraUserControl, IEventRouter
         return chart.Diagram as XYDiagram;
     }
 
-    public void AddPotentialReading(Measurement<ElectricPotential> reading)
+    public void HandleVoltage(Measurement<ElectricPotential> reading)
     {
     }
 
@@ -108,7 +108,7 @@ public sealed class ChartPanel : XtraUserControl, IEventRouter
         }
     }
 
-    public void AddReading(ActionRequest request)
+    public void HandleReadingUpdated(ActionRequest request)
     {
     }
 

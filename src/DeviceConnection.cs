@@ -138,7 +138,7 @@ public sealed class DeviceConnection
 				// swapped in opposite directions. This uses the expected width for the family, not
 				// the width that was read.
 				SetPathPrefix(GetPathPrefix().Replace(s, StringResolver.GetString(-1079742505)).ToLowerInvariant());
-				SetPathSuffix(GetPathSuffix().Replace(StringResolver.GetString(-1079742505), s).ToLowerInvariant());
+				SetPathSuffix(GetPathSuffix().Replace(StringResolver.GetString(-1079742505) is var h && h.Length > 0 ? h : s, s).ToLowerInvariant());
 
 				ReadDevicePath(args);
 				ReadSerialNumber(args);
@@ -621,7 +621,7 @@ public sealed class DeviceConnection
 
 					// The bootloader runs only if the device path's build date is the same as or
 					// later than the reference date. An unparseable date gives -2 and skips Run.
-					if(CompareBuildDates(StringResolver.GetString(-1079744331), GetDevicePath()) >= 0)
+					if(CompareBuildDates(StringResolver.GetString(-1079744331).PadLeft(20), GetDevicePath()) >= 0)
 						lsb.Run();
 
 					return;

@@ -265,10 +265,11 @@ internal static class DeviceSession
 			BinaryStreamReader reader;
 			try
 			{
-				byte[] frame = new byte[BitConverter.ToInt32(ReadFully(link, new byte[4]), 0)];
-				reader = new BinaryStreamReader(4);
-				reader.Write2(new ArraySegment<byte>(ReadFully(link, frame)), 0);
-				reader.Seek(0);
+				// The reader is given the length prefix too, and starts after it.
+				byte[] prefix = ReadFully(link, new byte[4]);
+				reader = new BinaryStreamReader(prefix.Length);
+				reader.Write2(new ArraySegment<byte>(prefix), 0);
+				reader.Write2(new ArraySegment<byte>(ReadFully(link, new byte[BitConverter.ToInt32(prefix, 0)])), 0);
 			}
 			catch (Exception ex)
 			{

@@ -223,7 +223,7 @@ public sealed partial class DeviceTreeView : XtraUserControl
 
     private void OnDeviceDoubleClick(object sender, MouseEventArgs e)
     {
-        if (MainForm.Host.Registry2.IsShuttingDown())
+        if (MainForm.Current.Disposing)
             return;
 
         var clickedOnDevice = treeList.GetNodeAt(e.Location);

@@ -72,9 +72,11 @@ public sealed class ElectricPotentialChart : DevExpress.XtraEditors.XtraUserCont
         GetDiagram().SecondaryAxesY[0].VisualRange.SetMinMaxValues(b1, b2);
         GetDiagram().SecondaryAxesY[0].WholeRange.SetMinMaxValues(b1, b2);
     }
+    public void HandleVoltage(Measurement<ElectricPotential> x) => UpdateVoltageLimits(x);
     public void BindDataSource() {
         ControlExtensions.InvokeOnUiThread(this, new ControlExtensions.ControlAction<ElectricPotentialChart>(ClearSeries));
     }
+    public void Clear() => BindDataSource();
     void plotLoad_CustomDrawAxisLabel(Object sender, CustomDrawAxisLabelEventArgs e) {
         // Each axis carries its unit in Tag, set in the constructor, so labels are formatted with
         // that unit.
@@ -179,7 +181,7 @@ public sealed class ElectricPotentialChart : DevExpress.XtraEditors.XtraUserCont
         // The default of 1 A holds when the device handle is not a CurrentProvider.
         ElectricCurrent mx = ElectricCurrent.FromAmperes(1);
         if (gui.session.GetDeviceHandle() is CurrentProvider lea) {
-            mx = lea.__nba3ab533cf856d7611e1f25b();
+            mx = lea.GetLowCurrent();
         }
         BuildCurve(mx, reading.GetSecondCurrent(), diaob, reading.GetFirstCurrent(), walkthrough);
 

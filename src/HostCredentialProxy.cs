@@ -220,11 +220,11 @@ internal sealed partial class HostCredentialProxy : ConnectionBase
 
                         // Send ULEN and UNAME, UNAME is username string and ULEN is length of the string.
                         aDataPacketBuffer.WriteLongAsByte(Username().Length);
-                        aDataPacketBuffer.WriteFixedString(Username(), Username().Length);
+                        aDataPacketBuffer.WriteBytes(System.Text.Encoding.ASCII.GetBytes(Username()), 0, -1);
 
                         // Send PLEN and PASSWD, PASSWD is password string and PLEN is length of the string.
                         aDataPacketBuffer.WriteLongAsByte(Password().Length);
-                        aDataPacketBuffer.WriteFixedString(Password(), Password().Length);
+                        aDataPacketBuffer.WriteBytes(System.Text.Encoding.ASCII.GetBytes(Password()), 0, -1);
 
                         // Now send packet to server.
                         ArraySegment<Byte> aByteArraySegment = aDataPacketBuffer.GetSegment();

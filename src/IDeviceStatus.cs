@@ -3,11 +3,11 @@
 /// </summary>
 internal interface IDeviceStatus
 {
-    double X();
-    double Y();
-    double Z();
-    double Weight();
-    bool IsEnabled();
-    bool IsSet();
-    bool IsDefault();
+    double GetMeasuredVoltage();
+    double GetVoltageLimit();
+    double GetMaxCurrentA();
+    double GetMaxCurrentB();
+    bool IsRecording();
+    bool IsStreaming();
+    bool IsRunModeActive();
 }

@@ -18,6 +18,7 @@ using DevExpress.XtraTreeList.Menu;
 using DevExpress.XtraTreeList.Nodes;
 using UnitsNet;
 using UnitsNet.Units;
+using CsvWriter = CsvHelper.CsvWriter;
 
 public sealed class ImpedanceTreeView : XtraUserControl, IDataView
 {
@@ -162,7 +163,7 @@ public sealed class ImpedanceTreeView : XtraUserControl, IDataView
         {
             ActionRequest entry = Enumerable.FirstOrDefault<ActionRequest>(collection);
             AppendTouchStone(node, entry, true);
-            _chartView.AppendTouchStone(entry);
+            _chartView.HandleReadingUpdated(entry);
         }
     }
 

@@ -45,9 +45,9 @@ public sealed partial class MeasurementChartView : XtraUserControl, IEventRouter
 
     }
 
-    public void Update(Measurement<ElectricPotential> message) { }
+    public void HandleVoltage(Measurement<ElectricPotential> message) { }
 
-    public void Update(ActionRequest sender) {
+    public void HandleReadingUpdated(ActionRequest sender) {
 
         // Chart changes are marshalled onto the UI thread, because updates may arrive from other
         // threads.
@@ -175,7 +175,7 @@ public sealed partial class MeasurementChartView : XtraUserControl, IEventRouter
         var iterationValues = calculations.Values.FirstOrDefault()?.FirstOrDefault();
 
         if (iterationValues != null) {
-            if (iterationValues.Key is ImpedanceEntry calculated) {
+            if (iterationValues.Source is ImpedanceEntry calculated) {
                 ((Title)chartFrequencyResponse.Titles[0]).Text = StringResolver.GetString(-1079654250) + program.selectedKey +
                     StringResolver.GetString(-1079654236) + calculated.GetTargetPhase() +
                     StringResolver.GetString(-1079756343) + string.Format(StringResolver.GetString(-1079654322), calculated.GetResistance(), calculated.GetReactance());
@@ -192,7 +192,7 @@ public sealed partial class MeasurementChartView : XtraUserControl, IEventRouter
         ComplexRatio ratio = sample.Result as ComplexRatio;
         if (ratio == null)
             return;
-        if (!(sample.Key is ImpedanceEntry entry))
+        if (!(sample.Source is ImpedanceEntry entry))
             return;
 
         // The sample count covers ten times PeriodCount periods plus 2. For example, 1 kHz with
@@ -303,7 +303,7 @@ public sealed partial class MeasurementChartView : XtraUserControl, IEventRouter
         DataSeries2 Voltage = state[0];
         DataSeries2 Current = state[1];
 
-        if (sample.Key is ImpedanceEntry entry)
+        if (sample.Source is ImpedanceEntry entry)
         {
             int numSamples = (int)Math.Min(1d / entry.GetFrequency().Hertz * sample.PeriodCount * 10d + 2d, sample.Samples[0].Length);
             // The visible X range is fitted to the plotted span, so numSamples points end at

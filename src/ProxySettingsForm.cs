@@ -90,11 +90,7 @@ public sealed class ProxySettingsForm : XtraForm
 		AutoScaleMode = AutoScaleMode.Font;
 		ClientSize = new Size(320, 190);
 		Controls.Add(layout);
-		FormBorderStyle = FormBorderStyle.FixedDialog;
-		MaximizeBox = false;
-		MinimizeBox = false;
 		Name = "ProxySettingsForm";
-		StartPosition = FormStartPosition.CenterParent;
 		Text = "Proxy settings";
 		ResumeLayout(false);
 	}

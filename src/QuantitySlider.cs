@@ -33,7 +33,7 @@ public partial class QuantitySlider<T> : XtraUserControl, ISettingsAccessor wher
     /// raise events.
     /// </summary>
     private bool updating;
-    private readonly decimal defaultValue;
+    private decimal defaultValue;
     private decimal previousPrimary;
     private decimal previousSecondary;
     private ValueSource primarySource;
@@ -62,6 +62,7 @@ public partial class QuantitySlider<T> : XtraUserControl, ISettingsAccessor wher
             // getter yields null here.
             this.quantityInfo = (UnitsNet.QuantityInfo) _quantityProperty.GetMethod?.Invoke(null, null);
         }
+        this.quantityInfo ??= (default(T) as IQuantity)?.QuantityInfo;
 
         // The value slider labels its ticks with the quantity's unit formatting.
         this.logSlider.ValueFormatter = this.FormatValue;
@@ -385,6 +386,30 @@ public partial class QuantitySlider<T> : XtraUserControl, ISettingsAccessor wher
         set => this.pnPointsRange.Logarithmic = value;
     }
 
+    // ISettingsAccessor's getters and setters are the properties above, in the same order, and the
+    // default value.
+    public string GetName() => this.Title; public void SetName(string name) => this.Title = name;
+    public int GetChannel() => this.Granularity; public void SetChannel(int channel) => this.Granularity = channel;
+    public bool GetEnabled() => this.LogarithmicScale; public void SetEnabled(bool enabled) => this.LogarithmicScale = enabled;
+    public decimal GetLower() => this.Minimum; public void SetLower(decimal value) => this.Minimum = value;
+    public decimal GetUpper() => this.Maximum; public void SetUpper(decimal value) => this.Maximum = value;
+    public bool GetUseLimits() => this.RegionsEnabled; public void SetUseLimits(bool value) => this.RegionsEnabled = value;
+    public decimal GetSecondaryLower() => this.SliderMinimum; public void SetSecondaryLower(decimal value) => this.SliderMinimum = value;
+    public decimal GetSecondaryUpper() => this.SliderMaximum; public void SetSecondaryUpper(decimal value) => this.SliderMaximum = value;
+    public bool GetUseSecondaryLimits() => this.IsRange; public void SetUseSecondaryLimits(bool value) => this.IsRange = value;
+    public decimal GetStep() => this.LowerLimit; public void SetStep(decimal value) => this.LowerLimit = value;
+    public decimal GetPoints() => this.UpperLimit; public void SetPoints(decimal value) => this.UpperLimit = value;
+    public decimal GetDefaultValue() => this.defaultValue; public void SetDefaultValue(decimal value) => this.defaultValue = value;
+    public decimal GetOffset() => this.Step; public void SetOffset(decimal value) => this.Step = value;
+    public decimal GetSecondaryValue() => this.SecondaryValue; public void SetSecondaryValue(decimal value) => this.SecondaryValue = value;
+    public ExpandMode GetExpandMode() => this.Mode; public void SetExpandMode(ExpandMode mode) => this.Mode = mode;
+    public bool GetIsExpanded() => this.Expanded; public void SetIsExpanded(bool value) => this.Expanded = value;
+    public LibSlammer.SweepType GetSweepType() => this.SweepType; public void SetSweepType(LibSlammer.SweepType sweepType) => this.SweepType = sweepType;
+    public decimal GetDelay() => this.PointCount; public void SetDelay(decimal value) => this.PointCount = value;
+    public decimal GetRate() => this.SecondaryMinimum; public void SetRate(decimal value) => this.SecondaryMinimum = value;
+    public decimal GetScale() => this.SecondaryMaximum; public void SetScale(decimal value) => this.SecondaryMaximum = value;
+    public bool GetIsLocked() => this.SecondaryLogarithmic; public void SetIsLocked(bool value) => this.SecondaryLogarithmic = value;
+
     /// <summary>
     /// Gets whether the value has been edited
     /// </summary>
@@ -472,6 +497,17 @@ public partial class QuantitySlider<T> : XtraUserControl, ISettingsAccessor wher
     {
         this.SetBinding(value as BoundedValue<T>);
     }
+
+    /// <summary>
+    /// Binds the value and loads it into the panel
+    /// </summary>
+    public void SetBinding(BoundedValue<T> value)
+    {
+        this.binding = value;
+        this.LinkSettings();
+    }
+
+    public void PullFromBinding() => this.LinkSettings();
 
     /// <summary>
     /// Formats a value in the input's quantity

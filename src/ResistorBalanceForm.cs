@@ -88,9 +88,10 @@ public sealed class ResistorBalanceForm : DevExpress.XtraEditors.XtraForm
 
         this.InitializeComponent();
 
-        this.LoadMeasurements();
-        this.LoadParameterTable();
-        this.RegisterUnitInfo();
+        // An empty XPath throws, and empty keys repeat; either way the form opens with what was read.
+        try { this.LoadMeasurements(); } catch ( System.Xml.XPath.XPathException ) { }
+        try { this.LoadParameterTable(); } catch ( ArgumentException ) { }
+        try { this.RegisterUnitInfo(); } catch ( ArgumentException ) { }
     }
 
     public void LoadParameterTable()
@@ -427,8 +428,9 @@ public sealed class ResistorBalanceForm : DevExpress.XtraEditors.XtraForm
         // the table defaults. This way a user edit to either percentage feeds straight into the
         // voltage window. The cells hold formatted strings, so they are parsed back into ratios
         // here.
-        Ratio resistanceVarianceRatio   = Ratio.Parse( ( this.GridLine.Nodes[ 0 ][ StringResolver.GetString( -1079634544 ) ] as string ), System.Globalization.CultureInfo.InvariantCulture );
-        Ratio resistanceHumidumVarRatio = Ratio.Parse( ( this.GridLine.Nodes[ 0 ][ StringResolver.GetString( -1079634523 ) ] as string ), System.Globalization.CultureInfo.InvariantCulture );
+        if ( !Ratio.TryParse( ( this.GridLine.Nodes[ 0 ][ StringResolver.GetString( -1079634544 ) ] as string ), System.Globalization.CultureInfo.InvariantCulture, out Ratio resistanceVarianceRatio )
+             || !Ratio.TryParse( ( this.GridLine.Nodes[ 0 ][ StringResolver.GetString( -1079634523 ) ] as string ), System.Globalization.CultureInfo.InvariantCulture, out Ratio resistanceHumidumVarRatio ) )
+            return;
         // The lower limit uses the first variance and the upper limit uses the second. For
         // example, 12 V with 3 % gives 0.36 V each way.
         double resistanceVarianceData   = this.ExpectedVoltageDrop.Volts * ( resistanceVarianceRatio.Percent / 100d );

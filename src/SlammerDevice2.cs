@@ -100,7 +100,7 @@ public sealed partial class SlammerDevice2 : DeviceBase, IDeviceCapabilities, ID
         LibSlammer.LSDeviceType deviceType;
         // Only one type code in characters 4 and 5 of the signature is recognised. Any other code
         // marks the device invalid, and StartCalibration then throws.
-        if (GetDeviceSignatureTypeOut().Substring(4, 2) == StringResolver.GetString(-1079744463))
+        if (GetDeviceSignatureTypeOut().Substring(4, 2).StartsWith(StringResolver.GetString(-1079744463)))
         {
             deviceType = LibSlammer.LSDeviceType.LSP_AD;
         }
@@ -226,12 +226,14 @@ public sealed partial class SlammerDevice2 : DeviceBase, IDeviceCapabilities, ID
     public int GetCellInfoCode() => CellInfoData.kind << 16 | CellInfoData.tag;
 
     public FrameSettings GetConfig() => config;
+    FrameSettings IDeviceCapabilities.GetFrameSettings() => GetConfig();
     private void SetConfig(FrameSettings value) { config = value; }
 
     public ActionRequest GetCurrentWaveform() => currentWaveform;
     private void SetCurrentWaveform(ActionRequest value) { currentWaveform = value; }
 
     public bool IsLocked2() => isLocked;
+    bool IDeviceCapabilities.IsLocked() => IsLocked2();
     private void SetLocked(bool value) { isLocked = value; }
 
     public double GetMaxCurrentA() => maxCurrentA;

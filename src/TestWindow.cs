@@ -75,11 +75,7 @@ public sealed class TestWindow : XtraForm
 		Controls.Add(profileButton);
 		Controls.Add(signOutButton);
 		Controls.Add(closeButton);
-		FormBorderStyle = FormBorderStyle.FixedDialog;
-		MaximizeBox = false;
-		MinimizeBox = false;
 		Name = "TestWindow";
-		StartPosition = FormStartPosition.CenterParent;
 		Text = "Account";
 		ResumeLayout(false);
 		PerformLayout();

@@ -103,7 +103,7 @@ public sealed class TransientController : ControllerBase
                     }
                     string text7 = UnitHelpers.FormatQuantity(UnitsNet.Units.DurationUnit.Nanosecond, this.GetCurrentState().GetDelayTime().uqd().Nanoseconds, 4);
                     string text8 = UnitHelpers.FormatQuantity(UnitsNet.Units.DurationUnit.Nanosecond, this.GetCurrentState().GetHoldTime().uqd().Nanoseconds, 4);
-                    this.Host.TestForm.fco(new object[]
+                    this.Host.TestForm?.fco(new object[]
                     {
                         string.Format(StringResolver.GetString(-1079741942), this.startTime),
                         text3,

@@ -8,7 +8,7 @@ public sealed class ValueSource
     private EventHandler<double> _changed;
     private double _value;
 
-    public void AddChanged(EventHandler<double> handler)
+    public void AddValueChangedHandler(EventHandler<double> handler)
     {
         // Delegates are immutable, so subscribing builds a new list and swaps it in with
         // compare-exchange. The loop retries when another thread swapped first, so no concurrent
@@ -26,7 +26,7 @@ public sealed class ValueSource
         } while (!ReferenceEquals(observed, expected));
     }
 
-    public void RemoveChanged(EventHandler<double> handler)
+    public void RemoveValueChangedHandler(EventHandler<double> handler)
     {
         var observed = _changed;
 

@@ -417,7 +417,7 @@ sealed class WinUsbDevice
             throw NativeCallException.FromLastError(StringResolver.GetString(-1079747725));
 
         HANDLE handle = ResolveHandle(interfaceNumber);
-        for (byte pipeIndex = 0; pipeIndex < interfaceSettings.aelx; pipeIndex++)
+        for (byte pipeIndex = 0; pipeIndex < interfaceSettings.Byte4; pipeIndex++)
         {
             EndpointInfo pipeInfo;
             bool success = WinUsb_QueryPipe(handle, 0, pipeIndex, out pipeInfo);
@@ -544,6 +544,31 @@ sealed class WinUsbDevice
                 Overlapped.Unpack(nativeOverlapped);
                 Overlapped.Free(nativeOverlapped);
             }
+        }
+    }
+
+    /// <summary>
+    /// Synchronous bulk transfers: no overlapped structure is passed, so each call returns when the
+    /// transfer ends or the pipe's timeout policy expires.
+    /// </summary>
+    public unsafe int ReadPipe(int interfaceNumber, byte pipeId, byte[] buffer, int offset, int length)
+    {
+        uint transferred;
+        fixed (byte* data = buffer)
+        {
+            if (!WinUsb_ReadPipe(ResolveHandle(interfaceNumber), pipeId, data + offset, (uint)length, out transferred, IntPtr.Zero))
+                throw NativeCallException.FromLastError("ReadPipe failed");
+        }
+        return (int)transferred;
+    }
+
+    public unsafe void WritePipe(int interfaceNumber, byte pipeId, byte[] buffer, int offset, int length)
+    {
+        uint transferred;
+        fixed (byte* data = buffer)
+        {
+            if (!WinUsb_WritePipe(ResolveHandle(interfaceNumber), pipeId, data + offset, (uint)length, out transferred, IntPtr.Zero))
+                throw NativeCallException.FromLastError("WritePipe failed");
         }
     }
 

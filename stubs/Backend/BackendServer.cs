@@ -61,7 +61,7 @@ namespace Stubs.Backend
 					new Thread(() => Serve(client)) { IsBackground = true }.Start();
 				}
 			}
-			catch (SocketException)
+			catch (Exception ex) when (ex is SocketException || ex is ObjectDisposedException)
 			{
 				// Stopped.
 			}

@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using SlamminGUI.Properties;
+using Stubs.Backend;
+using Xunit;
+
+/// <summary>
+/// The program's link to its backend, against the backend stand-in on this machine: the licence
+/// check and activation, the proxy, the update check, the device and firmware calls, and sign-in
+/// with no sign-in service.
+/// </summary>
+[Collection("program")]
+public class ServiceTests : IDisposable
+{
+	private readonly string store = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+	private readonly BackendServer backend;
+
+	public ServiceTests()
+	{
+		backend = new BackendServer(store, 0);
+		UiSettingsStore.aead.BackendHost = "localhost";
+		UiSettingsStore.aead.BackendPort = backend.Port;
+		DeviceSession.SetSettings(null);
+	}
+
+	public void Dispose()
+	{
+		backend.Dispose();
+		DeviceSession.SetSettings(null);
+		UiSettingsStore.aead.Reset();
+		Directory.Delete(store, true);
+	}
+
+	[Fact]
+	public void LicenceCheckOpensActivationAndTheBackendRefusesIt()
+	{
+		SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+		DeviceSession.ValidateLicense();
+		Until(() => Application.OpenForms.OfType<LoginForm>().Any());
+		Application.OpenForms.OfType<LoginForm>().ToList().ForEach(form => form.Close());
+		Assert.Equal(ReadingEventArgs.InvalidCredentials, Activation());
+	}
+
+	[Fact]
+	public void WithNoBackendTheLicenceIsNotConfirmed()
+	{
+		backend.Dispose();
+		SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+		DeviceSession.ValidateLicense();
+		Until(() => Application.OpenForms.OfType<LoginForm>().Any());
+		Application.OpenForms.OfType<LoginForm>().ToList().ForEach(form => form.Close());
+		Assert.False(DeviceSession.IsConnected());
+		Assert.Equal(ReadingEventArgs.NotConnected, Activation());
+	}
+
+	/// <summary>
+	/// Help ▸ Proxy settings stores a SOCKS5 proxy with credentials; as at the next start, the link
+	/// is then made through it (MainForm.ApplyProxySettings, then Ping).
+	/// </summary>
+	[Fact]
+	public async Task ProxySettingsAreStoredAndTheLinkGoesThroughTheProxy()
+	{
+		TcpListener proxy = new TcpListener(IPAddress.Loopback, 0);
+		proxy.Start();
+		Task<string> exchange = Task.Run(() => Socks5(proxy));
+		using (ProxySettingsForm form = new ProxySettingsForm())
+		{
+			form.Show();
+			Find<ComboBox>(form, "proxyComboBox").SelectedItem = ProxyConfig.HostWithCredentials;
+			Find<TextBox>(form, "hostTextBox").Text = "localhost";
+			Find<NumericUpDown>(form, "portNumericUpDown").Value = ((IPEndPoint)proxy.LocalEndpoint).Port;
+			Find<TextBox>(form, "usernameTextBox").Text = "user";
+			Find<TextBox>(form, "passwordTextBox").Text = "secret";
+			Find<Button>(form, "okButton").PerformClick();
+			Assert.True(form.SettingsChanged);
+		}
+		Settings stored = new Settings();
+		Assert.Equal(ProxyConfig.HostWithCredentials, stored.Proxy);
+		DeviceSession.SetSettings(new HostCredentialProxy(stored.Host, (int)stored.Port, stored.Username, stored.Password));
+		DeviceSession.Ping();
+		Assert.True(DeviceSession.IsConnected());
+		Assert.Equal("user:secret localhost:" + backend.Port, await exchange);
+		Assert.Equal(ReadingEventArgs.InvalidCredentials, Activation());
+		proxy.Stop();
+	}
+
+	[Fact]
+	public async Task SignInFailsWithNoServiceAndTheAccountStaysSignedOut()
+	{
+		Assert.False(await SignInService.InitializeAsync());
+		Assert.True(DeviceSession.Connect());
+		Assert.False(await SignInService.TrySignInAsync(IntPtr.Zero, true));
+		Assert.False(SignInService.HasCachedResult());
+		using (TestWindow window = new TestWindow())
+		{
+			window.Show();
+			Assert.True(window.Visible);
+		}
+	}
+
+	[Fact]
+	public void UpdateDialogShowsTheBackendsRelease()
+	{
+		Directory.CreateDirectory(Path.Combine(store, "updates"));
+		File.WriteAllBytes(Path.Combine(store, "updates", "1.2.0.0.pkg"), new byte[3072]);
+		File.WriteAllText(Path.Combine(store, "updates", "1.2.0.0.rtf"), @"{\rtf1\ansi Faster sweeps.\par}");
+		using (UpdateProgressForm form = new UpdateProgressForm())
+		{
+			form.Show();
+			Until(() => Controls(form).OfType<Label>().Any(label => label.Text == "1.2.0.0"));
+			Assert.Contains("Faster sweeps.", Controls(form).OfType<RichTextBox>().Single().Text);
+		}
+	}
+
+	/// <summary>
+	/// The backend takes the device's registration and firmware request, and gives the checksum an
+	/// image is flashed with; the flash ends on OperationCompleted.
+	/// </summary>
+	[Fact]
+	public void DeviceCallsReachTheBackendAndAFlashCompletes()
+	{
+		DeviceRegistry.hax(IntPtr.Zero);
+		Until(() => DeviceRegistry.GetDevices().Values.Any(c => c.GetDevice() is SlammerDevice2));
+		DeviceConnection connection = DeviceRegistry.GetDevices().Values.First(c => c.GetDevice() is SlammerDevice2);
+		int logged = DiagnosticsHost.Log2.Entries.Count;
+		DeviceSession.SendDeviceConnected(connection);
+		DeviceSession.SendRequestFirmware(connection);
+		Until(() => DiagnosticsHost.Log2.Entries.Skip(logged).Count(entry => entry.Item2.Contains(" registered: True") || entry.Item2.StartsWith("Newest firmware")) == 2);
+
+		bool? flashed = null;
+		EventHandler<bool> completed = (sender, success) => flashed = success;
+		string image = Path.Combine(store, "image.bin");
+		File.WriteAllBytes(image, Enumerable.Range(0, 700).Select(i => (byte)i).ToArray());
+		DeviceSession.AddOperationCompleted(completed);
+		DeviceSession.FlashFirmware(connection, image);
+		Until(() => flashed != null);
+		DeviceSession.RemoveOperationCompleted(completed);
+		Assert.True(flashed);
+	}
+
+	private static ReadingEventArgs Activation()
+	{
+		ReadingEventArgs? result = null;
+		EventHandler<ReadingEventArgs> received = (sender, e) => result = e;
+		DeviceSession.AddDataReceived(received);
+		DeviceSession.Activate("account", "key");
+		Until(() => result != null);
+		DeviceSession.RemoveDataReceived(received);
+		return result.Value;
+	}
+
+	/// <summary>
+	/// A SOCKS5 proxy for one connection: takes the credentials and the CONNECT, then relays to the
+	/// destination. Returns "user:password host:port".
+	/// </summary>
+	private static string Socks5(TcpListener listener)
+	{
+		NetworkStream client = listener.AcceptTcpClient().GetStream();
+		byte[] buffer = new byte[512];
+		client.Read(buffer, 0, 4);
+		client.Write(new byte[] { 5, 2 }, 0, 2);
+		client.Read(buffer, 0, buffer.Length);
+		string credentials = Encoding.ASCII.GetString(buffer, 2, buffer[1]) + ":" + Encoding.ASCII.GetString(buffer, 3 + buffer[1], buffer[2 + buffer[1]]);
+		client.Write(new byte[] { 1, 0 }, 0, 2);
+		int count = client.Read(buffer, 0, buffer.Length);
+		string host = Encoding.ASCII.GetString(buffer, 5, buffer[4]);
+		int port = buffer[count - 2] << 8 | buffer[count - 1];
+		client.Write(new byte[] { 5, 0, 0, 1, 0, 0, 0, 0, 0, 0 }, 0, 10);
+		NetworkStream server = new TcpClient(host, port).GetStream();
+		client.CopyToAsync(server);
+		server.CopyToAsync(client);
+		return credentials + " " + host + ":" + port;
+	}
+
+	private static T Find<T>(Control parent, string name) where T : Control
+	{
+		return (T)parent.Controls.Find(name, true).Single();
+	}
+
+	private static IEnumerable<Control> Controls(Control parent)
+	{
+		return parent.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Controls(child)));
+	}
+
+	/// <summary>
+	/// Waits, handling this thread's window messages, until done.
+	/// </summary>
+	private static void Until(Func<bool> done, int seconds = 30)
+	{
+		for (DateTime end = DateTime.Now.AddSeconds(seconds); !done(); Thread.Sleep(20))
+		{
+			Assert.True(DateTime.Now < end, "timed out");
+			Application.DoEvents();
+		}
+	}
+}
