@@ -272,7 +272,7 @@ public sealed class MainForm2 : XtraForm
 	}
 
 	/// <summary>
-	/// Shows a run: its row is checked, the views are emptied, then the list gets its captures or
+	/// Shows a run: its row is checked, the views are emptied, the list gets the run's captures and
 	/// the charts its last capture.
 	/// </summary>
 	private void ShowRun(string key)
@@ -281,15 +281,14 @@ public sealed class MainForm2 : XtraForm
 		foreach (TreeListNode node in rowList.Nodes)
 			node.Checked = key.Equals(node.Tag);
 		ForEachView(view => view.BindDataSource());
-		if (dataView == null)
+		if (dataView != null)
 		{
-			ForwardEntryAt(session.GetCaptureGroups().TryGetValue(key, out var group) ? group.Values.LastOrDefault()?.LastOrDefault() : null, -1);
-			return;
+			dataView.StartTreeUpdate();
+			dataView.ClearTree();
+			dataView.ApplyCheckedSelection(rowList.Nodes);
+			dataView.FinishTreeUpdate();
 		}
-		dataView.StartTreeUpdate();
-		dataView.ClearTree();
-		dataView.ApplyCheckedSelection(rowList.Nodes);
-		dataView.FinishTreeUpdate();
+		ForwardEntryAt(session.GetCaptureGroups().TryGetValue(key, out var group) ? group.Values.LastOrDefault()?.LastOrDefault() : null, -1);
 	}
 
 	private void OnRowFocused(object sender, FocusedNodeChangedEventArgs e)

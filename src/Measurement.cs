@@ -35,9 +35,21 @@ public sealed class Measurement<T> where T : struct, IQuantity
 	public void gez(decimal value) => SetMinimum(FromBase((double)value));
 	public void gfa(decimal value) => SetMaximum(FromBase((double)value));
 
-	public bool TryParse(string text, out T value) => UnitHelpers.TryParseQuantity(text ?? string.Empty, out value);
+	public void SetMinimum(decimal value) => SetMinimum(FromBase((double)value));
+	public void SetNominal(decimal value) => SetNominal(FromBase((double)value));
+	public void SetMaximum(decimal value) => SetMaximum(FromBase((double)value));
 
-	public string Format(T value) => UnitHelpers.FormatQuantity(value);
+	/// <summary>
+	/// Parses quantity text ("3.6 V", "3600 mV") to a level in the base unit; false leaves 0.
+	/// </summary>
+	public bool TryParse(string text, out decimal value)
+	{
+		bool parsed = UnitHelpers.TryParseQuantity(text ?? string.Empty, out T quantity);
+		value = parsed ? (decimal)ToBase(quantity) : 0m;
+		return parsed;
+	}
+
+	public string Format(decimal value) => UnitHelpers.FormatQuantity(FromBase((double)value));
 
 	/// <summary>
 	/// The levels are stored as three doubles in the base unit, minimum first.

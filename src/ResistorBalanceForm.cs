@@ -428,18 +428,17 @@ public sealed class ResistorBalanceForm : DevExpress.XtraEditors.XtraForm
         // the table defaults. This way a user edit to either percentage feeds straight into the
         // voltage window. The cells hold formatted strings, so they are parsed back into ratios
         // here.
-        if ( !Ratio.TryParse( ( this.GridLine.Nodes[ 0 ][ StringResolver.GetString( -1079634544 ) ] as string ), System.Globalization.CultureInfo.InvariantCulture, out Ratio resistanceVarianceRatio )
-             || !Ratio.TryParse( ( this.GridLine.Nodes[ 0 ][ StringResolver.GetString( -1079634523 ) ] as string ), System.Globalization.CultureInfo.InvariantCulture, out Ratio resistanceHumidumVarRatio ) )
-            return;
+        Ratio resistanceVarianceRatio   = Ratio.Parse( ( this.GridLine.Nodes[ 0 ][ StringResolver.GetString( -1079634544 ) ] as string ), System.Globalization.CultureInfo.InvariantCulture );
+        Ratio resistanceHumidumVarRatio = Ratio.Parse( ( this.GridLine.Nodes[ 0 ][ StringResolver.GetString( -1079634523 ) ] as string ), System.Globalization.CultureInfo.InvariantCulture );
         // The lower limit uses the first variance and the upper limit uses the second. For
         // example, 12 V with 3 % gives 0.36 V each way.
         double resistanceVarianceData   = this.ExpectedVoltageDrop.Volts * ( resistanceVarianceRatio.Percent / 100d );
-        double resistanceHumidumVar     = this.ExpectedVoltageDrop.Volts * ( resistanceHumidumVarRatio.Percent / 100d );
+        double resistanceHumidumVarData = this.ExpectedVoltageDrop.Volts * ( resistanceHumidumVarRatio.Percent / 100d );
         string nominalVoltageString     = UnitHelpers.FormatQuantity( ElectricPotentialUnit.Volt, this.ExpectedVoltageDrop.Volts, 4 );
         // Rounded to three decimals before formatting. For example, 12 V with 3 % gives 11.64 V
         // here and 12.36 V for the upper limit.
         string minimumResistanceString  = UnitHelpers.FormatQuantity( ElectricPotentialUnit.Volt, Math.Round( this.ExpectedVoltageDrop.Volts - resistanceVarianceData, 3 ), 4 );
-        string maximumResistanceString  = UnitHelpers.FormatQuantity( ElectricPotentialUnit.Volt, Math.Round( this.ExpectedVoltageDrop.Volts + resistanceHumidumVar, 3 ), 4 );
+        string maximumResistanceString  = UnitHelpers.FormatQuantity( ElectricPotentialUnit.Volt, Math.Round( this.ExpectedVoltageDrop.Volts + resistanceHumidumVarData, 3 ), 4 );
         // The public limits are parsed from the same strings written to the label, so callers get
         // exactly the values the user sees.
         this.ExpectedMinimumVoltageLimit = ElectricPotential.Parse( minimumResistanceString, System.Globalization.CultureInfo.InvariantCulture );

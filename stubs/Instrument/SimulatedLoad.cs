@@ -6,9 +6,9 @@ using System;
 internal sealed class SimulatedLoad
 {
 	public const double OpenVoltage = 1.0;
-	public const double R0 = 0.004;
-	public const double R1 = 0.002;
-	public const double C1 = 0.008;
+	public const double R0 = 0.04;
+	public const double R1 = 0.02;
+	public const double C1 = 0.0008;
 	private const double NoiseVolts = 0.0001;
 	private const double NoiseAmperes = 0.002;
 

@@ -1,8 +1,15 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Threading;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Nodes;
 using LibSlammer;
+using SlamminGUI.Slamming;
 using UnitsNet;
 using Xunit;
 
@@ -37,13 +44,25 @@ public class DeviceTests
 			Assert.True(DateTime.Now < end, "timed out");
 	}
 
+	private static IEnumerable<Control> Controls(Control parent)
+	{
+		return parent.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Controls(child)));
+	}
+
+	/// <summary>
+	/// The device list in the session's dock shows the LSP-8A by its name and model code, running
+	/// its firmware (state image 3); the connections read the identity the instruments report.
+	/// </summary>
 	[Fact]
-	public void EachInstrumentIsListedWithItsIdentityVersionAndState()
+	public void TheDeviceListShowsEachInstrumentWithItsIdentifierVersionAndState()
 	{
 		DeviceConnection lsp = Connection(Lsp8A), ad = Connection(LspAd);
-		Assert.Equal(("LSP-8A0001", 64, LSDeviceType.LSP_8, "LSP 3.1", "0001"), (lsp.modelCode, lsp.GetPointerWidth(), lsp.GetDeviceType(), lsp.GetDeviceVersion(), lsp.GetSerialNumber()));
+		TreeList list = Controls(Controls(SequencePanel.Instance).OfType<DeviceTreeView>().Single()).OfType<TreeList>().Single();
+		TreeListNode row = list.FindNodes(node => Equals(node["Version"], "LSP-8A0001")).Single();
+		Assert.Equal(("Simulated LSP-8A", 3), (row["Identifier"], row.StateImageIndex));
+		Assert.Equal((64, LSDeviceType.LSP_8, "LSP 3.1", "0001"), (lsp.GetPointerWidth(), lsp.GetDeviceType(), lsp.GetDeviceVersion(), lsp.GetSerialNumber()));
 		Assert.Equal("LSP-8A Jan-15-2025 12-00-00", lsp.GetDevicePath());
-		Assert.Equal(("LSP-AD0002", 65, LSDeviceType.LSP_AD, LSDeviceType.LSP_AD), (ad.modelCode, ad.GetPointerWidth(), ad.GetDeviceType(), ad.GetDevice().GetDeviceType()));
+		Assert.Equal((65, LSDeviceType.LSP_AD, LSDeviceType.LSP_AD), (ad.GetPointerWidth(), ad.GetDeviceType(), ad.GetDevice().GetDeviceType()));
 	}
 
 	/// <summary>
@@ -68,8 +87,8 @@ public class DeviceTests
 	}
 
 	/// <summary>
-	/// A 5 A step on 1 A for 2 ms: the simulated load is 1 V behind 4 mΩ and 2 mΩ parallel to
-	/// 8 mF, so the voltage rests at 0.994 V and settles at 0.964 V. The capture, 32768 samples,
+	/// A 5 A step on 1 A for 2 ms: the simulated load is 1 V behind 40 mΩ and 20 mΩ parallel to
+	/// 0.8 mF, so the voltage rests at 0.94 V and settles at 0.64 V. The capture, 32768 samples,
 	/// comes in more than one transfer.
 	/// </summary>
 	[Fact]
@@ -91,9 +110,51 @@ public class DeviceTests
 		device.RemoveConfigChangedHandler(captured);
 		DataSeries2[] series = capture.mou(new IBulkProcessor[0]);
 		Assert.Equal(32768, capture.mor());
-		Assert.InRange(series[1][0], 0.9935, 0.9945);
+		Assert.InRange(series[1][0], 0.9395, 0.9405);
 		Assert.InRange(series[0][15000], 5.99, 6.01);
-		Assert.InRange(series[1][15000], 0.9635, 0.9645);
+		Assert.InRange(series[1][15000], 0.6395, 0.6405);
+	}
+
+	/// <summary>
+	/// A channel of the session (a pack of 4.2 V to 3 V, one cell) gets a tab whose CellLimitsPanel
+	/// lists the pack's readings and the cell's, and takes voltage limits: a minimum above the
+	/// nominal is refused, one below it is kept.
+	/// </summary>
+	[Fact]
+	public void AChannelsTabShowsItsReadingsAndEditsItsVoltageLimits()
+	{
+		Connection(Lsp8A);
+		TestSession session = MainForm.Current.session;
+		MemoryStream stream = new MemoryStream();
+		BinaryWriter writer = new BinaryWriter(stream);
+		writer.Write((byte)1);
+		writer.Write("Pack");
+		Array.ForEach(new[] { 4200.0, 3000.0, 8000.0, 0, 0 }, writer.Write);
+		writer.Write(0u);
+		writer.Write(1);
+		Array.ForEach(new uint[] { 0, 1500, 4000, 3900 }, writer.Write);
+		writer.Write((ushort)0);
+		writer.Write(new byte[] { 30, 35 });
+		writer.Write(25u);
+		writer.Write(20000u);
+		Array.ForEach(new[] { 3.0, 3.6, 4.2 }, writer.Write);
+		stream.Position = 0;
+		PowerModuleReading channel = new PowerModuleReading();
+		channel.Read(new BinaryReader(stream), 4);
+		session.GetChannels().Add(channel);
+		SequencePanel.Instance.QueueRefresh();
+		CellLimitsPanel limits = session.GetChannelBindings().Single();
+		TreeList readings = Controls(limits).OfType<TreeList>().Single();
+		Assert.Equal((6, 7), (readings.Nodes.Count, readings.Nodes[5].Nodes.Count));
+		TextEdit minimum = Controls(limits).OfType<TextEdit>().ElementAt(1);
+		minimum.Text = "4 V";
+		Assert.Throws<ArgumentException>(() => limits.ValidateChildren());
+		Assert.Equal(ElectricPotential.FromVolts(3), channel.Tail.GetMinimum());
+		minimum.Text = "3.3 V";
+		Assert.True(limits.ValidateChildren());
+		Assert.Equal(ElectricPotential.FromVolts(3.3), channel.Tail.GetMinimum());
+		session.UnsubscribeChannels();
+		session.GetChannels().Clear();
 	}
 
 	/// <summary>

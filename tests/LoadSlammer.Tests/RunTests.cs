@@ -17,7 +17,7 @@ public class RunTests
 	/// <summary>
 	/// The program's main window with its session, and the simulated LSP-8A (USB id 64) active.
 	/// </summary>
-	private static TestSession Session()
+	internal static TestSession Session()
 	{
 		if (MainForm.Current == null)
 		{
@@ -35,7 +35,7 @@ public class RunTests
 		return session;
 	}
 
-	private static SlamTestSession Add(TestSession session, TestMode mode)
+	internal static SlamTestSession Add(TestSession session, TestMode mode)
 	{
 		SlamTestSession test = session.AddTest(mode.ToString(), mode);
 		test.ApplyDeviceInfo(session.GetActiveDevice());
@@ -52,7 +52,7 @@ public class RunTests
 	/// Starts a run and waits for its end: the current test is set as the run starts and cleared
 	/// by FinishRun, which also unlocks.
 	/// </summary>
-	private static void Run(TestSession session, Action start)
+	internal static void Run(TestSession session, Action start)
 	{
 		start();
 		Until(() => session.GetCurrentTest() == null && !session.IsLocked());

@@ -130,10 +130,17 @@ public class ServiceTests : IDisposable
 		DeviceRegistry.hax(IntPtr.Zero);
 		Until(() => DeviceRegistry.GetDevices().Values.Any(c => c.GetDevice() is SlammerDevice2));
 		DeviceConnection connection = DeviceRegistry.GetDevices().Values.First(c => c.GetDevice() is SlammerDevice2);
-		int logged = DiagnosticsHost.Log2.Entries.Count;
+		List<(LogLevel5, string)> log = DiagnosticsHost.Log2.Entries;
+		int logged = log.Count;
 		DeviceSession.SendDeviceConnected(connection);
 		DeviceSession.SendRequestFirmware(connection);
-		Until(() => DiagnosticsHost.Log2.Entries.Skip(logged).Count(entry => entry.Item2.Contains(" registered: True") || entry.Item2.StartsWith("Newest firmware")) == 2);
+		Until(() =>
+		{
+			lock (log)
+			{
+				return log.Skip(logged).Count(entry => entry.Item2.Contains(" registered: True") || entry.Item2.StartsWith("Newest firmware")) == 2;
+			}
+		});
 
 		bool? flashed = null;
 		EventHandler<bool> completed = (sender, success) => flashed = success;

@@ -16,7 +16,7 @@ using Xunit;
 /// Tests ▸ Test settings and File ▸ Import, driven as a user would: dialogs are answered while they
 /// are open.
 /// </summary>
-[Collection("MainForm")]
+[Collection("program")]
 public class SettingsTests
 {
 	private const string Header = "Name,Device,Mode,Offset,Amplitude,OnTime,OffTime,EdgeTime,Frequency,Duty,CaptureCount";
@@ -24,17 +24,19 @@ public class SettingsTests
 	[Fact]
 	public void EditorEditsARowSavesTheGridAndAppliesTheRowsOpenedBack()
 	{
-		TestSession session = NewSession();
+		TestSession session = Session();
 		session.AddTest("Step", TestMode.Transient);
 		session.AddTest("Pulses", TestMode.PulseTrain);
 		session.AddTest("Sine", TestMode.Impedance);
 		string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
 		string shown = null;
+		// Every row takes the device type chosen above the grid: the session's, else LSP_RS.
+		LSDeviceType device = session.GetPreferedLSDeviceType() == LSDeviceType.Invalid ? LSDeviceType.LSP_RS : session.GetPreferedLSDeviceType();
 		using (TestSettingsForm form = new TestSettingsForm())
 		{
 			GridView view = Field<GridView>(form, "gridView1");
 			Assert.Equal(3, view.RowCount);
-			Assert.All(form.settingsList, row => Assert.Equal(LSDeviceType.LSP_RS, row.Device));
+			Assert.All(form.settingsList, row => Assert.Equal(device, row.Device));
 
 			// The first row's delay is typed in the edit form, shown back in its unit and confirmed.
 			Answer(dialog =>
@@ -54,7 +56,7 @@ public class SettingsTests
 			Call(form, "barButtonItem_Save_ItemClick");
 			string[] lines = File.ReadAllLines(file);
 			Assert.Equal(Header, lines[0]);
-			Assert.Equal(new[] { "Step,LSP_RS,Transient", "Pulses,LSP_RS,PulseTrain", "Sine,LSP_RS,Impedance" }, lines.Skip(1).Select(l => string.Join(",", l.Split(',').Take(3))));
+			Assert.Equal(new[] { $"Step,{device},Transient", $"Pulses,{device},PulseTrain", $"Sine,{device},Impedance" }, lines.Skip(1).Select(l => string.Join(",", l.Split(',').Take(3))));
 
 			Answer(dialog => AnswerFileDialog(dialog, file));
 			Call(form, "barButtonItem_Open_ItemClick");
@@ -65,20 +67,20 @@ public class SettingsTests
 
 		// Rows read from a file have no ID, so they replace the old tests as new ones.
 		Assert.Equal(new[] { "Step", "Pulses", "Sine" }, session.GetTests().Select(t => t.GetSessionName()));
-		SweepController step = (SweepController)session.GetTests()[0].GetOrCreateDeviceTest(TestMode.Transient, LSDeviceType.LSP_RS);
+		SweepController step = (SweepController)session.GetTests()[0].GetOrCreateDeviceTest(TestMode.Transient, device);
 		Assert.Equal(2, step.GetDelayTime().GetValue().Milliseconds, 6);
 	}
 
 	[Fact]
 	public void ImportedCsvBuildsTheTestsItLists()
 	{
-		TestSession session = NewSession();
+		TestSession session = Session();
 		ImportCsv(
 			"Step,LSP_8,Transient,0.5 A,5 A,1 ms,1.5 ms,2 µs,,,100",
 			"Pulses,LSP_40,PulseTrain,1 A,2 A,2.4 ms,,,10 kHz,50 %,20",
 			"Sine,LSP_8,Impedance,1.5 A,2 A,,,,1 kHz,,");
 
-		Assert.Equal(new[] { TestMode.Transient, TestMode.PulseTrain, TestMode.Impedance }, session.GetTests().Select(t => t.GetTestMode()));
+		Assert.Equal(new[] { TestMode.Transient, TestMode.PulseTrain, TestMode.Impedance }, session.GetTests().Select(t => t.GetTestMode()).ToArray());
 		SweepController step = (SweepController)session.GetTests()[0].GetOrCreateDeviceTest(TestMode.Transient, LSDeviceType.LSP_8);
 		Assert.Equal(5, step.CurrentSweep().GetValue().Amperes, 6);
 		Assert.Equal(0.5, step.CurrentBaseline().GetValue().Amperes, 6);
@@ -97,7 +99,7 @@ public class SettingsTests
 	[InlineData("Bad,LSP_99,Delay,,,1 ms,,,,,")]
 	public void ImportedCsvReportsAnUnknownModeOrDeviceAndKeepsTheRowsBefore(string row)
 	{
-		TestSession session = NewSession();
+		TestSession session = Session();
 		int logged = DiagnosticsHost.Log2.Entries.Count;
 		ImportCsv("Wait,LSP_8,Delay,,,1 ms,,,,,", row);
 
@@ -106,48 +108,47 @@ public class SettingsTests
 	}
 
 	/// <summary>
-	/// The hidden XPath selects no rows of the table, so the rows are appended the way
-	/// LoadMeasurements appends them before one is chosen.
+	/// The hidden XPath selects no row of the table, so the rows are appended the way
+	/// LoadMeasurements appends them (the reading as the node's tag) before one is chosen. The
+	/// parameter table behind the brush period and the voltage limits is keyed by hidden
+	/// designations, so only the currents come through.
 	/// </summary>
 	[Fact]
 	public void ImportedXmlTableRowBecomesATransientTestWithItsCurrents()
 	{
-		NewSession();
+		Session();
 		MainForm main = MainForm.Current;
 		string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
 		File.WriteAllText(file, "<Table><Row/><Row/></Table>");
-		ResistorBalanceForm balance = null;
 		Answer(dialog => AnswerFileDialog(dialog, file), dialog =>
 		{
-			balance = (ResistorBalanceForm)dialog;
-			TreeList rows = Field<TreeList>(balance, "gridTypes");
+			TreeList rows = Field<TreeList>(dialog, "gridTypes");
 			Assert.Equal(0, rows.Nodes.Count);
-			rows.AppendNode(new object[] { "" }, null, Reading(12, total: 2.5, phaseC: 0.5, output: 1));
-			rows.AppendNode(new object[] { "" }, null, Reading(12, total: 4, phaseC: 1, output: 0));
+			rows.AppendNode(new object[] { "R1" }, null, Reading("R1", 12, total: 2.5, phaseC: 0.5, output: 1));
+			rows.AppendNode(new object[] { "R2" }, null, Reading("R2", 12, total: 4, phaseC: 1, output: 0));
 			rows.Nodes[0].Checked = true;
-			Call(balance, "btnAccept_Click");
+			Call(dialog, "btnAccept_Click");
 		});
 		Call(main, "ImportClick");
 		File.Delete(file);
 
-		Assert.Equal(2, balance.SumDifferenceCurrent.Amperes, 6);
-		Assert.Equal(0.5, balance.SumInputCurrent.Amperes, 6);
-		// 2 A at the table's 100 A/µs gives 20 ns.
-		Assert.Equal(20, balance.aiab.Nanoseconds, 6);
-		Assert.Equal(12, main.session.GetChannels().Single().Tail.GetNominal().Volts, 6);
+		Assert.Single(main.session.GetChannels());
 		SlamTestSession test = main.session.GetTests().Single();
+		Assert.Equal("R1", test.GetSessionName());
 		Assert.Equal(TestMode.Transient, test.GetTestMode());
-		SweepController transient = (SweepController)test.GetOrCreateDeviceTest(TestMode.Transient, LSDeviceType.LSP_200);
+		// 2 A with 0.5 A input fits the 8 A module's range but not the 200 A one's (2 A to 200 A).
+		Assert.False(test.TryGetDeviceTest(LSDeviceType.LSP_200, out _));
+		Assert.True(test.TryGetDeviceTest(LSDeviceType.LSP_8, out IDeviceConnection device));
+		SweepController transient = (SweepController)device;
 		Assert.Equal(2, transient.CurrentSweep().GetValue().Amperes, 6);
 		Assert.Equal(0.5, transient.CurrentBaseline().GetValue().Amperes, 6);
-		Assert.Equal(20, transient.GetPulseDurationSweep().GetValue().Nanoseconds, 6);
 	}
 
-	private static ElectricalReading Reading(double volts, double total, double phaseC, double output)
+	private static ElectricalReading Reading(string designation, double volts, double total, double phaseC, double output)
 	{
 		return new ElectricalReading
 		{
-			Designation = string.Empty,
+			Designation = designation,
 			VoltageDrop = ElectricPotential.FromVolts(volts),
 			TotalCurrent = ElectricCurrent.FromAmperes(total),
 			CurrentPhaseC = ElectricCurrent.FromAmperes(phaseC),
@@ -171,11 +172,18 @@ public class SettingsTests
 		File.Delete(file);
 	}
 
-	private static TestSession NewSession()
+	/// <summary>
+	/// The program's main window and its session, with no tests.
+	/// </summary>
+	private static TestSession Session()
 	{
-		MainForm main = MainForm.Current ?? new MainForm();
-		main.session = new TestSession(false);
-		return main.session;
+		if (MainForm.Current == null)
+		{
+			new MainForm();
+			MainForm.Current.session.Initialize();
+		}
+		MainForm.Current.session.GetTests().Clear();
+		return MainForm.Current.session;
 	}
 
 	/// <summary>
