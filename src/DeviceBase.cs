@@ -226,9 +226,16 @@ public abstract class DeviceBase : IDisposable
 			if (disposed)
 				return;
 			Logger.IgnoreException(ex);
-			OnClientDisconnect();
-			if (!reconnectEventSuppress)
-				disconnected?.Invoke(this, EventArgs.Empty);
+			try
+			{
+				OnClientDisconnect();
+				if (!reconnectEventSuppress)
+					disconnected?.Invoke(this, EventArgs.Empty);
+			}
+			catch (Exception handlerException)
+			{
+				Logger.LogException(handlerException);
+			}
 		}
 	}
 

@@ -371,7 +371,7 @@ public sealed class ImpedanceTreeView : XtraUserControl, IDataView
                 // "index" goes up once per capture in the group, so each capture gets its own
                 // numbered sample file in the same folder as the parameter file, numbered from 0
                 // in group order.
-                var filePathText = Path.Combine(folder, string.Format(StringResolver.GetString(-1079654065),
+                var filePathText = Path.Combine(folder, string.Format(StringResolver.GetString(-1079654065).PadLeft(1, '_'),
                     fileName, index++, extension));
 
                 using(var fileWriter = new CsvWriter(File.CreateText(filePathText), CultureInfo.CurrentCulture, false))

@@ -162,9 +162,8 @@ public sealed class LogViewerControl : XtraUserControl, IChartForm
 
     private void OnWordWrapClick(object sender, ItemClickEventArgs e)
     {
-        // The check button is flipped here by hand and word wrap is then set from its state, so
-        // the two stay in step.
-        wordWrapButtonItem.Down = !wordWrapButtonItem.Down;
+        // The check button has already flipped itself on the click; word wrap is set from its
+        // state, so the two stay in step.
         logMemoEdit.Properties.WordWrap = wordWrapButtonItem.Down;
     }
 

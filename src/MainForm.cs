@@ -946,7 +946,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 
 	private void HelpClick(object sender, ItemClickEventArgs e)
 	{
-		Process.Start(StringResolver.GetString(-1079626127));
+		if (StringResolver.GetString(-1079626127) is { Length: > 0 } target) Process.Start(target);
 	}
 
 	private void AboutClick(object sender, ItemClickEventArgs e)

@@ -162,6 +162,14 @@ public sealed class MainForm2 : XtraForm
 		if (activeView == null || viewMode != session.GetTestMode())
 			BuildViews(session.GetTestMode());
 		ForEachView(view => view.HandleVoltage(session.GetVoltageLevels()));
+		PlotPlan();
+	}
+
+	/// <summary>
+	/// The planned current of a Transient test: baseline, then the step for the delay time.
+	/// </summary>
+	private void PlotPlan()
+	{
 		if (activeView is ChartPanel chart && session.GetCurrentDevice() is SweepController plan)
 			chart.PlotCurrentCurve(ElectricCurrent.Zero, plan.GetCurrentValue(), plan.GetPulseDurationSweep().GetValue(), plan.CurrentSweep().GetValue(), plan.GetDelayValue());
 	}
@@ -231,7 +239,8 @@ public sealed class MainForm2 : XtraForm
 		if (dataView is Control list)
 		{
 			list.Dock = DockStyle.Left;
-			pageSplit.Panel1.Controls.Add(list);
+			list.Width = splitContainer.Panel1.Width / 3;
+			splitContainer.Panel1.Controls.Add(list);
 		}
 		if (detailView != activeView)
 			pageSplit.Panel2.Controls.Add((Control)detailView);
@@ -272,8 +281,8 @@ public sealed class MainForm2 : XtraForm
 	}
 
 	/// <summary>
-	/// Shows a run: its row is checked, the views are emptied, the list gets the run's captures and
-	/// the charts its last capture.
+	/// Shows a run: its row is checked, the views are emptied, then get the plan, the run's captures
+	/// in the list and its last capture in the charts.
 	/// </summary>
 	private void ShowRun(string key)
 	{
@@ -281,6 +290,7 @@ public sealed class MainForm2 : XtraForm
 		foreach (TreeListNode node in rowList.Nodes)
 			node.Checked = key.Equals(node.Tag);
 		ForEachView(view => view.BindDataSource());
+		PlotPlan();
 		if (dataView != null)
 		{
 			dataView.StartTreeUpdate();
@@ -361,11 +371,11 @@ public sealed class MainForm2 : XtraForm
 		// 
 		pageSplit.Dock = DockStyle.Fill;
 		pageSplit.Name = "pageSplit";
-		pageSplit.SplitterPosition = 600;
+		pageSplit.Resize += (sender, e) => pageSplit.SplitterPosition = pageSplit.Width / 2;
 		// 
 		// rowList
 		// 
-		rowList.Columns.AddRange(Enumerable.Range(0, 6).Select(index => new TreeListColumn { FieldName = index.ToString(), Visible = true, VisibleIndex = index }).ToArray());
+		rowList.Columns.AddRange(Enumerable.Range(0, 6).Select(index => new TreeListColumn { Visible = true, VisibleIndex = index }).ToArray());
 		rowList.Dock = DockStyle.Fill;
 		rowList.Name = "rowList";
 		rowList.OptionsBehavior.Editable = false;

@@ -18,7 +18,7 @@ public class SliderControl : Control
 
     public SliderControl()
     {
-        this.SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.SupportsTransparentBackColor, true);
+        this.SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.SupportsTransparentBackColor, true);
     }
 
     public event EventHandler ValueChanged;
@@ -91,7 +91,17 @@ public class SliderControl : Control
         this.ValueChanged?.Invoke(this, EventArgs.Empty);
     }
 
-    private Rectangle Track => new Rectangle(this.PadSize.Width / 2, 2, Math.Max(1, this.Width - this.PadSize.Width), Math.Min(this.TrackHeight, Math.Max(4, this.Height / 3)));
+    /// <summary>
+    /// The track runs across the middle of the control, with the ticks and their labels below it.
+    /// </summary>
+    private Rectangle Track
+    {
+        get
+        {
+            int height = Math.Min(this.TrackHeight, Math.Max(4, this.Height / 3));
+            return new Rectangle(this.PadSize.Width / 2, (this.Height - height) / 2, Math.Max(1, this.Width - this.PadSize.Width), height);
+        }
+    }
 
     /// <summary>
     /// Where a value sits on the scale, from 0 at Minimum to 1 at Maximum.
@@ -105,13 +115,21 @@ public class SliderControl : Control
         return double.IsNaN(fraction) ? 0 : Math.Max(0, Math.Min(1, fraction));
     }
 
-    private decimal ValueAt(int x)
+    /// <summary>
+    /// The value of the scale at a point of the track, rounded to DecimalPlaces.
+    /// </summary>
+    private decimal ScaleAt(int x)
     {
         double min = (double) this.Minimum, max = (double) this.Maximum;
         double fraction = Math.Max(0, Math.Min(1, (x - this.Track.Left) / (double) this.Track.Width));
         double value = this.Logarithmic && min > 0 ? min * Math.Pow(max / min, fraction) : min + fraction * (max - min);
-        decimal result = Math.Round((decimal) value, Math.Max(0, Math.Min(28, this.DecimalPlaces)));
-        return this.ShowRegions ? Math.Max(this.AllowedRegionMin, Math.Min(this.AllowedRegionMax, result)) : result;
+        return Math.Round((decimal) value, Math.Max(0, Math.Min(28, this.DecimalPlaces)));
+    }
+
+    private decimal ValueAt(int x)
+    {
+        decimal value = this.ScaleAt(x);
+        return this.ShowRegions ? Math.Max(this.AllowedRegionMin, Math.Min(this.AllowedRegionMax, value)) : value;
     }
 
     private int PositionOf(decimal value) => this.Track.Left + (int) Math.Round(this.Fraction(value) * this.Track.Width);
@@ -143,9 +161,10 @@ public class SliderControl : Control
                 e.Graphics.FillRectangle(pin, x - this.PadSize.Width / 2, track.Top, this.PadSize.Width, track.Height);
             }
 
-            // Major ticks split the scale evenly and carry the formatted value; minor ticks sit
-            // between them.
+            // Major ticks split the scale evenly and carry the formatted value where it has room;
+            // minor ticks sit between them.
             int majors = Math.Max(1, (int) this.MajorTickCount), minors = Math.Max(0, (int) this.MinorTickCount);
+            float labelEnd = float.MinValue;
             for (int i = 0; this.ShowTicks && i <= majors * (minors + 1); i++)
             {
                 int x = track.Left + track.Width * i / (majors * (minors + 1));
@@ -153,9 +172,14 @@ public class SliderControl : Control
                 e.Graphics.DrawLine(tick, x, track.Bottom + 1, x, track.Bottom + (major ? 6 : 3));
                 if (major && this.ShowTickLabels && this.ValueFormatter != null)
                 {
-                    string label = this.ValueFormatter(this.ValueAt(x));
+                    string label = this.ValueFormatter(this.ScaleAt(x));
                     SizeF size = e.Graphics.MeasureString(label, font);
-                    e.Graphics.DrawString(label, font, text, Math.Max(0, Math.Min(this.Width - size.Width, x - size.Width / 2)), track.Bottom + 7);
+                    float left = Math.Max(0, Math.Min(this.Width - size.Width, x - size.Width / 2));
+                    if (left > labelEnd)
+                    {
+                        e.Graphics.DrawString(label, font, text, left, track.Bottom + 7);
+                        labelEnd = left + size.Width;
+                    }
                 }
             }
         }

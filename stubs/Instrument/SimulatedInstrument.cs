@@ -178,9 +178,9 @@ public sealed class SimulatedInstrument
 				else
 					LspAd(link, command, reader, length - 1);
 			}
-			catch (EndOfStreamException)
+			catch (Exception)
 			{
-				// A packet too short for its command is dropped.
+				// A packet the device cannot make sense of is dropped.
 			}
 		}
 	}

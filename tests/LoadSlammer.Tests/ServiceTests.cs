@@ -66,11 +66,12 @@ public class ServiceTests : IDisposable
 	/// is then made through it (MainForm.ApplyProxySettings, then Ping).
 	/// </summary>
 	[Fact]
-	public async Task ProxySettingsAreStoredAndTheLinkGoesThroughTheProxy()
+	public void ProxySettingsAreStoredAndTheLinkGoesThroughTheProxy()
 	{
 		TcpListener proxy = new TcpListener(IPAddress.Loopback, 0);
 		proxy.Start();
-		Task<string> exchange = Task.Run(() => Socks5(proxy));
+		string exchange = null;
+		new Thread(() => exchange = Socks5(proxy)) { IsBackground = true }.Start();
 		using (ProxySettingsForm form = new ProxySettingsForm())
 		{
 			form.Show();
@@ -87,7 +88,8 @@ public class ServiceTests : IDisposable
 		DeviceSession.SetSettings(new HostCredentialProxy(stored.Host, (int)stored.Port, stored.Username, stored.Password));
 		DeviceSession.Ping();
 		Assert.True(DeviceSession.IsConnected());
-		Assert.Equal("user:secret localhost:" + backend.Port, await exchange);
+		Until(() => exchange != null);
+		Assert.Equal("user:secret localhost:" + backend.Port, exchange);
 		Assert.Equal(ReadingEventArgs.InvalidCredentials, Activation());
 		proxy.Stop();
 	}

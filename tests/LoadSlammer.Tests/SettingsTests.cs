@@ -173,7 +173,7 @@ public class SettingsTests
 	}
 
 	/// <summary>
-	/// The program's main window and its session, with no tests.
+	/// The program's main window and its session, with no tests; made as RunTests makes it.
 	/// </summary>
 	private static TestSession Session()
 	{
@@ -181,6 +181,7 @@ public class SettingsTests
 		{
 			new MainForm();
 			MainForm.Current.session.Initialize();
+			DeviceRegistry.hax(IntPtr.Zero);
 		}
 		MainForm.Current.session.GetTests().Clear();
 		return MainForm.Current.session;
