@@ -16,7 +16,7 @@ internal static class DeviceSession
 	private static ConnectionBase settings;
 	private static Socket socket;
 	private static NetworkStream stream;
-	private static SynchronizationContext licenseContext;
+	private static SynchronizationContext uiContext;
 	private static string activatingAccount;
 	private static string activatingKey;
 	private static DeviceConnection flashConnection;
@@ -125,7 +125,7 @@ internal static class DeviceSession
 	/// </summary>
 	public static void ValidateLicense()
 	{
-		licenseContext = SynchronizationContext.Current;
+		uiContext = SynchronizationContext.Current;
 		if (!Send(DeviceCommand.CheckPassword, packet =>
 		{
 			packet.WriteString(UiSettingsStore.aead.LicenseAccount);
@@ -137,10 +137,12 @@ internal static class DeviceSession
 	}
 
 	/// <summary>
-	/// The backend's answer arrives on DataReceived; a licence it confirms is kept for ValidateLicense.
+	/// The backend's answer arrives on DataReceived, on the calling UI thread; a licence it confirms
+	/// is kept for ValidateLicense.
 	/// </summary>
 	public static void Activate(string account, string key)
 	{
+		uiContext = SynchronizationContext.Current;
 		activatingAccount = account;
 		activatingKey = key;
 		if (!Send(DeviceCommand.Activate, packet =>
@@ -319,7 +321,7 @@ internal static class DeviceSession
 				UiSettingsStore.aead.LicenseKey = activatingKey;
 				UiSettingsStore.aead.Save();
 			}
-			DataReceived?.Invoke(null, result);
+			(uiContext ?? new SynchronizationContext()).Post(state => DataReceived?.Invoke(null, result), null);
 			break;
 		case DeviceCommand.SyncToken:
 			CommandResponded?.Invoke(null, RecordState.FromSource(reader));
@@ -349,7 +351,7 @@ internal static class DeviceSession
 	{
 		if (result != ReadingEventArgs.Success)
 		{
-			licenseContext?.Post(state => new LoginForm().Show(), null);
+			uiContext?.Post(state => new LoginForm().Show(), null);
 		}
 	}
 

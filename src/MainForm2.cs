@@ -55,6 +55,9 @@ public sealed class MainForm2 : XtraForm
 	/// </summary>
 	public Control ActivePanel => activeView as Control;
 
+	/// <summary>
+	/// The PulseTrain test's voltage chart (both of its views), emptied as a run starts.
+	/// </summary>
 	public ElectricPotentialChart MagnitudeView => activeView as ElectricPotentialChart;
 
 	public ElectricPotentialChart PhaseView => detailView as ElectricPotentialChart;

@@ -90,13 +90,13 @@ public sealed class MeasurementController : ControllerBase
 					string text3;
 					if (GetDevice().GetFrequency().__n89bcaf20bb1b3aa7f5de26da())
 					{
-						string lower = UnitHelpers.FormatQuantity(FrequencyUnit.Kilohertz, GetDevice().GetFrequency().pup().Hertz, 4);
-						string upper = UnitHelpers.FormatQuantity(FrequencyUnit.Kilohertz, GetDevice().GetFrequency().put().Hertz, 4);
+						string lower = UnitHelpers.FormatQuantity(FrequencyUnit.Kilohertz, GetDevice().GetFrequency().pup().Kilohertz, 4);
+						string upper = UnitHelpers.FormatQuantity(FrequencyUnit.Kilohertz, GetDevice().GetFrequency().put().Kilohertz, 4);
 						text3 = lower + StringResolver.GetString(-1079747331) + upper;
 					}
 					else
 					{
-						text3 = UnitHelpers.FormatQuantity(FrequencyUnit.Kilohertz, GetDevice().GetFrequency().uqd().Hertz, 4);
+						text3 = UnitHelpers.FormatQuantity(FrequencyUnit.Kilohertz, GetDevice().GetFrequency().uqd().Kilohertz, 4);
 					}
 					Session.TestForm?.activeView.BindDataSource();
 					Session.TestForm?.detailView.BindDataSource();

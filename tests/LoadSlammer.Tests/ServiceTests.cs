@@ -42,23 +42,15 @@ public class ServiceTests : IDisposable
 	[Fact]
 	public void LicenceCheckOpensActivationAndTheBackendRefusesIt()
 	{
-		SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-		DeviceSession.ValidateLicense();
-		Until(() => Application.OpenForms.OfType<LoginForm>().Any());
-		Application.OpenForms.OfType<LoginForm>().ToList().ForEach(form => form.Close());
-		Assert.Equal(ReadingEventArgs.InvalidCredentials, Activation());
+		Assert.Equal(ReadingEventArgs.InvalidCredentials, ActivationAtStart());
 	}
 
 	[Fact]
-	public void WithNoBackendTheLicenceIsNotConfirmed()
+	public void WithNoBackendTheLicenceIsNotConfirmedNorActivated()
 	{
 		backend.Dispose();
-		SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-		DeviceSession.ValidateLicense();
-		Until(() => Application.OpenForms.OfType<LoginForm>().Any());
-		Application.OpenForms.OfType<LoginForm>().ToList().ForEach(form => form.Close());
+		Assert.Equal(ReadingEventArgs.NotConnected, ActivationAtStart());
 		Assert.False(DeviceSession.IsConnected());
-		Assert.Equal(ReadingEventArgs.NotConnected, Activation());
 	}
 
 	/// <summary>
@@ -90,7 +82,7 @@ public class ServiceTests : IDisposable
 		Assert.True(DeviceSession.IsConnected());
 		Until(() => exchange != null);
 		Assert.Equal("user:secret localhost:" + backend.Port, exchange);
-		Assert.Equal(ReadingEventArgs.InvalidCredentials, Activation());
+		Assert.Equal(ReadingEventArgs.InvalidCredentials, Activation(() => DeviceSession.Activate("account", "key")));
 		proxy.Stop();
 	}
 
@@ -119,6 +111,7 @@ public class ServiceTests : IDisposable
 			form.Show();
 			Until(() => Controls(form).OfType<Label>().Any(label => label.Text == "1.2.0.0"));
 			Assert.Contains("Faster sweeps.", Controls(form).OfType<RichTextBox>().Single().Text);
+			form.Close();
 		}
 	}
 
@@ -155,15 +148,69 @@ public class ServiceTests : IDisposable
 		Assert.True(flashed);
 	}
 
-	private static ReadingEventArgs Activation()
+	/// <summary>
+	/// The start's licence check, as in MainForm's constructor, then OK on the activation dialog it
+	/// opens: the answer is shown in a message box and the dialog stays open.
+	/// </summary>
+	private static ReadingEventArgs ActivationAtStart()
+	{
+		SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+		DeviceSession.ValidateLicense();
+		LoginForm login = null;
+		Until(() => (login = OpenForms().OfType<LoginForm>().FirstOrDefault(form => !form.InvokeRequired)) != null);
+		int messages = 0;
+		ReadingEventArgs result = Activation(() => login.AcceptButton.PerformClick(), () => messages++);
+		Assert.True(messages > 0 && login.Visible);
+		login.Close();
+		return result;
+	}
+
+	/// <summary>
+	/// The answer DataReceived gives to activate. Activation dialogs open in this test process
+	/// (MainForm's constructor opens one) show it in a message box, closed here as it opens.
+	/// </summary>
+	private static ReadingEventArgs Activation(Action activate, Action shown = null)
 	{
 		ReadingEventArgs? result = null;
 		EventHandler<ReadingEventArgs> received = (sender, e) => result = e;
 		DeviceSession.AddDataReceived(received);
-		DeviceSession.Activate("account", "key");
+		new Thread(() =>
+		{
+			for (; result == null; Thread.Sleep(20))
+			{
+				foreach (Form box in OpenForms().Where(form => form.GetType().Name == "MessageBoxForm"))
+				{
+					try
+					{
+						box.Invoke(new Action(box.Close));
+						shown?.Invoke();
+					}
+					catch (InvalidOperationException)
+					{
+						// Closed meanwhile.
+					}
+				}
+			}
+		}) { IsBackground = true }.Start();
+		activate();
 		Until(() => result != null);
 		DeviceSession.RemoveDataReceived(received);
 		return result.Value;
+	}
+
+	/// <summary>
+	/// The open forms of every thread, read again if another thread changes them meanwhile.
+	/// </summary>
+	private static List<Form> OpenForms()
+	{
+		try
+		{
+			return Application.OpenForms.Cast<Form>().ToList();
+		}
+		catch (InvalidOperationException)
+		{
+			return new List<Form>();
+		}
 	}
 
 	/// <summary>

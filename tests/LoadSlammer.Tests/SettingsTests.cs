@@ -188,7 +188,8 @@ public class SettingsTests
 	}
 
 	/// <summary>
-	/// Answers the modal dialogs opened next, in order, once each is open.
+	/// Answers the modal dialogs opened next, in order, once each is open. A message box on the way
+	/// (unsaved changes to drop) takes its default button; an answer that fails closes its dialog.
 	/// </summary>
 	private static void Answer(params Action<Form>[] answers)
 	{
@@ -202,10 +203,23 @@ public class SettingsTests
 			{
 				return;
 			}
-			pending.Dequeue()(dialog);
-			if (pending.Count == 0)
+			if (dialog.GetType().DeclaringType == typeof(MessageBox))
+			{
+				dialog.AcceptButton.PerformClick();
+				return;
+			}
+			if (pending.Count == 1)
 			{
 				timer.Dispose();
+			}
+			try
+			{
+				pending.Dequeue()(dialog);
+			}
+			catch
+			{
+				dialog.Close();
+				throw;
 			}
 		};
 		timer.Start();

@@ -24,15 +24,23 @@ public class ViewTests
 	private static ChartControl Chart(object view, string name = null) => Find<ChartControl>((Control)view).First(chart => name == null || chart.Name == name);
 
 	/// <summary>
-	/// A test of the mode, its tab opened, run to its end; the queued rows are then flushed.
+	/// A test of the mode on the simulated instrument, with its tab open.
+	/// </summary>
+	private static SlamTestSession Open(TestMode mode)
+	{
+		SlamTestSession test = RunTests.Add(RunTests.Session(), mode);
+		test.EnsureForm();
+		return test;
+	}
+
+	/// <summary>
+	/// The test is run to its end; the queued rows are then flushed.
 	/// </summary>
 	private static SlamTestSession RunWithTab(TestMode mode, Action<IDeviceConnection> settings)
 	{
-		TestSession session = RunTests.Session();
-		SlamTestSession test = RunTests.Add(session, mode);
+		SlamTestSession test = Open(mode);
 		settings(test.GetCurrentDevice());
-		test.EnsureForm();
-		RunTests.Run(session, session.StartRun);
+		RunTests.Run(MainForm.Current.session, MainForm.Current.session.StartRun);
 		test.TestForm.fdb();
 		return test;
 	}
@@ -113,9 +121,7 @@ public class ViewTests
 	[Fact]
 	public void ClosingTheTabClosesTheFormAndOpenMakesANewOne()
 	{
-		TestSession session = RunTests.Session();
-		SlamTestSession test = RunTests.Add(session, TestMode.Transient);
-		test.EnsureForm();
+		SlamTestSession test = Open(TestMode.Transient);
 		MainForm2 form = test.TestForm;
 		Assert.NotEqual(IntPtr.Zero, form.Handle);
 		form.Close();
@@ -128,9 +134,7 @@ public class ViewTests
 	[Fact]
 	public void BrowsingAnOlderRunKeepsItShownWhileNewRunsArrive()
 	{
-		TestSession session = RunTests.Session();
-		SlamTestSession test = RunTests.Add(session, TestMode.Transient);
-		test.EnsureForm();
+		SlamTestSession test = Open(TestMode.Transient);
 		MainForm2 form = test.TestForm;
 		form.fco(new object[] { "first" }, "first");
 		form.fdb();
