@@ -62,6 +62,7 @@ public partial class QuantitySlider<T> : XtraUserControl, ISettingsAccessor wher
             // getter yields null here.
             this.quantityInfo = (UnitsNet.QuantityInfo) _quantityProperty.GetMethod?.Invoke(null, null);
         }
+        // An empty hidden name finds no property; a quantity's own QuantityInfo is the same info.
         this.quantityInfo ??= (default(T) as IQuantity)?.QuantityInfo;
 
         // The value slider labels its ticks with the quantity's unit formatting.
