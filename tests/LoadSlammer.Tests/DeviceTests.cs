@@ -23,25 +23,13 @@ public class DeviceTests
 	private const string Lsp8A = "sim:lsp-8a0001", LspAd = "sim:lsp-ad0002";
 
 	/// <summary>
-	/// The connection at the path once its device runs its firmware; the program's window and
-	/// session come first, and the bus is looked at.
+	/// The connection at the path once its device runs its firmware, once the bus is looked at.
 	/// </summary>
 	private static DeviceConnection Connection(string path)
 	{
-		if (MainForm.Current == null)
-		{
-			new MainForm();
-			MainForm.Current.session.Initialize();
-		}
 		DeviceRegistry.hax(IntPtr.Zero);
-		Until(() => DeviceRegistry.GetDevices().TryGetValue(path, out DeviceConnection found) && found.GetState() == ConnectionState.Firmware);
+		TestProgram.Until(() => DeviceRegistry.GetDevices().TryGetValue(path, out DeviceConnection found) && found.GetState() == ConnectionState.Firmware);
 		return DeviceRegistry.GetDevices()[path];
-	}
-
-	private static void Until(Func<bool> done, int seconds = 30)
-	{
-		for (DateTime end = DateTime.Now.AddSeconds(seconds); !done(); Thread.Sleep(50))
-			Assert.True(DateTime.Now < end, "timed out");
 	}
 
 	private static IEnumerable<Control> Controls(Control parent)
@@ -56,13 +44,16 @@ public class DeviceTests
 	[Fact]
 	public void TheDeviceListShowsEachInstrumentWithItsIdentifierVersionAndState()
 	{
-		DeviceConnection lsp = Connection(Lsp8A), ad = Connection(LspAd);
-		TreeList list = Controls(Controls(SequencePanel.Instance).OfType<DeviceTreeView>().Single()).OfType<TreeList>().Single();
-		TreeListNode row = list.FindNodes(node => Equals(node["Version"], "LSP-8A0001")).Single();
-		Assert.Equal(("Simulated LSP-8A", 3), (row["Identifier"], row.StateImageIndex));
-		Assert.Equal((64, LSDeviceType.LSP_8, "LSP 3.1", "0001"), (lsp.GetPointerWidth(), lsp.GetDeviceType(), lsp.GetDeviceVersion(), lsp.GetSerialNumber()));
-		Assert.Equal("LSP-8A Jan-15-2025 12-00-00", lsp.GetDevicePath());
-		Assert.Equal((65, LSDeviceType.LSP_AD, LSDeviceType.LSP_AD), (ad.GetPointerWidth(), ad.GetDeviceType(), ad.GetDevice().GetDeviceType()));
+		TestProgram.Run(() =>
+		{
+			DeviceConnection lsp = Connection(Lsp8A), ad = Connection(LspAd);
+			TreeList list = Controls(Controls(SequencePanel.Instance).OfType<DeviceTreeView>().Single()).OfType<TreeList>().Single();
+			TreeListNode row = list.FindNodes(node => Equals(node["Version"], "LSP-8A0001")).Single();
+			Assert.Equal(("Simulated LSP-8A", 3), (row["Identifier"], row.StateImageIndex));
+			Assert.Equal((64, LSDeviceType.LSP_8, "LSP 3.1", "0001"), (lsp.GetPointerWidth(), lsp.GetDeviceType(), lsp.GetDeviceVersion(), lsp.GetSerialNumber()));
+			Assert.Equal("LSP-8A Jan-15-2025 12-00-00", lsp.GetDevicePath());
+			Assert.Equal((65, LSDeviceType.LSP_AD, LSDeviceType.LSP_AD), (ad.GetPointerWidth(), ad.GetDeviceType(), ad.GetDevice().GetDeviceType()));
+		});
 	}
 
 	/// <summary>
@@ -72,18 +63,21 @@ public class DeviceTests
 	[Fact]
 	public void ActivatingAnInstrumentGivesTheTestsItsRangesAndRefusesAnotherType()
 	{
-		DeviceConnection lsp = Connection(Lsp8A), ad = Connection(LspAd);
-		TestSession session = MainForm.Current.session;
-		session.UnregisterDevice(lsp);
-		SlamTestSession test = session.AddTest("transient", TestMode.Transient);
-		session.RegisterDevice(lsp);
-		session.RegisterDevice(ad);
-		SweepController settings = (SweepController)test.GetCurrentDevice();
-		Assert.Equal((LSDeviceType.LSP_8, 64), (session.GetDeviceType(), settings.GetPort()));
-		Assert.Equal(ElectricCurrent.FromAmperes(8), settings.CurrentSweep().GetMaximum());
-		Assert.Same(lsp, session.GetActiveDevice());
-		Assert.False(session.HasDevice(ad.modelCode));
-		session.RemoveTest(test);
+		TestProgram.Run(() =>
+		{
+			DeviceConnection lsp = Connection(Lsp8A), ad = Connection(LspAd);
+			TestSession session = MainForm.Current.session;
+			session.UnregisterDevice(lsp);
+			SlamTestSession test = session.AddTest("transient", TestMode.Transient);
+			session.RegisterDevice(lsp);
+			session.RegisterDevice(ad);
+			SweepController settings = (SweepController)test.GetCurrentDevice();
+			Assert.Equal((LSDeviceType.LSP_8, 64), (session.GetDeviceType(), settings.GetPort()));
+			Assert.Equal(ElectricCurrent.FromAmperes(8), settings.CurrentSweep().GetMaximum());
+			Assert.Same(lsp, session.GetActiveDevice());
+			Assert.False(session.HasDevice(ad.modelCode));
+			session.RemoveTest(test);
+		});
 	}
 
 	/// <summary>
@@ -94,25 +88,28 @@ public class DeviceTests
 	[Fact]
 	public void TheVoltageUnderAKnownCurrentFollowsTheLoad()
 	{
-		SlammerDevice3 device = (SlammerDevice3)Connection(Lsp8A).GetDevice();
-		SweepController settings = new SweepController();
-		settings.Send(64, LSDeviceType.LSP_8, 1, null);
-		settings.CurrentBaseline().SetValue(ElectricCurrent.FromAmperes(1));
-		settings.CurrentSweep().SetValue(ElectricCurrent.FromAmperes(5));
-		settings.GetDelayTime().SetValue(Duration.FromMilliseconds(2));
-		settings.GetPulseDurationSweep().SetValue(Duration.FromNanoseconds(200));
-		ActionRequest capture = null;
-		EventHandler<ActionRequest> captured = (sender, request) => capture = request;
-		device.AddConfigChangedHandler(captured);
-		device.SetLink(settings);
-		Assert.True(device.SetOperationMode(OperationMode.Actual));
-		Until(() => capture != null);
-		device.RemoveConfigChangedHandler(captured);
-		DataSeries2[] series = capture.mou(new IBulkProcessor[0]);
-		Assert.Equal(32768, capture.mor());
-		Assert.InRange(series[1][0], 0.9395, 0.9405);
-		Assert.InRange(series[0][15000], 5.99, 6.01);
-		Assert.InRange(series[1][15000], 0.6395, 0.6405);
+		TestProgram.Run(() =>
+		{
+			SlammerDevice3 device = (SlammerDevice3)Connection(Lsp8A).GetDevice();
+			SweepController settings = new SweepController();
+			settings.Send(64, LSDeviceType.LSP_8, 1, null);
+			settings.CurrentBaseline().SetValue(ElectricCurrent.FromAmperes(1));
+			settings.CurrentSweep().SetValue(ElectricCurrent.FromAmperes(5));
+			settings.GetDelayTime().SetValue(Duration.FromMilliseconds(2));
+			settings.GetPulseDurationSweep().SetValue(Duration.FromNanoseconds(200));
+			ActionRequest capture = null;
+			EventHandler<ActionRequest> captured = (sender, request) => capture = request;
+			device.AddConfigChangedHandler(captured);
+			device.SetLink(settings);
+			Assert.True(device.SetOperationMode(OperationMode.Actual));
+			TestProgram.Until(() => capture != null);
+			device.RemoveConfigChangedHandler(captured);
+			DataSeries2[] series = capture.mou(new IBulkProcessor[0]);
+			Assert.Equal(32768, capture.mor());
+			Assert.InRange(series[1][0], 0.9395, 0.9405);
+			Assert.InRange(series[0][15000], 5.99, 6.01);
+			Assert.InRange(series[1][15000], 0.6395, 0.6405);
+		});
 	}
 
 	/// <summary>
@@ -123,38 +120,41 @@ public class DeviceTests
 	[Fact]
 	public void AChannelsTabShowsItsReadingsAndEditsItsVoltageLimits()
 	{
-		Connection(Lsp8A);
-		TestSession session = MainForm.Current.session;
-		MemoryStream stream = new MemoryStream();
-		BinaryWriter writer = new BinaryWriter(stream);
-		writer.Write((byte)1);
-		writer.Write("Pack");
-		Array.ForEach(new[] { 4200.0, 3000.0, 8000.0, 0, 0 }, writer.Write);
-		writer.Write(0u);
-		writer.Write(1);
-		Array.ForEach(new uint[] { 0, 1500, 4000, 3900 }, writer.Write);
-		writer.Write((ushort)0);
-		writer.Write(new byte[] { 30, 35 });
-		writer.Write(25u);
-		writer.Write(20000u);
-		Array.ForEach(new[] { 3.0, 3.6, 4.2 }, writer.Write);
-		stream.Position = 0;
-		PowerModuleReading channel = new PowerModuleReading();
-		channel.Read(new BinaryReader(stream), 4);
-		session.GetChannels().Add(channel);
-		SequencePanel.Instance.QueueRefresh();
-		CellLimitsPanel limits = session.GetChannelBindings().Single();
-		TreeList readings = Controls(limits).OfType<TreeList>().Single();
-		Assert.Equal((6, 7), (readings.Nodes.Count, readings.Nodes[5].Nodes.Count));
-		TextEdit minimum = Controls(limits).OfType<TextEdit>().ElementAt(1);
-		minimum.Text = "4 V";
-		Assert.Throws<ArgumentException>(() => limits.ValidateChildren());
-		Assert.Equal(ElectricPotential.FromVolts(3), channel.Tail.GetMinimum());
-		minimum.Text = "3.3 V";
-		Assert.True(limits.ValidateChildren());
-		Assert.Equal(ElectricPotential.FromVolts(3.3), channel.Tail.GetMinimum());
-		session.UnsubscribeChannels();
-		session.GetChannels().Clear();
+		TestProgram.Run(() =>
+		{
+			Connection(Lsp8A);
+			TestSession session = MainForm.Current.session;
+			MemoryStream stream = new MemoryStream();
+			BinaryWriter writer = new BinaryWriter(stream);
+			writer.Write((byte)1);
+			writer.Write("Pack");
+			Array.ForEach(new[] { 4200.0, 3000.0, 8000.0, 0, 0 }, writer.Write);
+			writer.Write(0u);
+			writer.Write(1);
+			Array.ForEach(new uint[] { 0, 1500, 4000, 3900 }, writer.Write);
+			writer.Write((ushort)0);
+			writer.Write(new byte[] { 30, 35 });
+			writer.Write(25u);
+			writer.Write(20000u);
+			Array.ForEach(new[] { 3.0, 3.6, 4.2 }, writer.Write);
+			stream.Position = 0;
+			PowerModuleReading channel = new PowerModuleReading();
+			channel.Read(new BinaryReader(stream), 4);
+			session.GetChannels().Add(channel);
+			SequencePanel.Instance.QueueRefresh();
+			CellLimitsPanel limits = session.GetChannelBindings().Last();
+			TreeList readings = Controls(limits).OfType<TreeList>().Single();
+			Assert.Equal((6, 7), (readings.Nodes.Count, readings.Nodes[5].Nodes.Count));
+			TextEdit minimum = Controls(limits).OfType<TextEdit>().ElementAt(1);
+			minimum.Text = "4 V";
+			Assert.Throws<ArgumentException>(() => limits.ValidateChildren());
+			Assert.Equal(ElectricPotential.FromVolts(3), channel.Tail.GetMinimum());
+			minimum.Text = "3.3 V";
+			Assert.True(limits.ValidateChildren());
+			Assert.Equal(ElectricPotential.FromVolts(3.3), channel.Tail.GetMinimum());
+			session.UnsubscribeChannels();
+			session.GetChannels().Clear();
+		});
 	}
 
 	/// <summary>
@@ -164,24 +164,27 @@ public class DeviceTests
 	[Fact]
 	public void FirmwareGoesToTheBootloaderBlockByBlockAndTheInstrumentComesBack()
 	{
-		DeviceConnection connection = Connection(Lsp8A);
-		byte[] image = Enumerable.Range(0, 1300).Select(i => (byte)i).ToArray();
-		foreach (byte[] checksum in new[] { new byte[32], SHA256.Create().ComputeHash(image) })
+		TestProgram.Run(() =>
 		{
-			bool connecting = false;
-			EventHandler<ConnectionState> onConnecting = (sender, state) => connecting = true;
-			DeviceConnection.AddConnecting(onConnecting);
-			Assert.True(connection.TryConnect());
-			Until(() => connecting);
-			DeviceConnection.RemoveConnecting(onConnecting);
-			SlammerDevice bootloader = (SlammerDevice)connection.GetDevice();
-			bool? flashed = null;
-			bootloader.AddCompletedListener((sender, success) => flashed = success);
-			bootloader.UploadFirmware(checksum, image);
-			Until(() => flashed != null);
-			Assert.Equal(checksum.SequenceEqual(SHA256.Create().ComputeHash(image)), flashed);
-		}
-		Assert.Equal(ConnectionState.Firmware, Connection(Lsp8A).GetState());
+			DeviceConnection connection = Connection(Lsp8A);
+			byte[] image = Enumerable.Range(0, 1300).Select(i => (byte)i).ToArray();
+			foreach (byte[] checksum in new[] { new byte[32], SHA256.Create().ComputeHash(image) })
+			{
+				bool connecting = false;
+				EventHandler<ConnectionState> onConnecting = (sender, state) => connecting = true;
+				DeviceConnection.AddConnecting(onConnecting);
+				Assert.True(connection.TryConnect());
+				TestProgram.Until(() => connecting);
+				DeviceConnection.RemoveConnecting(onConnecting);
+				SlammerDevice bootloader = (SlammerDevice)connection.GetDevice();
+				bool? flashed = null;
+				bootloader.AddCompletedListener((sender, success) => flashed = success);
+				bootloader.UploadFirmware(checksum, image);
+				TestProgram.Until(() => flashed != null);
+				Assert.Equal(checksum.SequenceEqual(SHA256.Create().ComputeHash(image)), flashed);
+			}
+			Assert.Equal(ConnectionState.Firmware, Connection(Lsp8A).GetState());
+		});
 	}
 
 	/// <summary>
@@ -191,18 +194,21 @@ public class DeviceTests
 	[Fact]
 	public void AnInstrumentThatGoesAwayEndsTheRunOnItAndLeavesTheSession()
 	{
-		DeviceConnection connection = Connection(Lsp8A);
-		TestSession session = MainForm.Current.session;
-		session.RegisterDevice(connection);
-		SlamTestSession waiting = session.AddTest("delay", TestMode.Delay);
-		waiting.ApplyDeviceInfo(connection);
-		((DelayTest)waiting.GetCurrentDevice()).GetSeries().SetValue(Duration.FromHours(1));
-		session.RunTest(waiting);
-		Until(() => session.IsLocked());
-		SimulatedInstrument.SetPresent(Lsp8A, false);
-		Until(() => !session.IsLocked() && session.GetCurrentTest() == null && !session.HasDevice(connection.modelCode));
-		SimulatedInstrument.SetPresent(Lsp8A, true);
-		Assert.NotSame(connection, Connection(Lsp8A));
-		session.RemoveTest(waiting);
+		TestProgram.Run(() =>
+		{
+			DeviceConnection connection = Connection(Lsp8A);
+			TestSession session = MainForm.Current.session;
+			session.RegisterDevice(connection);
+			SlamTestSession waiting = session.AddTest("delay", TestMode.Delay);
+			waiting.ApplyDeviceInfo(connection);
+			((DelayTest)waiting.GetCurrentDevice()).GetSeries().SetValue(Duration.FromHours(1));
+			session.RunTest(waiting);
+			TestProgram.Until(() => session.IsLocked());
+			SimulatedInstrument.SetPresent(Lsp8A, false);
+			TestProgram.Until(() => !session.IsLocked() && session.GetCurrentTest() == null && !session.HasDevice(connection.modelCode));
+			SimulatedInstrument.SetPresent(Lsp8A, true);
+			Assert.NotSame(connection, Connection(Lsp8A));
+			session.RemoveTest(waiting);
+		});
 	}
 }

@@ -19,14 +19,9 @@ public class RunTests
 	/// </summary>
 	internal static TestSession Session()
 	{
-		if (MainForm.Current == null)
-		{
-			new MainForm();
-			MainForm.Current.session.Initialize();
-			DeviceRegistry.hax(IntPtr.Zero);
-		}
 		TestSession session = MainForm.Current.session;
-		Until(() => DeviceRegistry.GetDevices().Values.Any(c => c.GetDevice() is SlammerDevice3 && c.GetState() == ConnectionState.Firmware));
+		DeviceRegistry.hax(IntPtr.Zero);
+		TestProgram.Until(() => DeviceRegistry.GetDevices().Values.Any(c => c.GetDevice() is SlammerDevice3 && c.GetState() == ConnectionState.Firmware));
 		DeviceConnection connection = DeviceRegistry.GetDevices().Values.First(c => c.GetDevice() is SlammerDevice3);
 		if (!session.HasDevice(connection.modelCode))
 			session.RegisterDevice(connection);
@@ -42,12 +37,6 @@ public class RunTests
 		return test;
 	}
 
-	private static void Until(Func<bool> done, int seconds = 60)
-	{
-		for (DateTime end = DateTime.Now.AddSeconds(seconds); !done(); Thread.Sleep(50))
-			Assert.True(DateTime.Now < end, "timed out");
-	}
-
 	/// <summary>
 	/// Starts a run and waits for its end: the current test is set as the run starts and cleared
 	/// by FinishRun, which also unlocks.
@@ -55,96 +44,111 @@ public class RunTests
 	internal static void Run(TestSession session, Action start)
 	{
 		start();
-		Until(() => session.GetCurrentTest() == null && !session.IsLocked());
+		TestProgram.Until(() => session.GetCurrentTest() == null && !session.IsLocked());
 	}
 
 	[Fact]
 	public void StartRunsTheActiveTestsInOrderAndUnlocks()
 	{
-		TestSession session = Session();
-		SlamTestSession first = Add(session, TestMode.Transient), skipped = Add(session, TestMode.Transient), second = Add(session, TestMode.Transient);
-		skipped.SetIsActive(false);
-		Run(session, session.StartRun);
-		Assert.Single(first.GetCaptureGroups());
-		Assert.Empty(skipped.GetCaptureGroups());
-		Assert.Single(second.GetCaptureGroups());
-		Assert.True(first.GetCaptureGroups().Values.Single().Single().Key.Timestamp() < second.GetCaptureGroups().Values.Single().Single().Key.Timestamp());
+		TestProgram.Run(() =>
+		{
+			TestSession session = Session();
+			SlamTestSession first = Add(session, TestMode.Transient), skipped = Add(session, TestMode.Transient), second = Add(session, TestMode.Transient);
+			skipped.SetIsActive(false);
+			Run(session, session.StartRun);
+			Assert.Single(first.GetCaptureGroups());
+			Assert.Empty(skipped.GetCaptureGroups());
+			Assert.Single(second.GetCaptureGroups());
+			Assert.True(first.GetCaptureGroups().Values.Single().Single().Key.Timestamp() < second.GetCaptureGroups().Values.Single().Single().Key.Timestamp());
+		});
 	}
 
 	[Fact]
 	public void StopEndsTheRunAndTestsMenuRunsOneTestAlone()
 	{
-		TestSession session = Session();
-		SlamTestSession waiting = Add(session, TestMode.Delay), alone = Add(session, TestMode.Transient);
-		((DelayTest)waiting.GetCurrentDevice()).GetSeries().SetValue(Duration.FromHours(1));
-		session.StartRun();
-		Until(session.IsLocked, 10);
-		Assert.Null(session.AddTest("refused"));
-		session.FinishRun();
-		Until(() => !session.IsLocked(), 10);
-		Run(session, () => session.RunTest(alone));
-		Assert.Single(alone.GetCaptureGroups());
-		Assert.Equal(-1, session.GetCurrentIndex());
+		TestProgram.Run(() =>
+		{
+			TestSession session = Session();
+			SlamTestSession waiting = Add(session, TestMode.Delay), alone = Add(session, TestMode.Transient);
+			((DelayTest)waiting.GetCurrentDevice()).GetSeries().SetValue(Duration.FromHours(1));
+			session.StartRun();
+			TestProgram.Until(session.IsLocked, 10);
+			Assert.Null(session.AddTest("refused"));
+			session.FinishRun();
+			TestProgram.Until(() => !session.IsLocked(), 10);
+			Run(session, () => session.RunTest(alone));
+			Assert.Single(alone.GetCaptureGroups());
+			Assert.Equal(-1, session.GetCurrentIndex());
+		});
 	}
 
 	[Fact]
 	public void TransientStepsOverCurrentsAndWidths()
 	{
-		TestSession session = Session();
-		SlamTestSession test = Add(session, TestMode.Transient);
-		SweepController settings = (SweepController)test.GetCurrentDevice();
-		SweepParameter<ElectricCurrent> current = settings.CurrentSweep();
-		current.SetLowerBound(current.GetMinimum());
-		current.SetUpperBound(current.GetMinimum() * 3);
-		current.SetStep(3);
-		current.SetSweepKind(SweepType.Linear);
-		current.SetActive(true);
-		settings.GetPulseDurationSweep().SetValue(Duration.FromMicroseconds(20));
-		settings.GetSampleCount().SetValue(1);
-		Run(session, session.StartRun);
-		var steps = test.GetCaptureGroups().Values.Single().ToList();
-		Assert.Equal(3, steps.Count);
-		foreach (var step in steps)
+		TestProgram.Run(() =>
 		{
-			CurveResult curve = (CurveResult)step.Value.Single().Result;
-			Assert.True(curve.LoadedLevel < curve.RestingLevel);
-			Assert.True(curve.FallTime > Duration.Zero && curve.RiseTime > Duration.Zero);
-		}
-		Assert.Equal(current.GetMinimum() * 3, ((SignalReading)steps.Last().Key).GetFirstCurrent());
+			TestSession session = Session();
+			SlamTestSession test = Add(session, TestMode.Transient);
+			SweepController settings = (SweepController)test.GetCurrentDevice();
+			SweepParameter<ElectricCurrent> current = settings.CurrentSweep();
+			current.SetLowerBound(current.GetMinimum());
+			current.SetUpperBound(current.GetMinimum() * 3);
+			current.SetStep(3);
+			current.SetSweepKind(SweepType.Linear);
+			current.SetActive(true);
+			settings.GetPulseDurationSweep().SetValue(Duration.FromMicroseconds(20));
+			settings.GetSampleCount().SetValue(1);
+			Run(session, session.StartRun);
+			var steps = test.GetCaptureGroups().Values.Single().ToList();
+			Assert.Equal(3, steps.Count);
+			foreach (var step in steps)
+			{
+				CurveResult curve = (CurveResult)step.Value.Single().Result;
+				Assert.True(curve.LoadedLevel < curve.RestingLevel);
+				Assert.True(curve.FallTime > Duration.Zero && curve.RiseTime > Duration.Zero);
+			}
+			Assert.Equal(current.GetMinimum() * 3, ((SignalReading)steps.Last().Key).GetFirstCurrent());
+		});
 	}
 
 	[Fact]
 	public void PulseTrainSweepsFrequencyAndDutyWithStatistics()
 	{
-		TestSession session = Session();
-		SlamTestSession test = Add(session, TestMode.PulseTrain);
-		SweepSettings2 settings = (SweepSettings2)test.GetCurrentDevice();
-		settings.GetFrequencySweep().SetLowerBound(Frequency.FromKilohertz(10));
-		settings.GetFrequencySweep().SetUpperBound(Frequency.FromKilohertz(100));
-		settings.GetFrequencySweep().SetStep(1);
-		settings.GetRatioSweep().SetStep(2);
-		settings.GetSampleCount().SetValue(1);
-		Run(session, session.StartRun);
-		var steps = test.GetCaptureGroups().Values.Single().ToList();
-		Assert.Equal(4, steps.Count);
-		SerializedSignal pulses = (SerializedSignal)steps[0].Value.Single().Result;
-		double average = pulses.Aggregate(AggregateMode.Nominal, ChannelB.MidSlamValue);
-		Assert.InRange(average, pulses.Aggregate(AggregateMode.Nominal, ChannelB.Maximum), pulses.Aggregate(AggregateMode.Nominal, (ChannelB)2));
+		TestProgram.Run(() =>
+		{
+			TestSession session = Session();
+			SlamTestSession test = Add(session, TestMode.PulseTrain);
+			SweepSettings2 settings = (SweepSettings2)test.GetCurrentDevice();
+			settings.GetFrequencySweep().SetLowerBound(Frequency.FromKilohertz(10));
+			settings.GetFrequencySweep().SetUpperBound(Frequency.FromKilohertz(100));
+			settings.GetFrequencySweep().SetStep(1);
+			settings.GetRatioSweep().SetStep(2);
+			settings.GetSampleCount().SetValue(1);
+			Run(session, session.StartRun);
+			var steps = test.GetCaptureGroups().Values.Single().ToList();
+			Assert.Equal(4, steps.Count);
+			SerializedSignal pulses = (SerializedSignal)steps[0].Value.Single().Result;
+			double average = pulses.Aggregate(AggregateMode.Nominal, ChannelB.MidSlamValue);
+			Assert.InRange(average, pulses.Aggregate(AggregateMode.Nominal, ChannelB.Maximum), pulses.Aggregate(AggregateMode.Nominal, (ChannelB)2));
+		});
 	}
 
 	[Fact]
 	public void ImpedanceSweepsTheFrequencyAndFitsEachStep()
 	{
-		TestSession session = Session();
-		SlamTestSession test = Add(session, TestMode.Impedance);
-		SweepParameter<Frequency> frequency = ((SweepChannel)test.GetCurrentDevice()).GetFrequency();
-		frequency.SetUpperBound(Frequency.FromKilohertz(10));
-		frequency.SetStep(1);
-		Run(session, session.StartRun);
-		var steps = test.GetCaptureGroups().Values.Single().ToList();
-		Assert.Equal(2, steps.Count);
-		Assert.All(steps, step => Assert.True(((SampleSet)step.Value.Single().Result).GetResistance().Ohms > 0));
-		Assert.Equal(Frequency.FromKilohertz(10), ((ImpedanceEntry)steps[1].Key).GetFrequency());
+		TestProgram.Run(() =>
+		{
+			TestSession session = Session();
+			SlamTestSession test = Add(session, TestMode.Impedance);
+			SweepParameter<Frequency> frequency = ((SweepChannel)test.GetCurrentDevice()).GetFrequency();
+			frequency.SetUpperBound(Frequency.FromKilohertz(10));
+			frequency.SetStep(1);
+			Run(session, session.StartRun);
+			var steps = test.GetCaptureGroups().Values.Single().ToList();
+			Assert.Equal(2, steps.Count);
+			Assert.All(steps, step => Assert.True(((SampleSet)step.Value.Single().Result).GetResistance().Ohms > 0));
+			Assert.Equal(Frequency.FromKilohertz(10), ((ImpedanceEntry)steps[1].Key).GetFrequency());
+		});
 	}
 
 	/// <summary>
@@ -186,7 +190,7 @@ public class RunTests
 	[Fact]
 	public void PulseTrainCaptureGivesOneVoltagePairPerPulse()
 	{
-		ActionRequest request = Capture(t => t % 100e-6 < 25e-6 ? (20, 0.9) : (2, 0.99));
+		ActionRequest request = Capture(t => t % 100e-6 < 25e-6 ? (6, 0.9) : (2, 0.99));
 		SerializedSignal pulses = RequestMatcher.Match(request, Calibration);
 		Assert.Equal(19, pulses.IndexPairs.Length);
 		Assert.Equal(25e-6, pulses.TimeWindow.SlamDuration.Seconds, 6);
@@ -199,7 +203,7 @@ public class RunTests
 	{
 		// v = 1 V - Z i with Z = 5 mΩ - j 2 mΩ at 10 kHz.
 		double w = 2 * Math.PI * 10000;
-		ActionRequest request = Capture(t => (10 + 4 * Math.Sin(w * t), 0.95 - 4 * (0.005 * Math.Sin(w * t) - 0.002 * Math.Cos(w * t))));
+		ActionRequest request = Capture(t => (4 + 3 * Math.Sin(w * t), 0.98 - 3 * (0.005 * Math.Sin(w * t) - 0.002 * Math.Cos(w * t))));
 		SampleSet found = SpectralEstimator.EstimateSinusoid(request, request.mou(Calibration), Frequency.FromKilohertz(10));
 		Assert.Equal(0.005, found.GetResistance().Ohms, 4);
 		Assert.Equal(-0.002, found.GetReactance().Ohms, 4);

@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -28,13 +30,13 @@ public class ServiceTests : IDisposable
 		backend = new BackendServer(store, 0);
 		UiSettingsStore.aead.BackendHost = "localhost";
 		UiSettingsStore.aead.BackendPort = backend.Port;
-		DeviceSession.SetSettings(null);
+		TestProgram.Run(() => DeviceSession.SetSettings(null));
 	}
 
 	public void Dispose()
 	{
+		TestProgram.Run(() => DeviceSession.SetSettings(null));
 		backend.Dispose();
-		DeviceSession.SetSettings(null);
 		UiSettingsStore.aead.Reset();
 		Directory.Delete(store, true);
 	}
@@ -42,14 +44,14 @@ public class ServiceTests : IDisposable
 	[Fact]
 	public void LicenceCheckOpensActivationAndTheBackendRefusesIt()
 	{
-		Assert.Equal(ReadingEventArgs.InvalidCredentials, ActivationAtStart());
+		TestProgram.Run(() => Assert.Equal(ReadingEventArgs.InvalidCredentials, ActivationAtStart()));
 	}
 
 	[Fact]
 	public void WithNoBackendTheLicenceIsNotConfirmedNorActivated()
 	{
 		backend.Dispose();
-		Assert.Equal(ReadingEventArgs.NotConnected, ActivationAtStart());
+		TestProgram.Run(() => Assert.Equal(ReadingEventArgs.NotConnected, ActivationAtStart()));
 		Assert.False(DeviceSession.IsConnected());
 	}
 
@@ -64,25 +66,27 @@ public class ServiceTests : IDisposable
 		proxy.Start();
 		string exchange = null;
 		new Thread(() => exchange = Socks5(proxy)) { IsBackground = true }.Start();
-		using (ProxySettingsForm form = new ProxySettingsForm())
+		TestProgram.Run(() =>
 		{
-			form.Show();
-			Find<ComboBox>(form, "proxyComboBox").SelectedItem = ProxyConfig.HostWithCredentials;
-			Find<TextBox>(form, "hostTextBox").Text = "localhost";
-			Find<NumericUpDown>(form, "portNumericUpDown").Value = ((IPEndPoint)proxy.LocalEndpoint).Port;
-			Find<TextBox>(form, "usernameTextBox").Text = "user";
-			Find<TextBox>(form, "passwordTextBox").Text = "secret";
-			Find<Button>(form, "okButton").PerformClick();
-			Assert.True(form.SettingsChanged);
-		}
-		Settings stored = new Settings();
-		Assert.Equal(ProxyConfig.HostWithCredentials, stored.Proxy);
-		DeviceSession.SetSettings(new HostCredentialProxy(stored.Host, (int)stored.Port, stored.Username, stored.Password));
-		DeviceSession.Ping();
-		Assert.True(DeviceSession.IsConnected());
-		Until(() => exchange != null);
+			using (ProxySettingsForm form = new ProxySettingsForm())
+			{
+				form.Show();
+				Find<ComboBox>(form, "proxyComboBox").SelectedItem = ProxyConfig.HostWithCredentials;
+				Find<TextBox>(form, "hostTextBox").Text = "localhost";
+				Find<NumericUpDown>(form, "portNumericUpDown").Value = ((IPEndPoint)proxy.LocalEndpoint).Port;
+				Find<TextBox>(form, "usernameTextBox").Text = "user";
+				Find<TextBox>(form, "passwordTextBox").Text = "secret";
+				Find<Button>(form, "okButton").PerformClick();
+				Assert.True(form.SettingsChanged);
+			}
+			Settings stored = new Settings();
+			Assert.Equal(ProxyConfig.HostWithCredentials, stored.Proxy);
+			DeviceSession.SetSettings(new HostCredentialProxy(stored.Host, (int)stored.Port, stored.Username, stored.Password));
+			DeviceSession.Ping();
+			Assert.True(DeviceSession.IsConnected());
+			Assert.Equal(ReadingEventArgs.InvalidCredentials, Activation(() => DeviceSession.Activate("account", "key")));
+		});
 		Assert.Equal("user:secret localhost:" + backend.Port, exchange);
-		Assert.Equal(ReadingEventArgs.InvalidCredentials, Activation(() => DeviceSession.Activate("account", "key")));
 		proxy.Stop();
 	}
 
@@ -90,14 +94,17 @@ public class ServiceTests : IDisposable
 	public async Task SignInFailsWithNoServiceAndTheAccountStaysSignedOut()
 	{
 		Assert.False(await SignInService.InitializeAsync());
-		Assert.True(DeviceSession.Connect());
+		TestProgram.Run(() => Assert.True(DeviceSession.Connect()));
 		Assert.False(await SignInService.TrySignInAsync(IntPtr.Zero, true));
 		Assert.False(SignInService.HasCachedResult());
-		using (TestWindow window = new TestWindow())
+		TestProgram.Run(() =>
 		{
-			window.Show();
-			Assert.True(window.Visible);
-		}
+			using (TestWindow window = new TestWindow())
+			{
+				window.Show();
+				Assert.True(window.Visible);
+			}
+		});
 	}
 
 	[Fact]
@@ -106,13 +113,16 @@ public class ServiceTests : IDisposable
 		Directory.CreateDirectory(Path.Combine(store, "updates"));
 		File.WriteAllBytes(Path.Combine(store, "updates", "1.2.0.0.pkg"), new byte[3072]);
 		File.WriteAllText(Path.Combine(store, "updates", "1.2.0.0.rtf"), @"{\rtf1\ansi Faster sweeps.\par}");
-		using (UpdateProgressForm form = new UpdateProgressForm())
+		TestProgram.Run(() =>
 		{
-			form.Show();
-			Until(() => Controls(form).OfType<Label>().Any(label => label.Text == "1.2.0.0"));
-			Assert.Contains("Faster sweeps.", Controls(form).OfType<RichTextBox>().Single().Text);
-			form.Close();
-		}
+			using (UpdateProgressForm form = new UpdateProgressForm())
+			{
+				form.Show();
+				TestProgram.Until(() => Controls(form).OfType<Label>().Any(label => label.Text == "1.2.0.0"));
+				Assert.Contains("Faster sweeps.", Controls(form).OfType<RichTextBox>().Single().Text);
+				form.Close();
+			}
+		});
 	}
 
 	/// <summary>
@@ -123,29 +133,31 @@ public class ServiceTests : IDisposable
 	public void DeviceCallsReachTheBackendAndAFlashCompletes()
 	{
 		DeviceRegistry.hax(IntPtr.Zero);
-		Until(() => DeviceRegistry.GetDevices().Values.Any(c => c.GetDevice() is SlammerDevice2));
+		TestProgram.Until(() => DeviceRegistry.GetDevices().Values.Any(c => c.GetDevice() is SlammerDevice2));
 		DeviceConnection connection = DeviceRegistry.GetDevices().Values.First(c => c.GetDevice() is SlammerDevice2);
-		List<(LogLevel5, string)> log = DiagnosticsHost.Log2.Entries;
-		int logged = log.Count;
-		DeviceSession.SendDeviceConnected(connection);
-		DeviceSession.SendRequestFirmware(connection);
-		Until(() =>
-		{
-			lock (log)
-			{
-				return log.Skip(logged).Count(entry => entry.Item2.Contains(" registered: True") || entry.Item2.StartsWith("Newest firmware")) == 2;
-			}
-		});
-
-		bool? flashed = null;
-		EventHandler<bool> completed = (sender, success) => flashed = success;
 		string image = Path.Combine(store, "image.bin");
 		File.WriteAllBytes(image, Enumerable.Range(0, 700).Select(i => (byte)i).ToArray());
-		DeviceSession.AddOperationCompleted(completed);
-		DeviceSession.FlashFirmware(connection, image);
-		Until(() => flashed != null);
-		DeviceSession.RemoveOperationCompleted(completed);
-		Assert.True(flashed);
+		TestProgram.Run(() =>
+		{
+			List<(LogLevel5, string)> log = DiagnosticsHost.Log2.Entries;
+			int logged = log.Count;
+			DeviceSession.SendDeviceConnected(connection);
+			DeviceSession.SendRequestFirmware(connection);
+			TestProgram.Until(() =>
+			{
+				lock (log)
+				{
+					return log.Skip(logged).Count(entry => entry.Item2.Contains(" registered: True") || entry.Item2.StartsWith("Newest firmware")) == 2;
+				}
+			});
+			bool? flashed = null;
+			EventHandler<bool> completed = (sender, success) => flashed = success;
+			DeviceSession.AddOperationCompleted(completed);
+			DeviceSession.FlashFirmware(connection, image);
+			TestProgram.Until(() => flashed != null);
+			DeviceSession.RemoveOperationCompleted(completed);
+			Assert.True(flashed);
+		});
 	}
 
 	/// <summary>
@@ -154,10 +166,9 @@ public class ServiceTests : IDisposable
 	/// </summary>
 	private static ReadingEventArgs ActivationAtStart()
 	{
-		SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
 		DeviceSession.ValidateLicense();
 		LoginForm login = null;
-		Until(() => (login = OpenForms().OfType<LoginForm>().FirstOrDefault(form => !form.InvokeRequired)) != null);
+		TestProgram.Until(() => (login = OpenForms().OfType<LoginForm>().FirstOrDefault(form => !form.InvokeRequired)) != null);
 		int messages = 0;
 		ReadingEventArgs result = Activation(() => login.AcceptButton.PerformClick(), () => messages++);
 		Assert.True(messages > 0 && login.Visible);
@@ -174,15 +185,16 @@ public class ServiceTests : IDisposable
 		ReadingEventArgs? result = null;
 		EventHandler<ReadingEventArgs> received = (sender, e) => result = e;
 		DeviceSession.AddDataReceived(received);
+		bool done = false;
 		new Thread(() =>
 		{
-			for (; result == null; Thread.Sleep(20))
+			for (; !done; Thread.Sleep(20))
 			{
 				foreach (Form box in OpenForms().Where(form => form.GetType().Name == "MessageBoxForm"))
 				{
 					try
 					{
-						box.Invoke(new Action(box.Close));
+						box.BeginInvoke(new Action(box.AcceptButton.PerformClick));
 						shown?.Invoke();
 					}
 					catch (InvalidOperationException)
@@ -193,7 +205,8 @@ public class ServiceTests : IDisposable
 			}
 		}) { IsBackground = true }.Start();
 		activate();
-		Until(() => result != null);
+		TestProgram.Until(() => result != null);
+		done = true;
 		DeviceSession.RemoveDataReceived(received);
 		return result.Value;
 	}
@@ -244,17 +257,5 @@ public class ServiceTests : IDisposable
 	private static IEnumerable<Control> Controls(Control parent)
 	{
 		return parent.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Controls(child)));
-	}
-
-	/// <summary>
-	/// Waits, handling this thread's window messages, until done.
-	/// </summary>
-	private static void Until(Func<bool> done, int seconds = 30)
-	{
-		for (DateTime end = DateTime.Now.AddSeconds(seconds); !done(); Thread.Sleep(20))
-		{
-			Assert.True(DateTime.Now < end, "timed out");
-			Application.DoEvents();
-		}
 	}
 }

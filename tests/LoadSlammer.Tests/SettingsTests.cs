@@ -24,74 +24,80 @@ public class SettingsTests
 	[Fact]
 	public void EditorEditsARowSavesTheGridAndAppliesTheRowsOpenedBack()
 	{
-		TestSession session = Session();
-		session.AddTest("Step", TestMode.Transient);
-		session.AddTest("Pulses", TestMode.PulseTrain);
-		session.AddTest("Sine", TestMode.Impedance);
-		string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
-		string shown = null;
-		// Every row takes the device type chosen above the grid: the session's, else LSP_RS.
-		LSDeviceType device = session.GetPreferedLSDeviceType() == LSDeviceType.Invalid ? LSDeviceType.LSP_RS : session.GetPreferedLSDeviceType();
-		using (TestSettingsForm form = new TestSettingsForm())
+		TestProgram.Run(() =>
 		{
-			GridView view = Field<GridView>(form, "gridView1");
-			Assert.Equal(3, view.RowCount);
-			Assert.All(form.settingsList, row => Assert.Equal(device, row.Device));
-
-			// The first row's delay is typed in the edit form, shown back in its unit and confirmed.
-			Answer(dialog =>
+			TestSession session = Session();
+			session.AddTest("Step", TestMode.Transient);
+			session.AddTest("Pulses", TestMode.PulseTrain);
+			session.AddTest("Sine", TestMode.Impedance);
+			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+			string shown = null;
+			// Every row takes the device type chosen above the grid: the session's, else LSP_RS.
+			LSDeviceType device = session.GetPreferedLSDeviceType() == LSDeviceType.Invalid ? LSDeviceType.LSP_RS : session.GetPreferedLSDeviceType();
+			using (TestSettingsForm form = new TestSettingsForm())
 			{
-				ContainerControl editor = (ContainerControl)form.FindEditorFor(form.settingsList[0].OnTime);
-				TextEdit text = Field<TextEdit>(editor, "txtMinValue");
-				text.Text = "2000 µs";
-				editor.ValidateChildren();
-				shown = text.Text;
-				dialog.AcceptButton.PerformClick();
-			});
-			view.ShowEditForm(0);
-			Assert.Equal("2 ms", shown);
-			Assert.Equal("2 ms", view.GetRowCellValue(0, "OnTime").ToString());
+				GridView view = Field<GridView>(form, "gridView1");
+				Assert.Equal(3, view.RowCount);
+				Assert.All(form.settingsList, row => Assert.Equal(device, row.Device));
 
-			Answer(dialog => AnswerFileDialog(dialog, file));
-			Call(form, "barButtonItem_Save_ItemClick");
-			string[] lines = File.ReadAllLines(file);
-			Assert.Equal(Header, lines[0]);
-			Assert.Equal(new[] { $"Step,{device},Transient", $"Pulses,{device},PulseTrain", $"Sine,{device},Impedance" }, lines.Skip(1).Select(l => string.Join(",", l.Split(',').Take(3))));
+				// The first row's delay is typed in the edit form, shown back in its unit and confirmed.
+				Answer(dialog =>
+				{
+					ContainerControl editor = (ContainerControl)form.FindEditorFor(form.settingsList[0].OnTime);
+					TextEdit text = Field<TextEdit>(editor, "txtMinValue");
+					text.Text = "2000 µs";
+					editor.ValidateChildren();
+					shown = text.Text;
+					dialog.AcceptButton.PerformClick();
+				});
+				view.ShowEditForm(0);
+				Assert.Equal("2 ms", shown);
+				Assert.Equal("2 ms", view.GetRowCellValue(0, "OnTime").ToString());
 
-			Answer(dialog => AnswerFileDialog(dialog, file));
-			Call(form, "barButtonItem_Open_ItemClick");
-			Assert.Equal(3, view.RowCount);
-			form.ConfirmSettings();
-		}
-		File.Delete(file);
+				Answer(dialog => AnswerFileDialog(dialog, file));
+				Call(form, "barButtonItem_Save_ItemClick");
+				string[] lines = File.ReadAllLines(file);
+				Assert.Equal(Header, lines[0]);
+				Assert.Equal(new[] { $"Step,{device},Transient", $"Pulses,{device},PulseTrain", $"Sine,{device},Impedance" }, lines.Skip(1).Select(l => string.Join(",", l.Split(',').Take(3))));
 
-		// Rows read from a file have no ID, so they replace the old tests as new ones.
-		Assert.Equal(new[] { "Step", "Pulses", "Sine" }, session.GetTests().Select(t => t.GetSessionName()));
-		SweepController step = (SweepController)session.GetTests()[0].GetOrCreateDeviceTest(TestMode.Transient, device);
-		Assert.Equal(2, step.GetDelayTime().GetValue().Milliseconds, 6);
+				Answer(dialog => AnswerFileDialog(dialog, file));
+				Call(form, "barButtonItem_Open_ItemClick");
+				Assert.Equal(3, view.RowCount);
+				form.ConfirmSettings();
+			}
+			File.Delete(file);
+
+			// Rows read from a file have no ID, so they replace the old tests as new ones.
+			Assert.Equal(new[] { "Step", "Pulses", "Sine" }, session.GetTests().Select(t => t.GetSessionName()));
+			SweepController step = (SweepController)session.GetTests()[0].GetOrCreateDeviceTest(TestMode.Transient, device);
+			Assert.Equal(2, step.GetDelayTime().GetValue().Milliseconds, 6);
+		});
 	}
 
 	[Fact]
 	public void ImportedCsvBuildsTheTestsItLists()
 	{
-		TestSession session = Session();
-		ImportCsv(
-			"Step,LSP_8,Transient,0.5 A,5 A,1 ms,1.5 ms,2 µs,,,100",
-			"Pulses,LSP_40,PulseTrain,1 A,2 A,2.4 ms,,,10 kHz,50 %,20",
-			"Sine,LSP_8,Impedance,1.5 A,2 A,,,,1 kHz,,");
+		TestProgram.Run(() =>
+		{
+			TestSession session = Session();
+			ImportCsv(
+				"Step,LSP_8,Transient,0.5 A,5 A,1 ms,1.5 ms,2 µs,,,100",
+				"Pulses,LSP_40,PulseTrain,1 A,2 A,2.4 ms,,,10 kHz,50 %,20",
+				"Sine,LSP_8,Impedance,1.5 A,2 A,,,,1 kHz,,");
 
-		Assert.Equal(new[] { TestMode.Transient, TestMode.PulseTrain, TestMode.Impedance }, session.GetTests().Select(t => t.GetTestMode()).ToArray());
-		SweepController step = (SweepController)session.GetTests()[0].GetOrCreateDeviceTest(TestMode.Transient, LSDeviceType.LSP_8);
-		Assert.Equal(5, step.CurrentSweep().GetValue().Amperes, 6);
-		Assert.Equal(0.5, step.CurrentBaseline().GetValue().Amperes, 6);
-		Assert.Equal(1.5, step.GetHoldTime().GetValue().Milliseconds, 6);
-		Assert.Equal(2, step.GetPulseDurationSweep().GetValue().Microseconds, 6);
-		Assert.Equal(100, step.GetSampleCount().GetValue());
-		SweepSettings2 pulses = (SweepSettings2)session.GetTests()[1].GetOrCreateDeviceTest(TestMode.PulseTrain, LSDeviceType.LSP_40);
-		Assert.Equal(10, pulses.GetFrequencySweep().GetValue().Kilohertz, 6);
-		Assert.Equal(50, pulses.GetRatioSweep().GetValue().Percent, 6);
-		SweepChannel sine = (SweepChannel)session.GetTests()[2].GetOrCreateDeviceTest(TestMode.Impedance, LSDeviceType.LSP_8);
-		Assert.Equal(1.5, sine.GetHighCurrent().GetValue().Amperes, 6);
+			Assert.Equal(new[] { TestMode.Transient, TestMode.PulseTrain, TestMode.Impedance }, session.GetTests().Select(t => t.GetTestMode()).ToArray());
+			SweepController step = (SweepController)session.GetTests()[0].GetOrCreateDeviceTest(TestMode.Transient, LSDeviceType.LSP_8);
+			Assert.Equal(5, step.CurrentSweep().GetValue().Amperes, 6);
+			Assert.Equal(0.5, step.CurrentBaseline().GetValue().Amperes, 6);
+			Assert.Equal(1.5, step.GetHoldTime().GetValue().Milliseconds, 6);
+			Assert.Equal(2, step.GetPulseDurationSweep().GetValue().Microseconds, 6);
+			Assert.Equal(100, step.GetSampleCount().GetValue());
+			SweepSettings2 pulses = (SweepSettings2)session.GetTests()[1].GetOrCreateDeviceTest(TestMode.PulseTrain, LSDeviceType.LSP_40);
+			Assert.Equal(10, pulses.GetFrequencySweep().GetValue().Kilohertz, 6);
+			Assert.Equal(50, pulses.GetRatioSweep().GetValue().Percent, 6);
+			SweepChannel sine = (SweepChannel)session.GetTests()[2].GetOrCreateDeviceTest(TestMode.Impedance, LSDeviceType.LSP_8);
+			Assert.Equal(1.5, sine.GetHighCurrent().GetValue().Amperes, 6);
+		});
 	}
 
 	[Theory]
@@ -99,12 +105,15 @@ public class SettingsTests
 	[InlineData("Bad,LSP_99,Delay,,,1 ms,,,,,")]
 	public void ImportedCsvReportsAnUnknownModeOrDeviceAndKeepsTheRowsBefore(string row)
 	{
-		TestSession session = Session();
-		int logged = DiagnosticsHost.Log2.Entries.Count;
-		ImportCsv("Wait,LSP_8,Delay,,,1 ms,,,,,", row);
+		TestProgram.Run(() =>
+		{
+			TestSession session = Session();
+			int logged = DiagnosticsHost.Log2.Entries.Count;
+			ImportCsv("Wait,LSP_8,Delay,,,1 ms,,,,,", row);
 
-		Assert.Equal(new[] { "Wait" }, session.GetTests().Select(t => t.GetSessionName()));
-		Assert.Contains(DiagnosticsHost.Log2.Entries.Skip(logged), entry => entry.Item2.Contains("Test #3"));
+			Assert.Equal(new[] { "Wait" }, session.GetTests().Select(t => t.GetSessionName()));
+			Assert.Contains(DiagnosticsHost.Log2.Entries.Skip(logged), entry => entry.Item2.Contains("Test #3"));
+		});
 	}
 
 	/// <summary>
@@ -116,32 +125,35 @@ public class SettingsTests
 	[Fact]
 	public void ImportedXmlTableRowBecomesATransientTestWithItsCurrents()
 	{
-		Session();
-		MainForm main = MainForm.Current;
-		string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-		File.WriteAllText(file, "<Table><Row/><Row/></Table>");
-		Answer(dialog => AnswerFileDialog(dialog, file), dialog =>
+		TestProgram.Run(() =>
 		{
-			TreeList rows = Field<TreeList>(dialog, "gridTypes");
-			Assert.Equal(0, rows.Nodes.Count);
-			rows.AppendNode(new object[] { "R1" }, null, Reading("R1", 12, total: 2.5, phaseC: 0.5, output: 1));
-			rows.AppendNode(new object[] { "R2" }, null, Reading("R2", 12, total: 4, phaseC: 1, output: 0));
-			rows.Nodes[0].Checked = true;
-			Call(dialog, "btnAccept_Click");
-		});
-		Call(main, "ImportClick");
-		File.Delete(file);
+			Session();
+			MainForm main = MainForm.Current;
+			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			File.WriteAllText(file, "<Table><Row/><Row/></Table>");
+			Answer(dialog => AnswerFileDialog(dialog, file), dialog =>
+			{
+				TreeList rows = Field<TreeList>(dialog, "gridTypes");
+				Assert.Equal(0, rows.Nodes.Count);
+				rows.AppendNode(new object[] { "R1" }, null, Reading("R1", 12, total: 2.5, phaseC: 0.5, output: 1));
+				rows.AppendNode(new object[] { "R2" }, null, Reading("R2", 12, total: 4, phaseC: 1, output: 0));
+				rows.Nodes[0].Checked = true;
+				Call(dialog, "btnAccept_Click");
+			});
+			Call(main, "ImportClick");
+			File.Delete(file);
 
-		Assert.Single(main.session.GetChannels());
-		SlamTestSession test = main.session.GetTests().Single();
-		Assert.Equal("R1", test.GetSessionName());
-		Assert.Equal(TestMode.Transient, test.GetTestMode());
-		// 2 A with 0.5 A input fits the 8 A module's range but not the 200 A one's (2 A to 200 A).
-		Assert.False(test.TryGetDeviceTest(LSDeviceType.LSP_200, out _));
-		Assert.True(test.TryGetDeviceTest(LSDeviceType.LSP_8, out IDeviceConnection device));
-		SweepController transient = (SweepController)device;
-		Assert.Equal(2, transient.CurrentSweep().GetValue().Amperes, 6);
-		Assert.Equal(0.5, transient.CurrentBaseline().GetValue().Amperes, 6);
+			Assert.Single(main.session.GetChannels());
+			SlamTestSession test = main.session.GetTests().Single();
+			Assert.Equal("R1", test.GetSessionName());
+			Assert.Equal(TestMode.Transient, test.GetTestMode());
+			// 2 A with 0.5 A input fits the 8 A module's range but not the 200 A one's (2 A to 200 A).
+			Assert.False(test.TryGetDeviceTest(LSDeviceType.LSP_200, out _));
+			Assert.True(test.TryGetDeviceTest(LSDeviceType.LSP_8, out IDeviceConnection device));
+			SweepController transient = (SweepController)device;
+			Assert.Equal(2, transient.CurrentSweep().GetValue().Amperes, 6);
+			Assert.Equal(0.5, transient.CurrentBaseline().GetValue().Amperes, 6);
+		});
 	}
 
 	private static ElectricalReading Reading(string designation, double volts, double total, double phaseC, double output)
@@ -173,16 +185,10 @@ public class SettingsTests
 	}
 
 	/// <summary>
-	/// The program's main window and its session, with no tests; made as RunTests makes it.
+	/// The main window's session, with no tests.
 	/// </summary>
 	private static TestSession Session()
 	{
-		if (MainForm.Current == null)
-		{
-			new MainForm();
-			MainForm.Current.session.Initialize();
-			DeviceRegistry.hax(IntPtr.Zero);
-		}
 		MainForm.Current.session.GetTests().Clear();
 		return MainForm.Current.session;
 	}
@@ -193,6 +199,8 @@ public class SettingsTests
 	/// </summary>
 	private static void Answer(params Action<Form>[] answers)
 	{
+		// Mono's file dialogs open on the desktop folder and stop with a message box where it is missing.
+		Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
 		Queue<Action<Form>> pending = new Queue<Action<Form>>(answers);
 		HashSet<Form> answered = new HashSet<Form>();
 		Timer timer = new Timer { Interval = 100 };

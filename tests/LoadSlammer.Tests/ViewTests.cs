@@ -56,97 +56,118 @@ public class ViewTests
 	[Fact]
 	public void AnAddedTestOpensOnTheModeSelectorAndAChosenModeShowsItsViews()
 	{
-		TestSession session = RunTests.Session();
-		(ScenarioPanel.Instance ?? ScenarioPanel.CreateDocked()).RequestAdd();
-		SlamTestSession test = session.GetTests().Last();
-		MainForm2 form = test.TestForm;
-		Assert.False(form.TopLevel);
-		Assert.Null(form.activeView);
+		TestProgram.Run(() =>
+		{
+			TestSession session = RunTests.Session();
+			(ScenarioPanel.Instance ?? ScenarioPanel.CreateDocked()).RequestAdd();
+			SlamTestSession test = session.GetTests().Last();
+			MainForm2 form = test.TestForm;
+			Assert.False(form.TopLevel);
+			Assert.Null(form.activeView);
 
-		Find<ComboBoxEdit>(form).Single().EditValue = TestMode.Transient;
-		form.fdb();
-		Assert.True(test.IsActive());
-		Assert.IsType<SweepController>(test.GetCurrentDevice());
-		Assert.NotEmpty(Chart(Assert.IsType<ChartPanel>(form.ActivePanel)).Series.SelectMany(series => series.Points));
-		Assert.IsType<ElectricPotentialChart>(form.detailView);
+			Find<ComboBoxEdit>(form).Single().EditValue = TestMode.Transient;
+			form.fdb();
+			Assert.True(test.IsActive());
+			Assert.IsType<SweepController>(test.GetCurrentDevice());
+			Assert.NotEmpty(Chart(Assert.IsType<ChartPanel>(form.ActivePanel)).Series.SelectMany(series => series.Points));
+			Assert.IsType<ElectricPotentialChart>(form.detailView);
+		});
 	}
 
 	[Fact]
 	public void ATransientRunFillsItsTab()
 	{
-		SlamTestSession test = RunWithTab(TestMode.Transient, settings => ((SweepController)settings).GetSampleCount().SetValue(2));
-		MainForm2 form = test.TestForm;
-		TreeList rows = Find<TreeList>(form).Single();
-		Assert.Equal(test.GetCaptureGroups().Keys.Single(), rows.Nodes.Single().Tag);
-		Assert.Equal(2, rows.FindNodes(node => node.Tag is ActionRequest).Length);
-		ChartControl chart = Chart(form.detailView);
-		Assert.True(chart.Series["myldps"].Points.Count > 10 && chart.Series["loadCur"].Points.Count > 10);
-		Assert.Equal(2, ((XYDiagram)chart.Diagram).SecondaryAxesY[0].ConstantLines.Count);
+		TestProgram.Run(() =>
+		{
+			SlamTestSession test = RunWithTab(TestMode.Transient, settings => ((SweepController)settings).GetSampleCount().SetValue(2));
+			MainForm2 form = test.TestForm;
+			TreeList rows = Find<TreeList>(form).Single();
+			Assert.Equal(test.GetCaptureGroups().Keys.Single(), rows.Nodes.Single().Tag);
+			Assert.Equal(2, rows.FindNodes(node => node.Tag is ActionRequest).Length);
+			ChartControl chart = Chart(form.detailView);
+			Assert.True(chart.Series["myldps"].Points.Count > 10 && chart.Series["loadCur"].Points.Count > 10);
+			Assert.Equal(2, ((XYDiagram)chart.Diagram).SecondaryAxesY[0].ConstantLines.Count);
+		});
 	}
 
 	[Fact]
 	public void AnImpedanceRunListsItsCapturesAndPlotsMagnitudeAgainstFrequency()
 	{
-		SlamTestSession test = RunWithTab(TestMode.Impedance, TwoFrequencies);
-		MainForm2 form = test.TestForm;
-		List<ActionRequest> captures = test.GetCaptureGroups().Values.Single().Select(step => step.Value.Single()).ToList();
-		Assert.Equal(captures.Count, Find<ImpedanceTreeView>(form).Single().NodeCount);
-		Assert.Equal(captures.Select(capture => ((SampleSet)capture.Result).GetFrequency().Hertz), Chart(form.activeView, "chartFrequencyResponse").Series["Series 1"].Points.Select(point => point.NumericalArgument));
-		Assert.NotEmpty(Chart(form.detailView, "chartDynamicResponse").Series["Voltage"].Points);
+		TestProgram.Run(() =>
+		{
+			SlamTestSession test = RunWithTab(TestMode.Impedance, TwoFrequencies);
+			MainForm2 form = test.TestForm;
+			List<ActionRequest> captures = test.GetCaptureGroups().Values.Single().Select(step => step.Value.Single()).ToList();
+			Assert.Equal(captures.Count, Find<ImpedanceTreeView>(form).Single().NodeCount);
+			Assert.Equal(captures.Select(capture => ((SampleSet)capture.Result).GetFrequency().Hertz), Chart(form.activeView, "chartFrequencyResponse").Series["Series 1"].Points.Select(point => point.NumericalArgument));
+			Assert.NotEmpty(Chart(form.detailView, "chartDynamicResponse").Series["Voltage"].Points);
+		});
 	}
 
 	[Fact]
 	public void DoubleClickingACaptureDocksItsChart()
 	{
-		SlamTestSession test = RunWithTab(TestMode.Impedance, OneFrequency);
-		TreeList list = Find<TreeList>(Find<ImpedanceTreeView>(test.TestForm).Single()).Single();
-		System.Drawing.Point row = Enumerable.Range(0, 200).Select(y => new System.Drawing.Point(20, y)).First(point => list.CalcHitInfo(point)?.Node != null);
-		typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Left, 2, row.X, row.Y, 0) });
-		ChartForm chart = Application.OpenForms.Cast<Form>().SelectMany(Find<ChartForm>).Last();
-		ActionRequest capture = test.GetCaptureGroups().Values.Single().Single().Value.Single();
-		Assert.Equal(2 * capture.mor(), Chart(chart).Series.Sum(series => series.Points.Count));
+		TestProgram.Run(() =>
+		{
+			SlamTestSession test = RunWithTab(TestMode.Impedance, OneFrequency);
+			TreeList list = Find<TreeList>(Find<ImpedanceTreeView>(test.TestForm).Single()).Single();
+			System.Drawing.Point row = Enumerable.Range(0, 200).Select(y => new System.Drawing.Point(20, y)).First(point => list.CalcHitInfo(point)?.Node != null);
+			typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Left, 2, row.X, row.Y, 0) });
+			ChartForm chart = Application.OpenForms.Cast<Form>().SelectMany(Find<ChartForm>).Last();
+			ActionRequest capture = test.GetCaptureGroups().Values.Single().Single().Value.Single();
+			Assert.Equal(2 * capture.mor(), Chart(chart).Series.Sum(series => series.Points.Count));
+		});
 	}
 
 	[Fact]
 	public void TheExportWritesOneRowPerCapture()
 	{
-		SlamTestSession test = RunWithTab(TestMode.Impedance, TwoFrequencies);
-		var group = test.GetCaptureGroups().Values.Single();
-		string file = Path.GetTempFileName();
-		Find<ImpedanceTreeView>(test.TestForm).Single().WriteReport(file, group);
-		string[][] rows = File.ReadAllLines(file).Skip(1).Select(line => line.Split(CultureInfo.CurrentCulture.TextInfo.ListSeparator[0])).ToArray();
-		Assert.Equal(group.Values.Select(step => ((SampleSet)step.Single().Result).GetMagnitude()), rows.Select(row => double.Parse(row[1], CultureInfo.CurrentCulture)));
+		TestProgram.Run(() =>
+		{
+			SlamTestSession test = RunWithTab(TestMode.Impedance, TwoFrequencies);
+			var group = test.GetCaptureGroups().Values.Single();
+			string file = Path.GetTempFileName();
+			Find<ImpedanceTreeView>(test.TestForm).Single().WriteReport(file, group);
+			string[][] rows = File.ReadAllLines(file).Skip(1).Select(line => line.Split(CultureInfo.CurrentCulture.TextInfo.ListSeparator[0])).ToArray();
+			Assert.Equal(group.Values.Select(step => ((SampleSet)step.Single().Result).GetMagnitude()), rows.Select(row => double.Parse(row[1], CultureInfo.CurrentCulture)));
+		});
 	}
 
 	[Fact]
 	public void ClosingTheTabClosesTheFormAndOpenMakesANewOne()
 	{
-		SlamTestSession test = Open(TestMode.Transient);
-		MainForm2 form = test.TestForm;
-		Assert.NotEqual(IntPtr.Zero, form.Handle);
-		form.Close();
-		Assert.Null(test.TestForm);
-		Assert.True(form.IsDisposed);
-		test.EnsureForm();
-		Assert.NotSame(form, test.TestForm);
+		TestProgram.Run(() =>
+		{
+			SlamTestSession test = Open(TestMode.Transient);
+			MainForm2 form = test.TestForm;
+			Assert.NotEqual(IntPtr.Zero, form.Handle);
+			form.Close();
+			Assert.Null(test.TestForm);
+			Assert.True(form.IsDisposed);
+			test.EnsureForm();
+			Assert.NotSame(form, test.TestForm);
+		});
 	}
 
 	[Fact]
 	public void BrowsingAnOlderRunKeepsItShownWhileNewRunsArrive()
 	{
-		SlamTestSession test = Open(TestMode.Transient);
-		MainForm2 form = test.TestForm;
-		form.fco(new object[] { "first" }, "first");
-		form.fdb();
-		Assert.Equal("first", form.selectedKey);
-		form.fco(new object[] { "second" }, "second");
-		form.fdb();
-		Assert.Equal("second", form.selectedKey);
+		TestProgram.Run(() =>
+		{
+			SlamTestSession test = Open(TestMode.Transient);
+			MainForm2 form = test.TestForm;
+			form.fco(new object[] { "first" }, "first");
+			form.fdb();
+			Assert.Equal("first", form.selectedKey);
+			form.fco(new object[] { "second" }, "second");
+			form.fdb();
+			Assert.Equal("second", form.selectedKey);
 
-		Find<TreeList>(form).Single().FocusedNode = Find<TreeList>(form).Single().Nodes[0];
-		form.fco(new object[] { "third" }, "third");
-		form.fdb();
-		Assert.Equal("first", form.selectedKey);
-		Assert.False(form.IsOverviewDown());
+			Find<TreeList>(form).Single().FocusedNode = Find<TreeList>(form).Single().Nodes[0];
+			form.fco(new object[] { "third" }, "third");
+			form.fdb();
+			Assert.Equal("first", form.selectedKey);
+			Assert.False(form.IsOverviewDown());
+		});
 	}
 }
