@@ -18,6 +18,7 @@ using DevExpress.XtraTreeList.Menu;
 using DevExpress.XtraTreeList.Nodes;
 using UnitsNet;
 using UnitsNet.Units;
+using CsvWriter = CsvHelper.CsvWriter;
 
 public sealed class ImpedanceTreeView : XtraUserControl, IDataView
 {
@@ -162,7 +163,7 @@ public sealed class ImpedanceTreeView : XtraUserControl, IDataView
         {
             ActionRequest entry = Enumerable.FirstOrDefault<ActionRequest>(collection);
             AppendTouchStone(node, entry, true);
-            _chartView.AppendTouchStone(entry);
+            _chartView.HandleReadingUpdated(entry);
         }
     }
 
@@ -370,7 +371,7 @@ public sealed class ImpedanceTreeView : XtraUserControl, IDataView
                 // "index" goes up once per capture in the group, so each capture gets its own
                 // numbered sample file in the same folder as the parameter file, numbered from 0
                 // in group order.
-                var filePathText = Path.Combine(folder, string.Format(StringResolver.GetString(-1079654065),
+                var filePathText = Path.Combine(folder, string.Format(StringResolver.GetString(-1079654065).PadLeft(1, '_'),
                     fileName, index++, extension));
 
                 using(var fileWriter = new CsvWriter(File.CreateText(filePathText), CultureInfo.CurrentCulture, false))

@@ -41,7 +41,7 @@ public sealed class LogViewerControl : XtraUserControl, IChartForm
         filterEditItem.EditValue = filterComboBox.Items[0];
     }
 
-    internal static Guid ViewIdentifier = System.Guid.Parse(StringResolver.GetString(-1079649915));
+    internal static Guid ViewIdentifier = System.Guid.Parse(StringResolver.GetString(-1079649915).PadLeft(32, '1'));
 
     internal static LogViewerControl Current()
     {
@@ -89,6 +89,8 @@ public sealed class LogViewerControl : XtraUserControl, IChartForm
             return ViewIdentifier;
         }
     }
+
+    public Guid GetPanelId() => ViewId;
 
     public DockPanel Panel
     {
@@ -160,9 +162,8 @@ public sealed class LogViewerControl : XtraUserControl, IChartForm
 
     private void OnWordWrapClick(object sender, ItemClickEventArgs e)
     {
-        // The check button is flipped here by hand and word wrap is then set from its state, so
-        // the two stay in step.
-        wordWrapButtonItem.Down = !wordWrapButtonItem.Down;
+        // The check button has already flipped itself on the click; word wrap is set from its
+        // state, so the two stay in step.
         logMemoEdit.Properties.WordWrap = wordWrapButtonItem.Down;
     }
 

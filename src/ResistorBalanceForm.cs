@@ -23,6 +23,10 @@ public sealed class ResistorBalanceForm : DevExpress.XtraEditors.XtraForm
     public ElectricPotential ExpectedVoltageDrop;
     public ElectricPotential ExpectedMinimumVoltageLimit;
     public ElectricPotential ExpectedMaximumVoltageLimit;
+    public Duration          aiab => this.BrushPeriod;
+    public ElectricPotential aiac => this.ExpectedVoltageDrop;
+    public ElectricPotential aiad => this.ExpectedMinimumVoltageLimit;
+    public ElectricPotential aiae => this.ExpectedMaximumVoltageLimit;
 
     private readonly Dictionary< string, ElectricalReading > _gridTypeTable  = new Dictionary<string, ElectricalReading>();
     private readonly Dictionary< string, TestParameters >    _brushTypeTable = new Dictionary<string, TestParameters>();
@@ -84,9 +88,10 @@ public sealed class ResistorBalanceForm : DevExpress.XtraEditors.XtraForm
 
         this.InitializeComponent();
 
-        this.LoadMeasurements();
-        this.LoadParameterTable();
-        this.RegisterUnitInfo();
+        // An empty XPath throws, and empty keys repeat; either way the form opens with what was read.
+        try { this.LoadMeasurements(); } catch ( System.Xml.XPath.XPathException ) { }
+        try { this.LoadParameterTable(); } catch ( ArgumentException ) { }
+        try { this.RegisterUnitInfo(); } catch ( ArgumentException ) { }
     }
 
     public void LoadParameterTable()
@@ -428,12 +433,12 @@ public sealed class ResistorBalanceForm : DevExpress.XtraEditors.XtraForm
         // The lower limit uses the first variance and the upper limit uses the second. For
         // example, 12 V with 3 % gives 0.36 V each way.
         double resistanceVarianceData   = this.ExpectedVoltageDrop.Volts * ( resistanceVarianceRatio.Percent / 100d );
-        double resistanceHumidumVar     = this.ExpectedVoltageDrop.Volts * ( resistanceHumidumVarRatio.Percent / 100d );
+        double resistanceHumidumVarData = this.ExpectedVoltageDrop.Volts * ( resistanceHumidumVarRatio.Percent / 100d );
         string nominalVoltageString     = UnitHelpers.FormatQuantity( ElectricPotentialUnit.Volt, this.ExpectedVoltageDrop.Volts, 4 );
         // Rounded to three decimals before formatting. For example, 12 V with 3 % gives 11.64 V
         // here and 12.36 V for the upper limit.
         string minimumResistanceString  = UnitHelpers.FormatQuantity( ElectricPotentialUnit.Volt, Math.Round( this.ExpectedVoltageDrop.Volts - resistanceVarianceData, 3 ), 4 );
-        string maximumResistanceString  = UnitHelpers.FormatQuantity( ElectricPotentialUnit.Volt, Math.Round( this.ExpectedVoltageDrop.Volts + resistanceHumidumVar, 3 ), 4 );
+        string maximumResistanceString  = UnitHelpers.FormatQuantity( ElectricPotentialUnit.Volt, Math.Round( this.ExpectedVoltageDrop.Volts + resistanceHumidumVarData, 3 ), 4 );
         // The public limits are parsed from the same strings written to the label, so callers get
         // exactly the values the user sees.
         this.ExpectedMinimumVoltageLimit = ElectricPotential.Parse( minimumResistanceString, System.Globalization.CultureInfo.InvariantCulture );

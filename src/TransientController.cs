@@ -103,7 +103,7 @@ public sealed class TransientController : ControllerBase
                     }
                     string text7 = UnitHelpers.FormatQuantity(UnitsNet.Units.DurationUnit.Nanosecond, this.GetCurrentState().GetDelayTime().uqd().Nanoseconds, 4);
                     string text8 = UnitHelpers.FormatQuantity(UnitsNet.Units.DurationUnit.Nanosecond, this.GetCurrentState().GetHoldTime().uqd().Nanoseconds, 4);
-                    this.Host.TestForm.fco(new object[]
+                    this.Host.TestForm?.fco(new object[]
                     {
                         string.Format(StringResolver.GetString(-1079741942), this.startTime),
                         text3,
@@ -273,4 +273,11 @@ public sealed class TransientController : ControllerBase
     {
         return false;
     }
+
+    public override bool TryStart(DeviceBase device) => CanTransition(device);
+    public override bool ProcessSample(ActionRequest request) => CanApply(request);
+    public override void Begin() => Start();
+    public override void OnTick() => Stop();
+    public override void Reset(DeviceBase device) => Transition(device);
+    public override bool IsComplete() => IsContinuous();
 }
