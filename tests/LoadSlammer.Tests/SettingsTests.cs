@@ -36,15 +36,15 @@ public class SettingsTests
 			LSDeviceType device = session.GetPreferedLSDeviceType() == LSDeviceType.Invalid ? LSDeviceType.LSP_RS : session.GetPreferedLSDeviceType();
 			using (TestSettingsForm form = new TestSettingsForm())
 			{
-				GridView view = Field<GridView>(form, "gridView1");
+				GridView view = TestProgram.Field<GridView>(form, "gridView1");
 				Assert.Equal(3, view.RowCount);
 				Assert.All(form.settingsList, row => Assert.Equal(device, row.Device));
 
 				// The first row's delay is typed in the edit form, shown back in its unit and confirmed.
-				Answer(dialog =>
+				TestProgram.Answer(dialog =>
 				{
 					ContainerControl editor = (ContainerControl)form.FindEditorFor(form.settingsList[0].OnTime);
-					TextEdit text = Field<TextEdit>(editor, "txtMinValue");
+					TextEdit text = TestProgram.Field<TextEdit>(editor, "txtMinValue");
 					text.Text = "2000 µs";
 					editor.ValidateChildren();
 					shown = text.Text;
@@ -54,14 +54,14 @@ public class SettingsTests
 				Assert.Equal("2 ms", shown);
 				Assert.Equal("2 ms", view.GetRowCellValue(0, "OnTime").ToString());
 
-				Answer(dialog => AnswerFileDialog(dialog, file));
-				Call(form, "barButtonItem_Save_ItemClick");
+				TestProgram.Answer(dialog => TestProgram.AnswerFileDialog(dialog, file));
+				TestProgram.Call(form, "barButtonItem_Save_ItemClick");
 				string[] lines = File.ReadAllLines(file);
 				Assert.Equal(Header, lines[0]);
 				Assert.Equal(new[] { $"Step,{device},Transient", $"Pulses,{device},PulseTrain", $"Sine,{device},Impedance" }, lines.Skip(1).Select(l => string.Join(",", l.Split(',').Take(3))));
 
-				Answer(dialog => AnswerFileDialog(dialog, file));
-				Call(form, "barButtonItem_Open_ItemClick");
+				TestProgram.Answer(dialog => TestProgram.AnswerFileDialog(dialog, file));
+				TestProgram.Call(form, "barButtonItem_Open_ItemClick");
 				Assert.Equal(3, view.RowCount);
 				form.ConfirmSettings();
 			}
@@ -131,16 +131,16 @@ public class SettingsTests
 			MainForm main = MainForm.Current;
 			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
 			File.WriteAllText(file, "<Table><Row/><Row/></Table>");
-			Answer(dialog => AnswerFileDialog(dialog, file), dialog =>
+			TestProgram.Answer(dialog => TestProgram.AnswerFileDialog(dialog, file), dialog =>
 			{
-				TreeList rows = Field<TreeList>(dialog, "gridTypes");
+				TreeList rows = TestProgram.Field<TreeList>(dialog, "gridTypes");
 				Assert.Equal(0, rows.Nodes.Count);
 				rows.AppendNode(new object[] { "R1" }, null, Reading("R1", 12, total: 2.5, phaseC: 0.5, output: 1));
 				rows.AppendNode(new object[] { "R2" }, null, Reading("R2", 12, total: 4, phaseC: 1, output: 0));
 				rows.Nodes[0].Checked = true;
-				Call(dialog, "btnAccept_Click");
+				TestProgram.Call(dialog, "btnAccept_Click");
 			});
-			Call(main, "ImportClick");
+			TestProgram.Call(main, "ImportClick");
 			File.Delete(file);
 
 			Assert.Single(main.session.GetChannels());
@@ -191,64 +191,5 @@ public class SettingsTests
 	{
 		MainForm.Current.session.GetTests().Clear();
 		return MainForm.Current.session;
-	}
-
-	/// <summary>
-	/// Answers the modal dialogs opened next, in order, once each is open. A message box on the way
-	/// (unsaved changes to drop) takes its default button; an answer that fails closes its dialog.
-	/// </summary>
-	private static void Answer(params Action<Form>[] answers)
-	{
-		// Mono's file dialogs open on the desktop folder and stop with a message box where it is missing.
-		Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
-		Queue<Action<Form>> pending = new Queue<Action<Form>>(answers);
-		HashSet<Form> answered = new HashSet<Form>();
-		Timer timer = new Timer { Interval = 100 };
-		timer.Tick += (sender, e) =>
-		{
-			Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
-			if (dialog == null || !answered.Add(dialog))
-			{
-				return;
-			}
-			if (dialog.GetType().DeclaringType == typeof(MessageBox))
-			{
-				dialog.AcceptButton.PerformClick();
-				return;
-			}
-			if (pending.Count == 1)
-			{
-				timer.Dispose();
-			}
-			try
-			{
-				pending.Dequeue()(dialog);
-			}
-			catch
-			{
-				dialog.Close();
-				throw;
-			}
-		};
-		timer.Start();
-	}
-
-	/// <summary>
-	/// Types the path into the file dialog's name box and presses its Open or Save button.
-	/// </summary>
-	private static void AnswerFileDialog(Form dialog, string path)
-	{
-		dialog.Controls.OfType<ComboBox>().First(box => box.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-		dialog.AcceptButton.PerformClick();
-	}
-
-	private static T Field<T>(object target, string name)
-	{
-		return (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
-	}
-
-	private static void Call(object target, string name)
-	{
-		target.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, new object[] { null, null });
 	}
 }

@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -64,5 +68,64 @@ internal static class TestProgram
 				Application.DoEvents();
 			}
 		}
+	}
+
+	/// <summary>
+	/// Answers the modal dialogs opened next, in order, once each is open. A message box on the way
+	/// (unsaved changes to drop) takes its default button; an answer that fails closes its dialog.
+	/// </summary>
+	public static void Answer(params Action<Form>[] answers)
+	{
+		// Mono's file dialogs open on the desktop folder and stop with a message box where it is missing.
+		Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
+		Queue<Action<Form>> pending = new Queue<Action<Form>>(answers);
+		HashSet<Form> answered = new HashSet<Form>();
+		System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+		timer.Tick += (sender, e) =>
+		{
+			Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+			if (dialog == null || !answered.Add(dialog))
+			{
+				return;
+			}
+			if (dialog.GetType().DeclaringType == typeof(MessageBox))
+			{
+				dialog.AcceptButton.PerformClick();
+				return;
+			}
+			if (pending.Count == 1)
+			{
+				timer.Dispose();
+			}
+			try
+			{
+				pending.Dequeue()(dialog);
+			}
+			catch
+			{
+				dialog.Close();
+				throw;
+			}
+		};
+		timer.Start();
+	}
+
+	/// <summary>
+	/// Types the path into the file dialog's name box and presses its Open or Save button.
+	/// </summary>
+	public static void AnswerFileDialog(Form dialog, string path)
+	{
+		dialog.Controls.OfType<ComboBox>().First(box => box.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+		dialog.AcceptButton.PerformClick();
+	}
+
+	public static T Field<T>(object target, string name)
+	{
+		return (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+	}
+
+	public static void Call(object target, string name)
+	{
+		target.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, new object[] { null, null });
 	}
 }
