@@ -39,12 +39,12 @@ public class RunTests
 
 	/// <summary>
 	/// Starts a run and waits for its end: the current test is set as the run starts and cleared
-	/// by FinishRun, which also unlocks.
+	/// by FinishRun, which also unlocks and sets the index back to -1 last.
 	/// </summary>
 	internal static void Run(TestSession session, Action start)
 	{
 		start();
-		TestProgram.Until(() => session.GetCurrentTest() == null && !session.IsLocked());
+		TestProgram.Until(() => session.GetCurrentTest() == null && !session.IsLocked() && session.GetCurrentIndex() == -1);
 	}
 
 	[Fact]
@@ -78,7 +78,6 @@ public class RunTests
 			TestProgram.Until(() => !session.IsLocked(), 10);
 			Run(session, () => session.RunTest(alone));
 			Assert.Single(alone.GetCaptureGroups());
-			Assert.Equal(-1, session.GetCurrentIndex());
 		});
 	}
 

@@ -16,6 +16,16 @@ internal static class TestProgram
 {
 	private static readonly Lazy<Control> ui = new Lazy<Control>(Start);
 
+	/// <summary>
+	/// The program's data folder (its layout and settings files) is one of this test run's own,
+	/// not the user's.
+	/// </summary>
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void KeepDataApart()
+	{
+		Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "LoadSlammer.Tests." + Guid.NewGuid().ToString("N")));
+	}
+
 	private static Control Start()
 	{
 		Control control = null;
@@ -127,5 +137,16 @@ internal static class TestProgram
 	public static void Call(object target, string name)
 	{
 		target.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, new object[] { null, null });
+	}
+}
+
+namespace System.Runtime.CompilerServices
+{
+	/// <summary>
+	/// The attribute C# looks for by name; .NET Framework 4.8 has none.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Method)]
+	internal sealed class ModuleInitializerAttribute : Attribute
+	{
 	}
 }
