@@ -151,6 +151,37 @@ public class RunTests
 	}
 
 	/// <summary>
+	/// A DC load on the LSP-AD, the load instrument: it draws its current for the test's duration,
+	/// reports the slam finished, and the run ends.
+	/// </summary>
+	[Fact]
+	public void DcLoadDrawsItsCurrentOnTheLoadInstrumentForItsDuration()
+	{
+		TestProgram.Run(() =>
+		{
+			TestSession session = Session();
+			DeviceConnection lsp = session.GetActiveDevice();
+			TestProgram.Until(() => DeviceRegistry.GetDevices().Values.Any(c => c.GetDevice() is SlammerDevice2 && c.GetState() == ConnectionState.Firmware));
+			DeviceConnection ad = DeviceRegistry.GetDevices().Values.First(c => c.GetDevice() is SlammerDevice2);
+			session.UnregisterDevice(lsp);
+			session.RegisterDevice(ad);
+			session.TryActivateDevice(ad);
+			SlamTestSession test = Add(session, TestMode.DCLoad);
+			SlammerDeviceConfig load = (SlammerDeviceConfig)test.GetCurrentDevice();
+			load.GetCurrentParameter().SetValue(ElectricCurrent.FromAmperes(2));
+			load.GetDurationParameter().SetValue(Duration.FromMilliseconds(500));
+			bool finished = false;
+			((SlammerDevice2)ad.GetDevice()).AddActiveStateChangedHandler((sender, active) => finished |= !active);
+			DateTime start = DateTime.Now;
+			Run(session, session.StartRun);
+			Assert.True(finished);
+			Assert.InRange((DateTime.Now - start).TotalSeconds, 0.5, 10);
+			session.GetTests().Clear();
+			session.UnregisterDevice(ad);
+		});
+	}
+
+	/// <summary>
 	/// A capture at 10 MHz: current (A) and voltage (V) as the instrument's ADC codes.
 	/// </summary>
 	private static ActionRequest Capture(Func<double, (double current, double voltage)> signal)
