@@ -151,11 +151,13 @@ public class RunTests
 	}
 
 	/// <summary>
-	/// A DC load on the LSP-AD, the load instrument: it draws its current for the test's duration,
-	/// reports the slam finished, and the run ends.
+	/// A DC load or a waveform injection on the LSP-AD, the load instrument: it draws its current
+	/// (or plays its pattern) for the test's duration, reports the slam finished, and the run ends.
 	/// </summary>
-	[Fact]
-	public void DcLoadDrawsItsCurrentOnTheLoadInstrumentForItsDuration()
+	[Theory]
+	[InlineData(TestMode.DCLoad)]
+	[InlineData(TestMode.WaveformInjection)]
+	public void ALoadRunsOnTheLoadInstrumentForItsDuration(TestMode mode)
 	{
 		TestProgram.Run(() =>
 		{
@@ -166,10 +168,17 @@ public class RunTests
 			session.UnregisterDevice(lsp);
 			session.RegisterDevice(ad);
 			session.TryActivateDevice(ad);
-			SlamTestSession test = Add(session, TestMode.DCLoad);
-			SlammerDeviceConfig load = (SlammerDeviceConfig)test.GetCurrentDevice();
-			load.GetCurrentParameter().SetValue(ElectricCurrent.FromAmperes(2));
-			load.GetDurationParameter().SetValue(Duration.FromMilliseconds(500));
+			SlamTestSession test = Add(session, mode);
+			if (test.GetCurrentDevice() is SlammerDeviceConfig load)
+			{
+				load.GetCurrentParameter().SetValue(ElectricCurrent.FromAmperes(2));
+				load.GetDurationParameter().SetValue(Duration.FromMilliseconds(500));
+			}
+			else
+			{
+				((WaveformInjectionTest)test.GetCurrentDevice()).GetHighCurrent().SetValue(ElectricCurrent.FromAmperes(2));
+				((WaveformInjectionTest)test.GetCurrentDevice()).GetDuration().SetValue(Duration.FromMilliseconds(500));
+			}
 			bool finished = false;
 			((SlammerDevice2)ad.GetDevice()).AddActiveStateChangedHandler((sender, active) => finished |= !active);
 			DateTime start = DateTime.Now;
