@@ -32,11 +32,6 @@ public class DeviceTests
 		return DeviceRegistry.GetDevices()[path];
 	}
 
-	private static IEnumerable<Control> Controls(Control parent)
-	{
-		return parent.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Controls(child)));
-	}
-
 	/// <summary>
 	/// The device list in the session's dock shows the LSP-8A by its name and model code, running
 	/// its firmware (state image 3); the connections read the identity the instruments report.
@@ -47,7 +42,7 @@ public class DeviceTests
 		TestProgram.Run(() =>
 		{
 			DeviceConnection lsp = Connection(Lsp8A), ad = Connection(LspAd);
-			TreeList list = Controls(Controls(SequencePanel.Instance).OfType<DeviceTreeView>().Single()).OfType<TreeList>().Single();
+			TreeList list = TestProgram.Controls(TestProgram.Controls(SequencePanel.Instance).OfType<DeviceTreeView>().Single()).OfType<TreeList>().Single();
 			TreeListNode row = list.FindNodes(node => Equals(node["Version"], "LSP-8A0001")).Single();
 			Assert.Equal(("Simulated LSP-8A", 3), (row["Identifier"], row.StateImageIndex));
 			Assert.Equal((64, LSDeviceType.LSP_8, "LSP 3.1", "0001"), (lsp.GetPointerWidth(), lsp.GetDeviceType(), lsp.GetDeviceVersion(), lsp.GetSerialNumber()));
@@ -143,9 +138,9 @@ public class DeviceTests
 			session.GetChannels().Add(channel);
 			SequencePanel.Instance.QueueRefresh();
 			CellLimitsPanel limits = session.GetChannelBindings().Last();
-			TreeList readings = Controls(limits).OfType<TreeList>().Single();
+			TreeList readings = TestProgram.Controls(limits).OfType<TreeList>().Single();
 			Assert.Equal((6, 7), (readings.Nodes.Count, readings.Nodes[5].Nodes.Count));
-			TextEdit minimum = Controls(limits).OfType<TextEdit>().ElementAt(1);
+			TextEdit minimum = TestProgram.Controls(limits).OfType<TextEdit>().ElementAt(1);
 			minimum.Text = "4 V";
 			Assert.Throws<ArgumentException>(() => limits.ValidateChildren());
 			Assert.Equal(ElectricPotential.FromVolts(3), channel.Tail.GetMinimum());

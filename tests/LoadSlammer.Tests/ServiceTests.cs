@@ -118,8 +118,8 @@ public class ServiceTests : IDisposable
 			using (UpdateProgressForm form = new UpdateProgressForm())
 			{
 				form.Show();
-				TestProgram.Until(() => Controls(form).OfType<Label>().Any(label => label.Text == "1.2.0.0"));
-				Assert.Contains("Faster sweeps.", Controls(form).OfType<RichTextBox>().Single().Text);
+				TestProgram.Until(() => TestProgram.Controls(form).OfType<Label>().Any(label => label.Text == "1.2.0.0"));
+				Assert.Contains("Faster sweeps.", TestProgram.Controls(form).OfType<RichTextBox>().Single().Text);
 				form.Close();
 			}
 		});
@@ -252,10 +252,5 @@ public class ServiceTests : IDisposable
 	private static T Find<T>(Control parent, string name) where T : Control
 	{
 		return (T)parent.Controls.Find(name, true).Single();
-	}
-
-	private static IEnumerable<Control> Controls(Control parent)
-	{
-		return parent.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Controls(child)));
 	}
 }

@@ -129,6 +129,14 @@ internal static class TestProgram
 		dialog.AcceptButton.PerformClick();
 	}
 
+	/// <summary>
+	/// Every control below the parent, each before its own children.
+	/// </summary>
+	public static IEnumerable<Control> Controls(Control parent)
+	{
+		return parent.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Controls(child)));
+	}
+
 	public static T Field<T>(object target, string name)
 	{
 		return (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);

@@ -19,9 +19,7 @@ using Xunit;
 [Collection("program")]
 public class ViewTests
 {
-	private static IEnumerable<T> Find<T>(Control parent) where T : Control => parent.Controls.Cast<Control>().SelectMany(child => (child is T found ? new[] { found } : new T[0]).Concat(Find<T>(child)));
-
-	private static ChartControl Chart(object view, string name = null) => Find<ChartControl>((Control)view).First(chart => name == null || chart.Name == name);
+	private static ChartControl Chart(object view, string name = null) => TestProgram.Controls((Control)view).OfType<ChartControl>().First(chart => name == null || chart.Name == name);
 
 	/// <summary>
 	/// A test of the mode on the simulated instrument, with its tab open.
@@ -65,7 +63,7 @@ public class ViewTests
 			Assert.False(form.TopLevel);
 			Assert.Null(form.activeView);
 
-			Find<ComboBoxEdit>(form).Single().EditValue = TestMode.Transient;
+			TestProgram.Controls(form).OfType<ComboBoxEdit>().Single().EditValue = TestMode.Transient;
 			form.fdb();
 			Assert.True(test.IsActive());
 			Assert.IsType<SweepController>(test.GetCurrentDevice());
@@ -81,7 +79,7 @@ public class ViewTests
 		{
 			SlamTestSession test = RunWithTab(TestMode.Transient, settings => ((SweepController)settings).GetSampleCount().SetValue(2));
 			MainForm2 form = test.TestForm;
-			TreeList rows = Find<TreeList>(form).Single();
+			TreeList rows = TestProgram.Controls(form).OfType<TreeList>().Single();
 			Assert.Equal(test.GetCaptureGroups().Keys.Single(), rows.Nodes.Single().Tag);
 			Assert.Equal(2, rows.FindNodes(node => node.Tag is ActionRequest).Length);
 			ChartControl chart = Chart(form.detailView);
@@ -98,7 +96,7 @@ public class ViewTests
 			SlamTestSession test = RunWithTab(TestMode.Impedance, TwoFrequencies);
 			MainForm2 form = test.TestForm;
 			List<ActionRequest> captures = test.GetCaptureGroups().Values.Single().Select(step => step.Value.Single()).ToList();
-			Assert.Equal(captures.Count, Find<ImpedanceTreeView>(form).Single().NodeCount);
+			Assert.Equal(captures.Count, TestProgram.Controls(form).OfType<ImpedanceTreeView>().Single().NodeCount);
 			Assert.Equal(captures.Select(capture => ((SampleSet)capture.Result).GetFrequency().Hertz), Chart(form.activeView, "chartFrequencyResponse").Series["Series 1"].Points.Select(point => point.NumericalArgument));
 			Assert.NotEmpty(Chart(form.detailView, "chartDynamicResponse").Series["Voltage"].Points);
 		});
@@ -110,10 +108,10 @@ public class ViewTests
 		TestProgram.Run(() =>
 		{
 			SlamTestSession test = RunWithTab(TestMode.Impedance, OneFrequency);
-			TreeList list = Find<TreeList>(Find<ImpedanceTreeView>(test.TestForm).Single()).Single();
+			TreeList list = TestProgram.Controls(TestProgram.Controls(test.TestForm).OfType<ImpedanceTreeView>().Single()).OfType<TreeList>().Single();
 			System.Drawing.Point row = Enumerable.Range(0, 200).Select(y => new System.Drawing.Point(20, y)).First(point => list.CalcHitInfo(point)?.Node != null);
 			typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Left, 2, row.X, row.Y, 0) });
-			ChartForm chart = Application.OpenForms.Cast<Form>().SelectMany(Find<ChartForm>).Last();
+			ChartForm chart = Application.OpenForms.Cast<Form>().SelectMany(form => TestProgram.Controls(form).OfType<ChartForm>()).Last();
 			ActionRequest capture = test.GetCaptureGroups().Values.Single().Single().Value.Single();
 			Assert.Equal(2 * capture.mor(), Chart(chart).Series.Sum(series => series.Points.Count));
 		});
@@ -127,7 +125,7 @@ public class ViewTests
 			SlamTestSession test = RunWithTab(TestMode.Impedance, TwoFrequencies);
 			var group = test.GetCaptureGroups().Values.Single();
 			string file = Path.GetTempFileName();
-			Find<ImpedanceTreeView>(test.TestForm).Single().WriteReport(file, group);
+			TestProgram.Controls(test.TestForm).OfType<ImpedanceTreeView>().Single().WriteReport(file, group);
 			string[][] rows = File.ReadAllLines(file).Skip(1).Select(line => line.Split(CultureInfo.CurrentCulture.TextInfo.ListSeparator[0])).ToArray();
 			Assert.Equal(group.Values.Select(step => ((SampleSet)step.Single().Result).GetMagnitude()), rows.Select(row => double.Parse(row[1], CultureInfo.CurrentCulture)));
 		});
@@ -163,7 +161,7 @@ public class ViewTests
 			form.fdb();
 			Assert.Equal("second", form.selectedKey);
 
-			Find<TreeList>(form).Single().FocusedNode = Find<TreeList>(form).Single().Nodes[0];
+			TestProgram.Controls(form).OfType<TreeList>().Single().FocusedNode = TestProgram.Controls(form).OfType<TreeList>().Single().Nodes[0];
 			form.fco(new object[] { "third" }, "third");
 			form.fdb();
 			Assert.Equal("first", form.selectedKey);
