@@ -5,7 +5,8 @@
 // check and activation, answers the update check and firmware requests from the files in its store
 // folder (updates/<version>.pkg with notes in updates/<version>.rtf, firmware/<model>/<version>.bin),
 // writes the device registrations it takes to registrations.txt there, gives each firmware image it
-// is sent to flash its SHA-256 as the checksum, and cannot verify sign-in tokens.
+// is sent to flash its SHA-256 as the checksum, and cannot verify sign-in tokens. Started on its own
+// (mono Stubs.exe, README's start command), it listens on the program's backend port, 47010.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,6 +35,14 @@ namespace Stubs.Backend
 			listener = new TcpListener(IPAddress.Loopback, port);
 			listener.Start();
 			new Thread(Accept) { IsBackground = true }.Start();
+		}
+
+		public static void Main()
+		{
+			using (new BackendServer(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BackendStore"), 47010))
+			{
+				Thread.Sleep(Timeout.Infinite);
+			}
 		}
 
 		public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;

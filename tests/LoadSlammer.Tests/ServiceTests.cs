@@ -90,6 +90,30 @@ public class ServiceTests : IDisposable
 		proxy.Stop();
 	}
 
+	/// <summary>
+	/// Help ▸ Proxy settings ▸ OK at a first start (no settings file) saves the settings; read again
+	/// as at the next start, they still lead to the backend.
+	/// </summary>
+	[Fact]
+	public void TheBackendAddressSurvivesASettingsSave()
+	{
+		foreach (string file in Directory.GetFiles(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "user.config", SearchOption.AllDirectories))
+		{
+			File.Delete(file);
+		}
+		UiSettingsStore.aead.Reload();
+		TestProgram.Run(() =>
+		{
+			using (ProxySettingsForm form = new ProxySettingsForm())
+			{
+				form.Show();
+				Find<Button>(form, "okButton").PerformClick();
+			}
+		});
+		UiSettingsStore.aead.Reload();
+		Assert.Equal(("localhost", 47010), (UiSettingsStore.aead.BackendHost, UiSettingsStore.aead.BackendPort));
+	}
+
 	[Fact]
 	public async Task SignInFailsWithNoServiceAndTheAccountStaysSignedOut()
 	{

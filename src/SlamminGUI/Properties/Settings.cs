@@ -4,16 +4,16 @@ using System.Drawing;
 namespace SlamminGUI.Properties
 {
 	/// <summary>
-	/// The user's settings, kept by .NET in the user's settings file: where the backend is and the
-	/// proxy it is reached through (Help ▸ Proxy settings), the licence last activated, and the
-	/// colour of the account image.
+	/// The program's settings: where the backend is (application-scoped, so a save keeps its default)
+	/// and, kept by .NET in the user's settings file, the proxy it is reached through (Help ▸ Proxy
+	/// settings), the licence last activated, and the colour of the account image.
 	/// </summary>
 	internal sealed partial class Settings
 	{
-		[UserScopedSetting, DefaultSettingValue("localhost")]
+		[ApplicationScopedSetting, DefaultSettingValue("localhost")]
 		public string BackendHost { get => (string)this[nameof(BackendHost)]; set => this[nameof(BackendHost)] = value; }
 
-		[UserScopedSetting, DefaultSettingValue("47010")]
+		[ApplicationScopedSetting, DefaultSettingValue("47010")]
 		public int BackendPort { get => (int)this[nameof(BackendPort)]; set => this[nameof(BackendPort)] = value; }
 
 		[UserScopedSetting, DefaultSettingValue("None")]
