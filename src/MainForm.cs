@@ -289,6 +289,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 			session.FinishRun();
 		}
 		session.UnregisterDevice(device);
+		RefreshTestMenu();
 	}
 
 	/// <summary>
@@ -740,6 +741,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 			{
 				session?.Shutdown();
 				session = new TestSession(true);
+				RebuildTestMenu();
 			}));
 		}
 		finally
@@ -1075,6 +1077,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 			item.Name = test.GetSessionId().ToString();
 			item.Tag = test;
 			testMenu.AddItem(item);
+			UpdateTestMenuItems(form);
 		}));
 	}
 

@@ -327,6 +327,8 @@ public sealed class MainForm2 : XtraForm
 		session.SetIsActive(true);
 		session.ApplyDeviceInfo(MainForm.Current.session.GetActiveDevice());
 		MainForm.Current.MarkModified();
+		MainForm.Current.RefreshTestMenu();
+		ScenarioPanel.Instance?.RequestRefresh();
 	}
 
 	protected override void Dispose(bool disposing)

@@ -505,6 +505,12 @@ public partial class QuantitySlider<T> : XtraUserControl, ISettingsAccessor wher
     public void SetBinding(BoundedValue<T> value)
     {
         this.binding = value;
+        // The value slider's scale is the bound value's range, in the unit of its values.
+        if (this.TryConvert(value.GetMinimum(), out decimal _minimum) && this.TryConvert(value.GetMaximum(), out decimal _maximum))
+        {
+            this.Minimum = _minimum;
+            this.Maximum = _maximum;
+        }
         this.LinkSettings();
     }
 

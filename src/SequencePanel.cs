@@ -87,7 +87,9 @@ public sealed class SequencePanel : XtraUserControl, IChartForm
 				channelTabs.TabPages.Add(page);
 				session.GetChannelBindings().Add(limits);
 			}
-			session.SubscribeChannelEvents(checkedItem);
+			// With no instrument open (a session just opened), the tests keep the settings they hold.
+			if (checkedItem != null)
+				session.SubscribeChannelEvents(checkedItem);
 		});
 	}
 

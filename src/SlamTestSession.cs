@@ -529,7 +529,7 @@ public sealed class SlamTestSession : ISerializableRecord
             return false;
 
         // Device info is bound before the form is built so the form sees the current device test.
-        if (GetTestMode() != TestMode.None)
+        if (GetTestMode() != TestMode.None && MainForm.Current.session.GetSelectedConnection() != null)
             ApplyDeviceInfo(MainForm.Current.session.GetSelectedConnection());
 
         TestForm = new MainForm2(this);

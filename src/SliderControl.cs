@@ -6,9 +6,8 @@ using System.Windows.Forms;
 /// The horizontal slider of QuantitySlider: one thumb (LowValue, also Value), or two for a range
 /// (IsRange, HighValue), on a linear or logarithmic scale from Minimum to Maximum, with ticks
 /// labelled through ValueFormatter. Values set in code are kept as given and only drawn inside the
-/// scale; dragging a thumb picks a value on the scale, rounded to DecimalPlaces and kept in the
-/// allowed region when ShowRegions is on. The limits, steps and colours not named here are kept for
-/// the designer only.
+/// scale; dragging a thumb picks a value on the scale, rounded to DecimalPlaces. The regions,
+/// limits, steps and colours not named here are kept for the designer only.
 /// </summary>
 public class SliderControl : Control
 {
@@ -126,12 +125,6 @@ public class SliderControl : Control
         return Math.Round((decimal) value, Math.Max(0, Math.Min(28, this.DecimalPlaces)));
     }
 
-    private decimal ValueAt(int x)
-    {
-        decimal value = this.ScaleAt(x);
-        return this.ShowRegions ? Math.Max(this.AllowedRegionMin, Math.Min(this.AllowedRegionMax, value)) : value;
-    }
-
     private int PositionOf(decimal value) => this.Track.Left + (int) Math.Round(this.Fraction(value) * this.Track.Width);
 
     protected override void OnPaint(PaintEventArgs e)
@@ -147,11 +140,6 @@ public class SliderControl : Control
         using (var text = new SolidBrush(this.Appearance.Options.UseForeColor ? this.Appearance.ForeColor : this.ForeColor))
         {
             e.Graphics.FillRectangle(background, track);
-            if (this.ShowRegions)
-            {
-                int from = this.PositionOf(this.AllowedRegionMin);
-                e.Graphics.DrawRectangle(tick, from, track.Top, this.PositionOf(this.AllowedRegionMax) - from, track.Height - 1);
-            }
             int low = this.PositionOf(this.lowValue);
             int high = this.IsRange ? this.PositionOf(this.highValue) : low;
             e.Graphics.FillRectangle(bar, Math.Min(low, high), track.Top + track.Height / 3, Math.Abs(high - low) + 1, track.Height / 3);
@@ -204,7 +192,7 @@ public class SliderControl : Control
         {
             return;
         }
-        decimal value = this.ValueAt(e.X);
+        decimal value = this.ScaleAt(e.X);
         if (this.dragging == 0)
         {
             this.SetValues(this.IsRange ? Math.Min(value, this.highValue) : value, this.highValue);

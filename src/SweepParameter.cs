@@ -11,7 +11,8 @@ public class SweepParameter<T> : BoundedValue<T> where T : IComparable<T>
 {
 	private T lowerBound;
 	private T upperBound;
-	private long step;
+	// Ten steps a decade, or ten points, unless set: a sweep of zero steps has no points.
+	private long step = 10;
 	private bool active;
 	private SweepType sweepKind;
 

@@ -269,6 +269,7 @@ public sealed class TestSession
 
         var test = new SlamTestSession(settings.Name, settings.Mode);
         test.ApplySettings(settings);
+        test.ApplyDeviceInfo(GetActiveDevice());
         GetTests().Add(test);
         return test;
     }
@@ -279,6 +280,7 @@ public sealed class TestSession
             return null;
 
         var test = new SlamTestSession(source);
+        test.ApplyDeviceInfo(GetActiveDevice());
         GetTests().Add(test);
         return test;
     }

@@ -246,7 +246,8 @@ namespace DevExpress.XtraGrid.Views.Grid
 
 		/// <summary>
 		/// Raises EditFormShowing, shows the custom edit form layout in a modal dialog with OK and
-		/// Cancel, then raises EditFormHidden and reads the rows again.
+		/// Cancel (centred on the screen, and no taller than it), then raises EditFormHidden and reads
+		/// the rows again.
 		/// </summary>
 		public void ShowEditForm(int rowHandle)
 		{
@@ -264,7 +265,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 			EditFormUserControl layout = OptionsEditForm.CustomEditFormLayout;
 			if (layout != null)
 			{
-				using (Form dialog = new Form { StartPosition = FormStartPosition.CenterParent, ShowInTaskbar = false, MinimizeBox = false, MaximizeBox = false })
+				using (Form dialog = new Form { StartPosition = FormStartPosition.CenterScreen, ShowInTaskbar = false, MinimizeBox = false, MaximizeBox = false })
 				{
 					Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Anchor = AnchorStyles.Top | AnchorStyles.Right };
 					Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Anchor = AnchorStyles.Top | AnchorStyles.Right };
@@ -273,7 +274,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 					buttons.Controls.Add(cancel);
 					int contentHeight = layout.Controls.Count == 0 ? layout.Height : layout.Controls.Cast<Control>().Sum(c => c.Height + c.Margin.Vertical);
 					int contentWidth = layout.Controls.Count == 0 ? layout.Width : layout.Controls.Cast<Control>().Max(c => c.Width + c.Margin.Horizontal);
-					dialog.ClientSize = new Size(Math.Max(contentWidth + SystemInformation.VerticalScrollBarWidth, 400), Math.Min(contentHeight + buttons.Height, 640));
+					dialog.ClientSize = new Size(Math.Max(contentWidth + SystemInformation.VerticalScrollBarWidth, 400), Math.Min(contentHeight + buttons.Height, Math.Min(640, Screen.PrimaryScreen.WorkingArea.Height)));
 					cancel.Location = new Point(buttons.Width - cancel.Width - 8, 6);
 					ok.Location = new Point(cancel.Left - ok.Width - 8, 6);
 					layout.Dock = DockStyle.Fill;

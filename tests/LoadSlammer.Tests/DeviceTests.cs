@@ -5,6 +5,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Threading;
 using System.Windows.Forms;
+using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
@@ -197,13 +198,18 @@ public class DeviceTests
 			SlamTestSession waiting = session.AddTest("delay", TestMode.Delay);
 			waiting.ApplyDeviceInfo(connection);
 			((DelayTest)waiting.GetCurrentDevice()).GetSeries().SetValue(Duration.FromHours(1));
+			MainForm.Current.AddTestMenuItem(waiting);
+			BarItem item = MainForm.Current.testMenu.ItemLinks.Last().Item;
+			Assert.True(item.Enabled);
 			session.RunTest(waiting);
 			TestProgram.Until(() => session.IsLocked());
 			SimulatedInstrument.SetPresent(Lsp8A, false);
-			TestProgram.Until(() => !session.IsLocked() && session.GetCurrentTest() == null && !session.HasDevice(connection.modelCode));
+			// Its Tests menu item has no instrument to run on any more.
+			TestProgram.Until(() => !session.IsLocked() && session.GetCurrentTest() == null && !session.HasDevice(connection.modelCode) && !item.Enabled);
 			SimulatedInstrument.SetPresent(Lsp8A, true);
 			Assert.NotSame(connection, Connection(Lsp8A));
 			session.RemoveTest(waiting);
+			MainForm.Current.RebuildTestMenu();
 		});
 	}
 }

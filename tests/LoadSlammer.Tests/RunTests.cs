@@ -132,6 +132,24 @@ public class RunTests
 		});
 	}
 
+	/// <summary>
+	/// At its defaults, a PulseTrain test's sweep gives a frequency and a duty in their ranges at
+	/// each step, and ends.
+	/// </summary>
+	[Fact]
+	public void APulseTrainAtItsDefaultsSweepsStepsInRangeAndEnds()
+	{
+		SweepSettings2 settings = new SweepSettings2();
+		int steps = 0;
+		do
+		{
+			Assert.InRange(settings.NextFrequency().Kilohertz, 5, 900);
+			Assert.InRange(settings.NextRatio().Percent, 20, 80);
+		}
+		while (!settings.Step() && ++steps < 1000);
+		Assert.True(steps < 1000);
+	}
+
 	[Fact]
 	public void ImpedanceSweepsTheFrequencyAndFitsEachStep()
 	{

@@ -45,6 +45,12 @@ public class SettingsTests
 				{
 					ContainerControl editor = (ContainerControl)form.FindEditorFor(form.settingsList[0].OnTime);
 					TextEdit text = TestProgram.Field<TextEdit>(editor, "txtMinValue");
+					// A press halfway along its slider picks a delay in the delay's range, shown in the box.
+					SliderControl slider = TestProgram.Field<SliderControl>(editor, "logSlider");
+					typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(slider, new object[] { new MouseEventArgs(MouseButtons.Left, 1, slider.Width / 2, slider.Height / 2, 0) });
+					BoundedValue<Duration> pressed = new BoundedValue<Duration>();
+					Assert.True(pressed.TryParseText(text.Text));
+					Assert.InRange(pressed.GetValue(), form.settingsList[0].OnTime.GetMinimum(), form.settingsList[0].OnTime.GetMaximum());
 					text.Text = "2000 µs";
 					editor.ValidateChildren();
 					shown = text.Text;
@@ -97,6 +103,23 @@ public class SettingsTests
 			Assert.Equal(50, pulses.GetRatioSweep().GetValue().Percent, 6);
 			SweepChannel sine = (SweepChannel)session.GetTests()[2].GetOrCreateDeviceTest(TestMode.Impedance, LSDeviceType.LSP_8);
 			Assert.Equal(1.5, sine.GetHighCurrent().GetValue().Amperes, 6);
+		});
+	}
+
+	/// <summary>
+	/// A test made by the settings table and its copy in the Load Tests list both run on the
+	/// instrument, as a test added there does.
+	/// </summary>
+	[Fact]
+	public void ImportedAndCopiedTestsRunOnTheInstrument()
+	{
+		TestProgram.Run(() =>
+		{
+			TestSession session = RunTests.Session();
+			ImportCsv("Step,LSP_8,Transient,0.5 A,2 A,1 ms,1.5 ms,2 µs,,,1");
+			SlamTestSession imported = session.GetTests().Single(), copy = session.CloneTest(imported);
+			RunTests.Run(session, session.StartRun);
+			Assert.All(new[] { imported, copy }, test => Assert.Single(test.GetCaptureGroups()));
 		});
 	}
 

@@ -5,6 +5,8 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
+using DevExpress.XtraEditors;
+using DevExpress.XtraTreeList;
 using DevExpress.Utils;
 using SlamminGUI.Slamming;
 using UnitsNet;
@@ -53,6 +55,9 @@ public class ShellTests
 			Click("addTestButton");
 			Assert.Equal(items + 1, menu.ItemLinks.Count);
 			Assert.Same(session.GetTests().Single(), menu.ItemLinks.Last().Item.Tag);
+			// A mode chosen in the test's window makes its Tests menu item one to run.
+			TestProgram.Controls(session.GetTests().Single().TestForm).OfType<ComboBoxEdit>().Single().EditValue = TestMode.Delay;
+			Assert.True(menu.ItemLinks.Last().Item.Enabled);
 			session.GetTests().Clear();
 
 			SlamTestSession waiting = RunTests.Add(session, TestMode.Delay);
@@ -125,6 +130,9 @@ public class ShellTests
 			Open(file);
 			SlamTestSession test = Main.session.GetTests().Single();
 			Assert.Equal(TestMode.Transient, test.GetTestMode());
+			// Its window, opened before the instrument is opened again, shows its saved settings.
+			test.ShowForm();
+			Assert.Equal(1, ((SweepController)test.GetCurrentDevice()).GetHoldTime().GetValue().Milliseconds, 6);
 			ActionRequest opened = test.GetCaptureGroups().Values.Single().Single().Value.Single();
 			Assert.Equal(saved.Samples[1], opened.Samples[1]);
 			Assert.Equal(Path.GetFileNameWithoutExtension(file), Main.Text);
@@ -138,12 +146,16 @@ public class ShellTests
 		TestProgram.Run(() =>
 		{
 			string file = Save(false);
+			Open(file);
 			byte[] whole = File.ReadAllBytes(file);
 			File.WriteAllBytes(file, whole.Take(whole.Length / 2).ToArray());
 			int logged = DiagnosticsHost.Log2.Entries.Count;
 
 			Open(file);
 			Assert.Empty(Main.session.GetTests());
+			// The tests of the session opened before are gone from the list and the Tests menu.
+			Assert.Empty(TestProgram.Field<TreeList>(ScenarioPanel.Instance, "testTreeList").Nodes);
+			Assert.Empty(TestProgram.Field<BarSubItem>(Main, "testMenu").ItemLinks);
 			Assert.Contains(DiagnosticsHost.Log2.Entries.Skip(logged), entry => entry.Item1 == LogLevel5.Error);
 			File.Delete(file);
 		});
@@ -158,6 +170,7 @@ public class ShellTests
 		TestSession session = RunTests.Session();
 		SlamTestSession test = RunTests.Add(session, TestMode.Transient);
 		((SweepController)test.GetCurrentDevice()).GetSampleCount().SetValue(1);
+		((SweepController)test.GetCurrentDevice()).GetHoldTime().SetValue(Duration.FromMilliseconds(1));
 		RunTests.Run(session, session.StartRun);
 		string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".lss");
 		session.Description = file;
