@@ -7,7 +7,8 @@ using LibSlammer;
 /// One capture from the instrument. The device fills the frame settings, the raw samples and the
 /// trigger details; the running mode adds the run id, the stamp (the settings of the step it was
 /// taken at) and the result of its analysis.
-/// Samples: Samples[0] the current channel, Samples[1] the voltage channel, each one ADC code per
+/// Samples: Samples[0] the current channel, Samples[1] the voltage channel (the other way round in
+/// an impedance capture, Tag OperationMode.SteadyState), each one ADC code per
 /// sample from 0 to Settings.FullScale, mid-scale being zero (see DeviceCalibrator for the units).
 /// Settings.SampleInterval is the time between samples in microseconds.
 /// </summary>
@@ -92,7 +93,7 @@ public sealed class ActionRequest
 
 	/// <summary>
 	/// Checks the capture for lost samples, taken as samples pinned at either end of the ADC range.
-	/// The counts are per channel (current, voltage): the longest run of lost samples and the number
+	/// The counts are per channel (in the order of Samples): the longest run of lost samples and the number
 	/// of runs. A capture with a run longer than MaxLostRun is refused.
 	/// </summary>
 	public bool mov(out int consecutiveNeeded, out int nonConsecutiveNeeded, out int consecutiveWorst, out int nonConsecutiveWorst)

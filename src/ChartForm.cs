@@ -28,8 +28,8 @@ public sealed class ChartForm:DevExpress.XtraEditors.XtraUserControl,IChartForm
         ComplexRatio ratio=loadSlammerData.mol as ComplexRatio;
         DevExpress.XtraCharts.XYDiagram xyDiagram=chartControl1.Diagram as DevExpress.XtraCharts.XYDiagram;
         xyDiagram.AxisX.Tag=UnitsNet.Units.DurationUnit.Second;
-        xyDiagram.AxisY.Tag=UnitsNet.Units.ElectricCurrentUnit.Ampere;
-        xyDiagram.SecondaryAxesY[0].Tag=UnitsNet.Units.ElectricPotentialUnit.Volt;
+        xyDiagram.AxisY.Tag=UnitsNet.Units.ElectricPotentialUnit.Volt;
+        xyDiagram.SecondaryAxesY[0].Tag=UnitsNet.Units.ElectricCurrentUnit.Ampere;
         StringBuilder resultLog=new StringBuilder(StringResolver.GetString(-1079637536)+Environment.NewLine);
         StringBuilder currentLog=new StringBuilder(StringResolver.GetString(-1079637519)+Environment.NewLine);
         IBulkProcessor[] settings=new IBulkProcessor[]{new DeviceCalibrator()};

@@ -1,18 +1,12 @@
 using System.Numerics;
 
 /// <summary>
-/// An impedance as a complex value with its frequency in hertz as the weight.
+/// An impedance as a complex value with its frequency in hertz as the weight: the SampleSet an
+/// impedance capture's analysis gives.
 /// </summary>
-public sealed class ComplexRatio
+public abstract class ComplexRatio
 {
-	public double Weight;
-	private readonly Complex value;
+	public abstract double Weight { get; }
 
-	public ComplexRatio(Complex value, double weight)
-	{
-		this.value = value;
-		Weight = weight;
-	}
-
-	public Complex Evaluate() => value;
+	public abstract Complex Evaluate();
 }

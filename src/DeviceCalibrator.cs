@@ -1,8 +1,10 @@
+using System;
 using System.Linq;
 using LibSlammer;
 
 /// <summary>
-/// Turns a capture's ADC codes into amperes (series[0]) and volts (series[1]). A code c of full
+/// Turns a capture's ADC codes into amperes and volts, in the order of its channels (see
+/// ActionRequest.Samples). A code c of full
 /// scale F reads (c - F/2) / (F/2) of the channel's range: the device type's maximum current for
 /// the current channel, VoltageRange for the voltage channel. A calibrator with no device type
 /// uses the one the capture was calibrated for before; with neither, the codes are left as they are.
@@ -21,6 +23,8 @@ public sealed class DeviceCalibrator : IBulkProcessor
 		request.DeviceType = type;
 		double half = request.Settings.FullScale / 2.0;
 		double[] ranges = { SlammerDevice3.GetMaxCurrentForDevice(type).Amperes, VoltageRange };
+		if (request.Tag == (int)OperationMode.SteadyState)
+			Array.Reverse(ranges);
 		foreach (var (data, range) in series.Zip(ranges, (data, range) => (data, range)))
 		{
 			for (int i = 0; i < data.GetLength(); i++)

@@ -155,7 +155,8 @@ public sealed class MainForm2 : XtraForm
 	}
 
 	/// <summary>
-	/// Makes the mode's views when the mode changed, then sets their limits and planned current.
+	/// Makes the mode's views when the mode changed, then sets their limits and planned current, and
+	/// shows the run shown before again.
 	/// </summary>
 	public void RebuildViews()
 	{
@@ -166,6 +167,8 @@ public sealed class MainForm2 : XtraForm
 			BuildViews(session.GetTestMode());
 		ForEachView(view => view.HandleVoltage(session.GetVoltageLevels()));
 		PlotPlan();
+		if (selectedKey != null)
+			ShowRun(selectedKey);
 	}
 
 	/// <summary>

@@ -33,8 +33,8 @@ public sealed partial class MeasurementChartView : XtraUserControl, IEventRouter
         // config x,y axis for formatting
         XYDiagram xyDiagram2 = (XYDiagram)chartDynamicResponse.Diagram;
         xyDiagram2.AxisX.Tag = DurationUnit.Second;
-        xyDiagram2.AxisY.Tag = ElectricCurrentUnit.Ampere;
-        xyDiagram2.SecondaryAxesY[0].Tag = ElectricPotentialUnit.Volt;
+        xyDiagram2.AxisY.Tag = ElectricPotentialUnit.Volt;
+        xyDiagram2.SecondaryAxesY[0].Tag = ElectricCurrentUnit.Ampere;
 
         // This keeps the view of the designer series "Series 1", which receives points from
         // Update.
@@ -195,9 +195,9 @@ public sealed partial class MeasurementChartView : XtraUserControl, IEventRouter
         if (!(sample.Source is ImpedanceEntry entry))
             return;
 
-        // The sample count covers ten times PeriodCount periods plus 2. For example, 1 kHz with
-        // PeriodCount 2 gives 0.001 * 2 * 10 + 2 = 2.02, which becomes 2 samples. The count is
-        // capped at the captured length.
+        // The sample count covers ten periods at PeriodCount samples per second, plus 2. For
+        // example, 1 kHz at 10,000,000 samples per second gives 0.001 * 1e7 * 10 + 2 = 100,002
+        // samples. The count is capped at the captured length.
         double timePerSample = 1d / entry.GetFrequency().Hertz * sample.PeriodCount * 10d + 2d;
         int numSamples = (int)Math.Min(timePerSample, sample.Samples[0].Length);
 
@@ -210,7 +210,7 @@ public sealed partial class MeasurementChartView : XtraUserControl, IEventRouter
         if (voltageView != null)
         {
             // Voltage is drawn in the first pane. Current uses the secondary Y axis, which is
-            // tagged in volts in the constructor.
+            // tagged in amperes in the constructor.
             voltageView.Pane = diagram.Panes[0];
         }
         LineSeriesView currentView = seriesCurrent.View as LineSeriesView;

@@ -6,7 +6,7 @@ using UnitsNet;
 /// The impedance found at one frequency: resistance (real part) and reactance (imaginary part).
 /// The phase reads -300000000° when no current was seen to fit against.
 /// </summary>
-public sealed class SampleSet : ISerializableRecord
+public sealed class SampleSet : ComplexRatio, ISerializableRecord
 {
 	private Frequency frequency;
 	private Complex impedance;
@@ -22,6 +22,10 @@ public sealed class SampleSet : ISerializableRecord
 		this.impedance = impedance;
 		this.valid = valid;
 	}
+
+	public override double Weight => frequency.Hertz;
+
+	public override Complex Evaluate() => impedance;
 
 	public Frequency GetFrequency() => frequency;
 	public ElectricResistance GetResistance() => ElectricResistance.FromOhms(impedance.Real);

@@ -256,8 +256,8 @@ public sealed class SlammerDevice3 : DeviceBase
 	}
 
 	/// <summary>
-	/// Impedance: offset (the low current), amplitude of the sine (the high current) and its
-	/// frequency.
+	/// Impedance: amplitude of the sine, peak to peak (the low current), its offset (the high current)
+	/// and its frequency.
 	/// </summary>
 	public void SetMeasurements(SweepChannel settings)
 	{
@@ -371,7 +371,8 @@ public sealed class SlammerDevice3 : DeviceBase
 	/// A capture: SlammerDevice2's waveform header (i32 coupling, i32 sequence, u8 trigger channel,
 	/// u16 trigger level, i32 tag, i16/i16 time scale, which multiplies the 0.1 µs sample interval),
 	/// then u8 channels, i32 samples per channel, and the samples channel after channel (current,
-	/// then voltage), one u16 ADC code each.
+	/// then voltage), one u16 ADC code each. The tag is the capture's OperationMode; an impedance
+	/// capture keeps voltage first, the order its views read.
 	/// </summary>
 	private ActionRequest ReadCapture(BinaryStreamReader reader)
 	{
@@ -395,6 +396,8 @@ public sealed class SlammerDevice3 : DeviceBase
 			for (int i = 0; i < count; i++)
 				capture.Samples[channel][i] = reader.ReadUInt16();
 		}
+		if (capture.Tag == (int)OperationMode.SteadyState)
+			Array.Reverse(capture.Samples);
 		return capture;
 	}
 

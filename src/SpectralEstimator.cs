@@ -10,17 +10,17 @@ using UnitsNet;
 internal static class SpectralEstimator
 {
 	/// <summary>
-	/// Fits current (series[0]) and voltage (series[1]) at the frequency. The voltage falls as the
-	/// current drawn rises (v = v0 - Z i), so the impedance is minus the ratio of the two phasors.
-	/// Also records the number of whole periods in the capture, and the fit on an ImpedanceEntry
-	/// stamp.
+	/// Fits voltage (series[0]) and current (series[1]) of an impedance capture at the frequency.
+	/// The voltage falls as the current drawn rises (v = v0 - Z i), so the impedance is minus the
+	/// ratio of the two phasors. Also records the capture's samples per second as its period count,
+	/// by which the views show ten periods, and the fit on an ImpedanceEntry stamp.
 	/// </summary>
 	public static SampleSet EstimateSinusoid(ActionRequest request, DataSeries2[] series, Frequency frequency)
 	{
-		Complex current = FitSine(series[0], frequency.Hertz, out _);
-		Complex voltage = FitSine(series[1], frequency.Hertz, out _);
+		Complex voltage = FitSine(series[0], frequency.Hertz, out _);
+		Complex current = FitSine(series[1], frequency.Hertz, out _);
 		Complex impedance = current.Magnitude > 0 ? -voltage / current : Complex.Zero;
-		request.PeriodCount = (int)(frequency.Hertz * series[0].GetLength() / series[0].GetDimension());
+		request.PeriodCount = request.SampleRate;
 		SampleSet result = new SampleSet(frequency, impedance, current.Magnitude > 0);
 		if (request.mok is ImpedanceEntry entry)
 		{

@@ -305,11 +305,12 @@ public sealed class SimulatedInstrument
 		}
 		else if (mode == SteadyState)
 		{
-			// The offset with a sine on top (never below zero: the load only draws), sampled so that
-			// 8192 samples hold at least four periods, after the start has died away.
-			double offset = impedance[0], amplitude = impedance[1], frequency = impedance[2];
+			// The offset with a sine of the amplitude peak to peak on top (never below zero: the load
+			// only draws), sampled so that 8192 samples hold at least ten periods, after the start
+			// has died away.
+			double amplitude = impedance[0] / 2, offset = impedance[1], frequency = impedance[2];
 			baseline = offset;
-			timeScale = (int)Math.Min(30000, Math.Max(1, Math.Ceiling(4 / (frequency * 8192 * SampleTime))));
+			timeScale = (int)Math.Min(30000, Math.Max(1, Math.Ceiling(10 / (frequency * 8192 * SampleTime))));
 			count = 8192;
 			skip = (int)Math.Ceiling(10 * SimulatedLoad.R1 * SimulatedLoad.C1 / (timeScale * SampleTime));
 			double dt = timeScale * SampleTime;

@@ -261,6 +261,9 @@ public class RunTests
 		// v = 1 V - Z i with Z = 5 mΩ - j 2 mΩ at 10 kHz.
 		double w = 2 * Math.PI * 10000;
 		ActionRequest request = Capture(t => (4 + 3 * Math.Sin(w * t), 0.98 - 3 * (0.005 * Math.Sin(w * t) - 0.002 * Math.Cos(w * t))));
+		// An impedance capture has its voltage first.
+		request.Tag = (int)OperationMode.SteadyState;
+		Array.Reverse(request.Samples);
 		SampleSet found = SpectralEstimator.EstimateSinusoid(request, request.mou(Calibration), Frequency.FromKilohertz(10));
 		Assert.Equal(0.005, found.GetResistance().Ohms, 4);
 		Assert.Equal(-0.002, found.GetReactance().Ohms, 4);

@@ -102,6 +102,64 @@ public class ViewTests
 		});
 	}
 
+	/// <summary>
+	/// An impedance run at offset 1.5 A and amplitude 3 A peak to peak: the dynamic-response chart
+	/// shows about ten periods of the capture, the current from 0 to 3 A and the voltage following
+	/// the load; "add to plot" adds the capture's pair of series and removing it takes them away.
+	/// </summary>
+	[Fact]
+	public void AnImpedanceCaptureShowsTenPeriodsOfItsLevelsAndIsAddedToThePlot()
+	{
+		TestProgram.Run(() =>
+		{
+			SlamTestSession test = RunWithTab(TestMode.Impedance, settings =>
+			{
+				SweepChannel channel = (SweepChannel)settings;
+				channel.GetHighCurrent().SetValue(ElectricCurrent.FromAmperes(1.5));
+				channel.GetLowCurrent().SetValue(ElectricCurrent.FromAmperes(3));
+				channel.GetFrequency().SetValue(Frequency.FromKilohertz(200));
+				OneFrequency(settings);
+			});
+			ChartControl chart = Chart(test.TestForm.detailView, "chartDynamicResponse");
+			double[] voltage = chart.Series["Voltage"].Points.Select(point => point.Values[0]).ToArray();
+			double[] current = chart.Series["Current"].Points.Select(point => point.Values[0]).ToArray();
+			// Ten periods of 200 kHz at 10 MHz.
+			Assert.InRange(voltage.Length, 490, 510);
+			Assert.InRange(current.Min(), -0.1, 0.1);
+			Assert.InRange(current.Max(), 2.9, 3.1);
+			// AC-coupled, the voltage swings 0.12 V, lowest where the most current is drawn.
+			Assert.InRange(voltage.Max() - voltage.Min(), 0.1, 0.15);
+			Assert.True(voltage[Array.IndexOf(current, current.Max())] < voltage[Array.IndexOf(current, current.Min())]);
+
+			int series = chart.Series.Count;
+			ActionRequest capture = test.GetCaptureGroups().Values.Single().Single().Value.Single();
+			test.TestForm.ForwardEntryAdded(capture);
+			Assert.Equal(series + 2, chart.Series.Count);
+			test.TestForm.ForwardEntryRemoved(capture);
+			Assert.Equal(series, chart.Series.Count);
+		});
+	}
+
+	/// <summary>
+	/// After a Start of two Transient tests at different currents, the first test's voltage axis
+	/// still spans its own curve, which lies below the voltage limits.
+	/// </summary>
+	[Fact]
+	public void AfterAStartOfTwoTransientTestsTheFirstStillShowsItsCurve()
+	{
+		TestProgram.Run(() =>
+		{
+			SlamTestSession first = Open(TestMode.Transient);
+			((SweepController)first.GetCurrentDevice()).CurrentSweep().SetValue(ElectricCurrent.FromAmperes(6));
+			RunTests.Add(MainForm.Current.session, TestMode.Transient).EnsureForm();
+			RunTests.Run(MainForm.Current.session, MainForm.Current.session.StartRun);
+			first.TestForm.fdb();
+			ChartControl chart = Chart(first.TestForm.detailView);
+			double lowest = chart.Series["loadCur"].Points.Min(point => point.Values[0]);
+			Assert.InRange(lowest, Convert.ToDouble(((XYDiagram)chart.Diagram).SecondaryAxesY[0].VisualRange.MinValue), 0.85);
+		});
+	}
+
 	[Fact]
 	public void DoubleClickingACaptureDocksItsChart()
 	{
