@@ -629,9 +629,10 @@ public sealed partial class TestSettingsForm : DevExpress.XtraEditors.XtraForm
             MainForm.Current.session.GetTests().Add(master);
         }
 
-        // Tests left out of the rebuilt list are removed, which closes their windows.
+        // Tests left out of the rebuilt list are removed, which closes their windows, once this form
+        // has closed: Mono ignores closing them while it is the modal form.
         foreach (SlamTestSession dropped in preTests.Except(MainForm.Current.session.GetTests()))
-            MainForm.Current.session.RemoveTest(dropped);
+            MainForm.Current.BeginInvoke(new Action(() => MainForm.Current.session.RemoveTest(dropped)));
 
         // The test menu is rebuilt only after the session list is complete.
         MainForm.Current.RebuildTestMenu();

@@ -31,6 +31,24 @@ namespace DevExpress.XtraEditors
 	public class XtraUserControl : UserControl
 	{
 		public AppearanceObject Appearance { get; } = new AppearanceObject();
+
+		/// <summary>
+		/// As .NET does, a child is selected only once this control has become its container's
+		/// active control: where the control being left refuses its value, the focus stays there
+		/// (Mono goes on and validates it again).
+		/// </summary>
+		protected override void Select(bool directed, bool forward)
+		{
+			IContainerControl container = Parent?.GetContainerControl();
+			if (container != null)
+			{
+				container.ActiveControl = this;
+			}
+			if (directed && (container == null || container.ActiveControl == this))
+			{
+				SelectNextControl(null, forward, true, true, false);
+			}
+		}
 	}
 
 	public static class WindowsFormsSettings
@@ -81,6 +99,35 @@ namespace DevExpress.XtraEditors
 		{
 			ReadOnly = Properties.ReadOnly;
 		}
+
+		/// <summary>
+		/// As .NET's message handling does, an exception from a Validating handler goes to
+		/// Application.ThreadException whatever started the validation (under Mono a Tab's
+		/// validation runs outside the catch that raises it), once the focus change it stopped has
+		/// ended; the handler's Cancel is kept, so the focus stays here. A click validates twice
+		/// under Mono: one exception is reported at a time.
+		/// </summary>
+		protected override void OnValidating(CancelEventArgs e)
+		{
+			try
+			{
+				base.OnValidating(e);
+			}
+			catch (Exception ex) when (!reporting)
+			{
+				reporting = true;
+				BeginInvoke(new Action(() =>
+				{
+					Application.OnThreadException(ex);
+					reporting = false;
+				}));
+			}
+			catch (Exception)
+			{
+			}
+		}
+
+		private bool reporting;
 	}
 
 	public class MemoEdit : TextEdit

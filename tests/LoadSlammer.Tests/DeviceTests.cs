@@ -143,7 +143,14 @@ public class DeviceTests
 			Assert.Equal((6, 7), (readings.Nodes.Count, readings.Nodes[5].Nodes.Count));
 			TextEdit minimum = TestProgram.Controls(limits).OfType<TextEdit>().ElementAt(1);
 			minimum.Text = "4 V";
-			Assert.Throws<ArgumentException>(() => limits.ValidateChildren());
+			// The handler's exception reaches the exception dialog, however the validation started.
+			Exception shown = null;
+			ThreadExceptionEventHandler show = (sender, e) => shown = e.Exception;
+			Application.ThreadException += show;
+			Assert.False(limits.ValidateChildren());
+			TestProgram.Until(() => shown != null, 5);
+			Application.ThreadException -= show;
+			Assert.IsType<ArgumentException>(shown);
 			Assert.Equal(ElectricPotential.FromVolts(3), channel.Tail.GetMinimum());
 			minimum.Text = "3.3 V";
 			Assert.True(limits.ValidateChildren());

@@ -80,6 +80,28 @@ public class SettingsTests
 		});
 	}
 
+	/// <summary>
+	/// Tests ▸ Test settings, its rows emptied, OK: the dropped test's window goes once the table has
+	/// closed.
+	/// </summary>
+	[Fact]
+	public void ATestTheSettingsTableDropsLosesItsWindow()
+	{
+		TestProgram.Run(() =>
+		{
+			SlamTestSession test = Session().AddTest("Step", TestMode.Transient);
+			test.EnsureForm();
+			Form window = (Form)test.TestForm;
+			TestProgram.Answer(table =>
+			{
+				((TestSettingsForm)table).settingsList.Clear();
+				TestProgram.Call(table, "btn_AcceptEdits_Click");
+			});
+			TestProgram.Call(MainForm.Current, "TestSettingsClick");
+			TestProgram.Until(() => window.IsDisposed, 5);
+		});
+	}
+
 	[Fact]
 	public void ImportedCsvBuildsTheTestsItLists()
 	{

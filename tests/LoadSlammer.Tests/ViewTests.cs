@@ -141,6 +141,28 @@ public class ViewTests
 	}
 
 	/// <summary>
+	/// At 2 kHz the instrument samples more slowly than at 200 kHz: the dynamic-response chart's
+	/// time axis, for the selected capture and for "add to plot", spans the ten periods, 5 ms.
+	/// </summary>
+	[Fact]
+	public void ALowFrequencyCaptureIsPlacedByItsOwnSampleInterval()
+	{
+		TestProgram.Run(() =>
+		{
+			SlamTestSession test = RunWithTab(TestMode.Impedance, settings =>
+			{
+				((SweepChannel)settings).GetFrequency().SetValue(Frequency.FromKilohertz(2));
+				OneFrequency(settings);
+			});
+			ChartControl chart = Chart(test.TestForm.detailView, "chartDynamicResponse");
+			Assert.InRange(Convert.ToDouble(((XYDiagram)chart.Diagram).AxisX.VisualRange.MaxValue), 0.0049, 0.0051);
+			Assert.InRange(chart.Series["Voltage"].Points.Last().NumericalArgument, 0.0049, 0.0051);
+			test.TestForm.ForwardEntryAdded(test.GetCaptureGroups().Values.Single().Single().Value.Single());
+			Assert.InRange(chart.Series.Last().Points.Last().NumericalArgument, 0.0049, 0.0051);
+		});
+	}
+
+	/// <summary>
 	/// After a Start of two Transient tests at different currents, the first test's voltage axis
 	/// still spans its own curve, which lies below the voltage limits.
 	/// </summary>
