@@ -221,12 +221,13 @@ public sealed partial class MeasurementChartView : XtraUserControl, IEventRouter
 
         SeriesPoint[] VoltagePts = new SeriesPoint[numSamples];
         SeriesPoint[] CurrentPts = new SeriesPoint[numSamples];
+        // Points are placed the capture's sample interval (Settings.SampleInterval, in µs) apart on
+        // the X axis, which is tagged in seconds.
+        double interval = sample.Settings.SampleInterval * 1e-06;
         for (int i = 0; i < numSamples; i++)
         {
-            // Points are placed the capture's sample interval (Settings.SampleInterval, in µs) apart
-            // on the X axis, which is tagged in seconds.
-            VoltagePts[i] = new SeriesPoint(i * sample.Settings.SampleInterval * 1e-06, Voltage[i]);
-            CurrentPts[i] = new SeriesPoint(i * sample.Settings.SampleInterval * 1e-06, Current[i]);
+            VoltagePts[i] = new SeriesPoint(i * interval, Voltage[i]);
+            CurrentPts[i] = new SeriesPoint(i * interval, Current[i]);
         }
         seriesVoltage.Points.AddRange(VoltagePts);
         seriesCurrent.Points.AddRange(CurrentPts);
@@ -309,14 +310,15 @@ public sealed partial class MeasurementChartView : XtraUserControl, IEventRouter
             int numSamples = (int)Math.Min(1d / entry.GetFrequency().Hertz * sample.PeriodCount * 10d + 2d, sample.Samples[0].Length);
             // The visible X range is fitted to the plotted span, so numSamples points end at
             // numSamples sample intervals.
-            diagram.AxisX.VisualRange.MaxValue = numSamples * sample.Settings.SampleInterval * 1e-06;
+            double interval = sample.Settings.SampleInterval * 1e-06;
+            diagram.AxisX.VisualRange.MaxValue = numSamples * interval;
 
             SeriesPoint[] VoltagePts = new SeriesPoint[numSamples];
             SeriesPoint[] CurrentPts = new SeriesPoint[numSamples];
             for (int i = 0; i < numSamples; i++)
             {
-                VoltagePts[i] = new SeriesPoint(i * sample.Settings.SampleInterval * 1e-06, Voltage[i]);
-                CurrentPts[i] = new SeriesPoint(i * sample.Settings.SampleInterval * 1e-06, Current[i]);
+                VoltagePts[i] = new SeriesPoint(i * interval, Voltage[i]);
+                CurrentPts[i] = new SeriesPoint(i * interval, Current[i]);
             }
             chartDynamicResponse.Series["Voltage"].Points.AddRange(VoltagePts);
             chartDynamicResponse.Series["Current"].Points.AddRange(CurrentPts);

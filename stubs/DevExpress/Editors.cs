@@ -113,17 +113,17 @@ namespace DevExpress.XtraEditors
 			{
 				base.OnValidating(e);
 			}
-			catch (Exception ex) when (!reporting)
+			catch (Exception ex)
 			{
-				reporting = true;
-				BeginInvoke(new Action(() =>
+				if (!reporting)
 				{
-					Application.OnThreadException(ex);
-					reporting = false;
-				}));
-			}
-			catch (Exception)
-			{
+					reporting = true;
+					BeginInvoke(new Action(() =>
+					{
+						Application.OnThreadException(ex);
+						reporting = false;
+					}));
+				}
 			}
 		}
 
