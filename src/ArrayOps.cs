@@ -242,7 +242,7 @@ static class ArrayOps {
         }
         // The maximum is searched only from the minimum onwards, so maxIndex is never before
         // minIndex.
-        for (int i = minIndex; i < System.Math.Min(end, reference.GetLength()); i++) {
+        for (int i = System.Math.Max(minIndex, start); i < System.Math.Min(end, reference.GetLength()); i++) {
             float value = values[i];
             if (value.CompareTo(max) == 1) {
                 maxIndex = i;
