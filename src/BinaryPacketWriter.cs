@@ -374,7 +374,7 @@ public sealed class BinaryPacketWriter : IDisposable {
 		}
 		// A count of -1 means the whole array from the given offset.
 		if (count == -1) {
-			count = data.Length;
+			count = data.Length - offset;
 		}
 		this.stream.Write(data, offset, count);
 	}
