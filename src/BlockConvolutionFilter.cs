@@ -116,6 +116,7 @@ sealed class BlockConvolutionFilter : IChainTransformer, IScalable
         var pos = 0;
         var outpos = 0;
         for (; pos < limit                       ; pos++) Scale(ch[pos]  );
+        for (; pos < GetValidLength() - 1        ; pos++) Scale(0);
         var output = new float[ch.GetLength() + _coefficients.Length - 1];
         for (; pos < ch.GetLength()              ; pos++) output[outpos++] = Scale(ch[pos]);
         var lastT = limit + _coefficients.Length - 1;
