@@ -52,7 +52,7 @@ internal static class BoundedSolver
 		int segment = -1;
 		Vector<double> point = x;
 		double slope = gradient * direction;
-		double curvature = 0.5 * direction * hessian * direction;
+		double curvature = direction * hessian * direction;
 		double step = -slope / curvature;
 		double interval = sorted[0];
 		// Minimum lies before the first breakpoint, so nothing becomes fixed.
