@@ -295,12 +295,16 @@ internal sealed class BurrDistribution : IDoubleSeries, IMetricSource, IRandomSo
     }
 
     /// <summary>
-    /// Negative x with a fractional exponent gives NaN. At x = 0 with shape below 1, Math.Pow(0,
+    /// Negative x lies outside the support and gives zero. At x = 0 with shape below 1, Math.Pow(0,
     /// negative) is +Infinity. With scale 1, shape 1 and power 1, the density at x = 1 is 1/2² =
     /// 0.25.
     /// </summary>
     private static double PdfUnchecked(double scale, double shape, double power, double x)
     {
+        if (x < 0d)
+        {
+            return 0d;
+        }
         double numerator = power * shape / scale * Math.Pow(x / scale, shape - 1d);
         double denominator = Math.Pow(1d + Math.Pow(x / scale, shape), power + 1d);
         return numerator / denominator;
@@ -315,6 +319,10 @@ internal sealed class BurrDistribution : IDoubleSeries, IMetricSource, IRandomSo
     private static double CdfUnchecked(double scale, double shape, double power, double x)
     {
         // With scale 1, shape 1 and power 1: x = 0 gives 0 and x = 1 gives 1 − 1/2 = 0.5.
+        if (x < 0d)
+        {
+            return 0d;
+        }
         double denominator = Math.Pow(1d + Math.Pow(x / scale, shape), power);
         return 1d - 1d / denominator;
     }
