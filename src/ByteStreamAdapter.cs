@@ -13,10 +13,13 @@ internal sealed class ByteStreamAdapter : StreamAdapterBase<IAsyncStream>
     /// </summary>
     private readonly bool readFully;
 
+    private readonly bool leaveOpen;
+
     public ByteStreamAdapter(IAsyncStream stream, bool leaveOpen, bool readFully)
         : base(stream, leaveOpen)
     {
         this.readFully = readFully;
+        this.leaveOpen = leaveOpen;
     }
 
     public override bool CanRead => true;
@@ -39,11 +42,11 @@ internal sealed class ByteStreamAdapter : StreamAdapterBase<IAsyncStream>
     public override long Position => GetInnerStream().Length();
 
     /// <summary>
-    /// Disposes the inner stream before the base class runs its own disposal.
+    /// Unless leaveOpen was set, disposes the inner stream before the base class runs its own disposal.
     /// </summary>
     protected override void Dispose(bool disposing)
     {
-        if (disposing)
+        if (disposing && !leaveOpen)
             GetInnerStream().Dispose();
         base.Dispose(disposing);
     }
