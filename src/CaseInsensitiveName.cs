@@ -82,6 +82,6 @@ internal sealed class CaseInsensitiveName : IEquatable<CaseInsensitiveName>
     public override int GetHashCode()
     {
         // This uses the same comparer as Equals, so names that differ only in case hash alike.
-        return StringComparer.OrdinalIgnoreCase.GetHashCode(GetValue());
+        return GetValue() == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(GetValue());
     }
 }
