@@ -157,9 +157,9 @@ public sealed class ChartRequest : XtraUserControl, IChartForm
 
         this.textBox1.Text = sb1.ToString();
         this.textBox2.Text = sb2.ToString();
-        this.treeView2.Nodes.Add(string.Format("Time Domain: [{0:dd/mm/yyyy hh:mm:ss}]", offlineFreqAnalysis.GetRestoreTimeDomain()));
-        this.treeView2.Nodes.Add(string.Format("Frequency Domain: [{0:dd/mm/yyyy hh:mm:ss}]", offlineFreqAnalysis.GetRestoreFrequencyDomain()));
-        this.treeView2.Nodes.Add(string.Format("All Data Domain: [{0:dd/mm/yyyy hh:mm:ss}]", offlineFreqAnalysis.Restore_Metadata));
+        this.treeView2.Nodes.Add(string.Format("Time Domain: [{0:dd/MM/yyyy HH:mm:ss}]", offlineFreqAnalysis.GetRestoreTimeDomain()));
+        this.treeView2.Nodes.Add(string.Format("Frequency Domain: [{0:dd/MM/yyyy HH:mm:ss}]", offlineFreqAnalysis.GetRestoreFrequencyDomain()));
+        this.treeView2.Nodes.Add(string.Format("All Data Domain: [{0:dd/MM/yyyy HH:mm:ss}]", offlineFreqAnalysis.Restore_Metadata));
 
     }
 
