@@ -73,7 +73,7 @@ internal sealed class ComplexSolver : ILinearSystemStep<Complex>
 
         for (int iteration = 0; iterator.DetermineStatus(iteration, result, input, residual) == IterationStatus.Continue; iteration++) {
             if (IsEven(iteration)) {
-                Complex sigma = shadowResidual.DotProduct(searchVector);
+                Complex sigma = shadowResidual.ConjugateDotProduct(searchVector);
                 // A sigma indistinguishable from zero would make alpha blow up, so iteration is
                 // cancelled instead.
                 if (Numerics2.AlmostEqualNumbersBetween(sigma.Real, 0.0, 1L) && Numerics2.AlmostEqualNumbersBetween(sigma.Imaginary, 0.0, 1L)) {
@@ -128,7 +128,7 @@ internal sealed class ComplexSolver : ILinearSystemStep<Complex>
                     return;
                 }
 
-                Complex rhoNew = shadowResidual.DotProduct(residual);
+                Complex rhoNew = shadowResidual.ConjugateDotProduct(residual);
                 Complex beta = rhoNew / rho;
                 rho = rhoNew;
                 stepOdd.Multiply(beta, scaled);
