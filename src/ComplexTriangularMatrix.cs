@@ -8,7 +8,7 @@ using MathNet.Numerics.LinearAlgebra.Double;
 internal abstract class ComplexTriangularMatrix : LinearSolverBase<Complex32>
 {
 	/// <summary>
-	/// Multiplies the diagonal entries and returns zero as soon as one has a real part almost equal
+	/// Multiplies the diagonal entries and returns zero as soon as one has a magnitude almost equal
 	/// to zero.
 	/// </summary>
 	public override Complex32 ComputeScalar()
@@ -21,22 +21,22 @@ internal abstract class ComplexTriangularMatrix : LinearSolverBase<Complex32>
 		for (int i = 0; i < output.GetRowCount(); i++)
 		{
 			complex *= output.At(i, i);
-			if (Numerics2.AlmostEqual(output.At(i, i).Real, 0f))
+			if (Numerics2.AlmostEqual(output.At(i, i).Magnitude, 0f))
 			{
 				return 0f;
 			}
 		}
-		return complex.Real;
+		return complex;
 	}
 
 	/// <summary>
-	/// Full rank requires every diagonal real part to be clearly nonzero.
+	/// Full rank requires every diagonal entry to be clearly nonzero.
 	/// </summary>
 	public override bool IsFullRank()
 	{
 		for (int i = 0; i < output.GetRowCount(); i++)
 		{
-			if (Numerics2.AlmostEqual(output.At(i, i).Real, 0f))
+			if (Numerics2.AlmostEqual(output.At(i, i).Magnitude, 0f))
 			{
 				return false;
 			}
