@@ -51,7 +51,7 @@ internal sealed partial class DenseEigenSolver : MatrixSolverBase {
         if (IsSymmetric()) {
             int order = EigenValues().Count;
             double[] temp = new double[order];
-            for (int column = 0; column < order; column++) {
+            for (int column = 0; column < input.GetColumnCount(); column++) {
                 for (int row = 0; row < order; row++) {
                     double sum = 0.0;
                     if (row < order) {
