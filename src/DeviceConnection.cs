@@ -604,6 +604,9 @@ public sealed class DeviceConnection
 				}
 				lastActivity = DateTime.Now;
 
+				if (device == null)
+					return;
+
 				// Disconnect handling is attached on every newly built device so that the device
 				// is disposed and the state reset.
 				device.fzl(OnDisconnected);
