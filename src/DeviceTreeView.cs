@@ -169,6 +169,7 @@ public sealed partial class DeviceTreeView : XtraUserControl
                 // row is last; with no rows left, listeners receive null.
                 var nextNode = currentNode.NextNode ?? currentNode.PrevNode;
                 treeList.SelectNode(nextNode);
+                SelectedDevice = nextNode?.Tag as DeviceConnection;
                 SelectionChanged?.Invoke(this, nextNode?.Tag as DeviceConnection);
                 // The row is removed after the new selection is raised, so the node being removed
                 // is still present while SelectionChanged runs.
