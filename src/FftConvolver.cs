@@ -38,9 +38,9 @@ internal sealed class FftConvolver
     public DataSeries Convolve(DataSeries signal, DataSeries kernel)
     {
         int outputLength = signal.GetLength() + kernel.GetLength() - 1;
-        if (_fft == null)
+        if (_fft == null || _size < outputLength)
         {
-            // Size is fixed by the first call; e.g. lengths 5 and 4 give 8 output points, rounded
+            // Size grows when a call needs more room; e.g. lengths 5 and 4 give 8 output points, rounded
             // to a power of two, 8.
             Initialize(MathUtil.NextPowerOfTwo(outputLength));
         }
