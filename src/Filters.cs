@@ -135,6 +135,11 @@ partial class EnvelopeFollower : IModel
 		}
 		else
 		{
+			if (stage != EnvelopeStage.Attack)
+			{
+				SetStage(EnvelopeStage.Attack);
+			}
+
 			target = attackLevel;
 		}
 
@@ -142,9 +147,9 @@ partial class EnvelopeFollower : IModel
 		// the time constant is 20 samples, feedback is about -0.951 and gain is about 0.049.
 		output = gain * target - feedback * output;
 		System.Int32 next = ++sampleIndex;
-		// The index wraps to 0 only on exact equality, so the envelope loops without clearing
-		// output. The next cycle starts from the current level.
-		if (next == releaseEnd)
+		// The index wraps to 0 once it reaches the release end, so the envelope loops without
+		// clearing output. The next cycle starts from the current level.
+		if (next >= releaseEnd)
 		{
 			sampleIndex = 0;
 		}
@@ -293,6 +298,10 @@ internal sealed class WsolaTimeStretcher : IChainTransformer
 	private int synthesisHop;
 	private int searchRange;
 	private readonly bool fixedSizes;
+	private readonly int baseWindowSize;
+	private readonly int baseAnalysisHop;
+	private readonly int baseSearchRange;
+	private int sizedRate = 22050;
 	private FftConvolver convolver;
 	private float[] correlation;
 	public WsolaTimeStretcher(double stretch, int frameSize, int hopSize, int searchLength = 0)
@@ -336,6 +345,9 @@ internal sealed class WsolaTimeStretcher : IChainTransformer
 
 		synthesisHop = (int)(analysisHop * stretch);
 		searchRange = synthesisHop;
+		baseWindowSize = windowSize;
+		baseAnalysisHop = analysisHop;
+		baseSearchRange = searchRange;
 		AllocateBuffers();
 	}
 
@@ -360,15 +372,16 @@ internal sealed class WsolaTimeStretcher : IChainTransformer
 		float[] output, frame;
 		System.Int32 hopIndex;
 		System.Single rateFactor;
-		// Preset sizes are rescaled in place by rate over 22050, so 44100 doubles them. A later
-		// call scales from the values left by this one.
-		if (series.GetDimension() != 22050 && !fixedSizes)
+		// Preset sizes are rescaled by rate over 22050, so 44100 doubles them. A later call at
+		// another rate scales from the preset values.
+		if (series.GetDimension() != sizedRate && !fixedSizes)
 		{
+			sizedRate = series.GetDimension();
 			rateFactor = series.GetDimension() / 22050f;
-			windowSize = (int)(windowSize * rateFactor);
-			analysisHop = (int)(analysisHop * rateFactor);
+			windowSize = (int)(baseWindowSize * rateFactor);
+			analysisHop = (int)(baseAnalysisHop * rateFactor);
 			synthesisHop = (int)(analysisHop * ratio);
-			searchRange = (int)(searchRange * rateFactor);
+			searchRange = (int)(baseSearchRange * rateFactor);
 			AllocateBuffers();
 		}
 
