@@ -590,9 +590,9 @@ internal static class FourierFunctions
             frequency += step;
         }
 
-        // The negative run starts just past the last positive bin. For count 8 that is -1 * (5 -
-        // 2) = -3.
-        frequency = -step * (half - 2);
+        // The negative run starts just past the last positive bin. For count 8 that is -1 * (8 -
+        // 5) = -3.
+        frequency = -step * (count - half);
 
         for (upper = half; upper < count; upper++)
         {
