@@ -33,7 +33,7 @@ internal sealed class GoertzelAnalyzer
         }
         // Multiplying the last state by e^(i·2πk/N) and subtracting the one before gives the
         // complex value of bin k.
-        return Complex.FromPolarCoordinates(1,2*Math.PI*bin/sampleLength)*current-(Complex)previous;
+        return Complex.FromPolarCoordinates(1,2*Math.PI*bin/sampleLength)*current-(Complex)beforePrevious;
     }
     /// <summary>The following code performs the Goertzel algorithm on the series' values and returns real and imaginary components of the Fourier transform</summary>
     /// <param name="series">E.g. AD samples</param>
