@@ -28,7 +28,7 @@ namespace LibSlammer.Data.Settings
 
             // The DC text must hold at least two parts separated by ", " or ", -". The first part
             // becomes the minimum and the second the maximum. Fewer parts make the index throw.
-            var _dcsplit = _ToleranceSettings.GetDc().Split(new string[] { ", ", ", -" }, StringSplitOptions.RemoveEmptyEntries);
+            var _dcsplit = _ToleranceSettings.GetDc().Split(new string[] { ", -", ", " }, StringSplitOptions.RemoveEmptyEntries);
             this.MinDCFormula = _dcsplit[0];
             this.MaxDCFormula = _dcsplit[1];
 
