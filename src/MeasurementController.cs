@@ -56,7 +56,6 @@ public sealed class MeasurementController : ControllerBase
 			// measurements and the mode.
 			if (startTime == default(DateTime))
 			{
-				startTime = DateTime.Now;
 				if (Session.TestForm != null)
 				{
 					SplashScreenManager.ShowForm(Session.TestForm, typeof(ProgressWaitForm), true, true, false);
@@ -82,6 +81,7 @@ public sealed class MeasurementController : ControllerBase
 				// the wait form is shown; CloseForm follows only after this delay.
 				Thread.Sleep(TimeSpan.FromSeconds(5.0));
 				SplashScreenManager.CloseForm(false);
+				startTime = DateTime.Now;
 				if (!headerAdded)
 				{
 					headerAdded = true;
@@ -114,6 +114,10 @@ public sealed class MeasurementController : ControllerBase
 		}
 		catch (Exception exc)
 		{
+			if (startTime == default(DateTime))
+			{
+				SplashScreenManager.CloseForm(false);
+			}
 			Logger.LogException(exc);
 			return false;
 		}
