@@ -73,7 +73,7 @@ internal sealed class MovingAverageFilter : IChainTransformer, IScalable {
 		// At or above the threshold the result moves from the mean toward that sample by 1 -
 		// threshold / variance; below it the mean alone is returned. With zero threshold the
 		// sample itself is returned.
-		return !(a < this.threshold) ? (float) (sum + (output - sum) * (1.0 - (this.threshold / a))) : sum;
+		return !(a < this.threshold) ? (a == 0 ? output : (float) (sum + (output - sum) * (1.0 - (this.threshold / a)))) : sum;
 	}
 	public void Reset() {
 		this.position = this.interval / 2;
