@@ -262,7 +262,7 @@ internal static class NumberMath
 
         long result = System.Math.Abs(values[0]);
         // The loop stops early once the result reaches 1, because later values cannot lower it.
-        for (int index = 1; index < values.Count && result > 1; result = Gcd(result, values[index]), index++) ;
+        for (int index = 1; index < values.Count && result != 1; result = Gcd(result, values[index]), index++) ;
         return result;
     }
 
@@ -336,7 +336,7 @@ internal static class NumberMath
         if (values.Count == 0) return 0;
 
         BigInteger result = BigInteger.Abs(values[0]);
-        for (int index = 1; index < values.Count && result > 1; result = Gcd(result, values[index]), index++) ;
+        for (int index = 1; index < values.Count && result != 1; result = Gcd(result, values[index]), index++) ;
         return result;
     }
 
