@@ -173,8 +173,8 @@ internal sealed partial class ObjectFactory
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     private static ConstructorInfo FindConstructor(ConstructorInfo[] constructors, Type type, Type[] argumentTypes)
     {
-        // quality keeps the last parameter's result; it is not reset per constructor, so a
-        // parameterless constructor reuses the previous one's value.
+        // quality is reset per constructor and only lowered by its parameters, so a
+        // parameterless constructor counts as exact.
         MatchQuality quality = MatchQuality.Exact;
         List<ConstructorInfo> list = new List<ConstructorInfo>();
         for (int i = 0; i < constructors.Length; i++)
@@ -183,6 +183,7 @@ internal sealed partial class ObjectFactory
             ParameterInfo[] parameters = constructors[i].GetParameters();
             if (parameters.Length == argumentTypes.Length)
             {
+                quality = MatchQuality.Exact;
                 // Only arguments of the same count are compared; value-type parameters need an
                 // exact type, so boxed ints do not match long.
                 for (int num = 0; num < parameters.Length && num < argumentTypes.Length; num++)
@@ -191,7 +192,7 @@ internal sealed partial class ObjectFactory
                     Type argumentType = argumentTypes[num];
                     if (argumentType == parameterType)
                     {
-                        quality = MatchQuality.Exact;
+                        quality = quality == MatchQuality.Compatible ? MatchQuality.Compatible : MatchQuality.Exact;
                     }
                     else
                     {
