@@ -70,6 +70,7 @@ internal sealed class OverlapAddConvolver : ScalarTransform
         fft.Forward(inputReal, inputReal, inputImag);
         fft.Forward(referenceReal, referenceReal, referenceImag);
 
+        outputReal[0] = 0f;
         for (int bin = 1; bin <= fftSize / 2; bin++)
         {
             double magnitude = Math.Sqrt(inputReal[bin] * inputReal[bin] + inputImag[bin] * inputImag[bin]);
