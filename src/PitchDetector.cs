@@ -43,7 +43,7 @@ internal sealed class PitchDetector : FeatureExtractorBase
 
         // If start lies past the output, max stays 0 and no pitch is reported.
         float max = start < spectrum.Length ? spectrum[start] : 0f;
-        int peakIndex = start;
+        int peakIndex = minLag;
         for (int k = start; k < end; k++)
         {
             if (spectrum[k] > max)
