@@ -174,12 +174,20 @@ internal sealed class QuadTree<T0>
 	public void Insert(T0 item, ref sl bounds)
 	{
 		QuadTree<T0>.QuadEntry entry;
-		// Reinserting a known item reuses its entry with the old bounds; the new bounds are
-		// ignored and the entry is added to a node again.
+		// Reinserting a known item reuses its entry, taking it off its node and placing it again
+		// with the new bounds.
 		if (!entries.TryGetValue(item, out entry))
 		{
 			entry = QuadTree<T0>.CreateEntry(item, ref bounds);
 			entries.Add(item, entry);
+		}
+		else
+		{
+			if (entry.node != null)
+			{
+				entry.node.entries.Remove(entry);
+			}
+			entry.bounds = bounds;
 		}
 		root.Insert(entry);
 	}
