@@ -9,7 +9,7 @@ internal static partial class RandomExtensions
 		{
 			return min;
 		}
-		if (min > max || max == 0)
+		if (min > max)
 		{
 			throw new ArgumentOutOfRangeException();
 		}
