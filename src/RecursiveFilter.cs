@@ -44,7 +44,7 @@ internal sealed class RecursiveFilter : DigitalFilter {
         var gain     = Numerator[0];
         var feedback = Denominator[_order];
         // The first order outputs have no earlier output to feed back, so only gain applies.
-        for (var i = 0; i < _order; i++) {
+        for (var i = 0; i < _order && i < input.Length; i++) {
             output[i] = gain * input[i];
         }
 
