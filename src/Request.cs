@@ -43,7 +43,7 @@ internal sealed class Request
     return Items
       .Where(pair => pair.Key.StartsWith("x-header-"))
       .GroupBy(pair => pair.Key, pair => pair.Value)
-      .ToDictionary(group => group.Key.Substring(7), group => group.First());
+      .ToDictionary(group => group.Key.Substring("x-header-".Length), group => group.First());
   }
 
   /// <inheritdoc />
