@@ -158,11 +158,10 @@ internal static class SignalExtensions
         int sourceOffset,
         int destinationOffset)
     {
-        // A count of zero or less means the whole source length; with a nonzero sourceOffset that
-        // can read past the end.
+        // A count of zero or less means reading from sourceOffset to the end of the source.
         if (count <= 0)
         {
-            count = source.Length;
+            count = source.Length - sourceOffset;
         }
 
         // maximum is the end index to read up to, not a length, e.g. offset 4 with count 10 reads
