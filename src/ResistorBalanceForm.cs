@@ -374,7 +374,12 @@ public sealed class ResistorBalanceForm : DevExpress.XtraEditors.XtraForm
             // A designation with no entry in the parameter table leaves both grids empty and skips
             // the voltage limits below.
             if ( !this._brushTypeTable.TryGetValue( this.SelectedKey, out TestParameters circuitType ) )
+            {
+                this.BrushPeriod                 = Duration.Zero;
+                this.ExpectedMinimumVoltageLimit = ElectricPotential.Zero;
+                this.ExpectedMaximumVoltageLimit = ElectricPotential.Zero;
                 return;
+            }
 
             var restanceVariance     = UnitHelpers.FormatQuantity( RatioUnit.Percent, circuitType.ResistanceVariancePercentage.Percent, 4 );
             var resistanceHumidumVar = UnitHelpers.FormatQuantity( RatioUnit.Percent, circuitType.ResistanceHumidumVariancePercentage.Percent, 4 );
