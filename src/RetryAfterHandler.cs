@@ -36,7 +36,7 @@ internal sealed class RetryAfterHandler : DelegatingHandler
         long retryAfter = Interlocked.CompareExchange(ref _retryAfterTicks, 0L, 0L);
         if (retryAfter != 0L)
         {
-            if (retryAfter > _clock.Now().Ticks)
+            if (retryAfter > _clock.Now().UtcTicks)
             {
                 // While the advised time lies ahead, the request is answered locally and the inner
                 // handler is not called.
