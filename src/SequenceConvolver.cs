@@ -81,6 +81,11 @@ internal sealed class SequenceConvolver
         }
         ComplexVector spectrum = ComplexOps.Divide(signal, kernel);
         transform.Inverse(spectrum.GetReal(), spectrum.GetImaginary());
+        for (int i = 0; i < spectrum.Count(); i++)
+        {
+            spectrum.GetReal()[i] /= transformLength;
+            spectrum.GetImaginary()[i] /= transformLength;
+        }
         return new ComplexVector(signal.GetSize(), ArrayCopier.Copy(spectrum.GetReal(), resultLength, 0, 0), ArrayCopier.Copy(spectrum.GetImaginary(), resultLength, 0, 0), false);
     }
 }
