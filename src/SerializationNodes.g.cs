@@ -455,7 +455,7 @@ internal sealed class CollectionContractInfo : ProcessingOptions
                 this.SetCreatedType(typeof(global::System.Collections.ObjectModel.ReadOnlyCollection<>).MakeGenericType(this.GetItemType()));
             }
             this.genericCollectionType = typeof(global::System.Collections.Generic.List<>).MakeGenericType(this.GetItemType());
-            this.parameterizedConstructor = CollectionExtensions2.GetEnumerableConstructor(this.GetUnderlyingType(), this.GetItemType());
+            this.parameterizedConstructor = CollectionExtensions2.GetEnumerableConstructor(this.CreatedType, this.GetItemType());
             this.CheckSpecialCollection(this.CreatedType);
             this.IsReadOnlyOrFixedSize = true;
             isSupported = this.CanCreateInstance();
