@@ -101,7 +101,7 @@ public sealed class SessionGuard : ControllerBase
             chart.AppendElapsedValues(_startTime);
         }
 
-        // Milliseconds here is the component of the duration, not its total length.
+        // The duration is compared by its total length in milliseconds.
         if ((DateTime.Now - _startTime).TotalMilliseconds > GetTimer().GetSettings().GetDuration().Milliseconds)
         {
             return true;
