@@ -233,7 +233,7 @@ static class SignalOperations
         float multiply = (float)cis.aayr(amount);
         float[] result = signal.Select(ik => Math.Abs(ik)).ToArray();
         float max = result.Max(); //this is the maximum absolute value in the sound data
-        float apply = multiply / max;
+        float apply = max == 0 ? 1f : multiply / max;
 
         for (int i = 0; i < signal.Length; i++)
         {
@@ -289,7 +289,7 @@ static class SignalOperations
 
         // The square root turns the power ratio into an amplitude factor; for 4 samples with sum
         // of squares 1 and amount 0, apply is sqrt(4/1) = 2.
-        float apply = (float)Math.Sqrt(signal.Length * Math.Pow(10, amount / 10) / multiply);
+        float apply = multiply == 0 ? 1f : (float)Math.Sqrt(signal.Length * Math.Pow(10, amount / 10) / multiply);
 
         for (int i = 0; i < signal.Length; i++)
         {
@@ -322,7 +322,7 @@ static class SignalOperations
         // power formula then applies the combined factor.
         amount -= decibels;
 
-        float apply = (float)Math.Sqrt(signal.Length * Math.Pow(10, amount / 10) / multiply);
+        float apply = multiply == 0 ? 1f : (float)Math.Sqrt(signal.Length * Math.Pow(10, amount / 10) / multiply);
         
         for (int i = 0; i < signal.Length; i++)
         {
