@@ -156,13 +156,14 @@ internal sealed partial class SlammerDevice : DeviceBase
         // This value is read only to move past it and is not used.
         reader.ReadInt32();
         // Only a next-block request continues to the send code below. Checksum or verify failures
-        // notify listeners and return, leaving the suppress flag and _firmware as they are.
+        // allow connect/disconnect events again, notify listeners and return, leaving _firmware as it is.
         switch (status)
         {
             case ResponseStatus.RequestNextBlock:   // Device requests the next 512 byte block
                 break;
             case ResponseStatus.ChecksumFailed:
             case ResponseStatus.VerifyFailed:
+                SetReconnectEventSuppress(false);               // Allow normal connect/disconnect events again
                 _firmwareUpdated?.Invoke(this, false);          // Notify of corrupt firmware
                 return;
             default:
