@@ -379,7 +379,7 @@ public sealed partial class SlammerDevice2 : DeviceBase, IDeviceCapabilities, ID
         foreach (TelemetryRecord record in Rails[rail].Records)
         {
             hasRecords = true;
-            total += record.Current.Amperes / (20d * record.Current.Amperes * record.InternalResistance.Ohms);
+            total += record.Current.Amperes / (20d * record.InternalResistance.Ohms);
         }
 
         if (!hasRecords)
@@ -850,9 +850,9 @@ public sealed partial class SlammerDevice2 : DeviceBase, IDeviceCapabilities, ID
             writer.WriteInt32(GetPatternIndex());
             writer.WriteBool(mode == OperationMode.Continuous);
 
-            // Durations longer than 2.5 hours are sent as uint.MaxValue. Shorter ones are sent in
-            // microseconds, which keeps them within Int32: 2.5 h is 9.0e9 µs.
-            if (GetMaxDuration().Hours <= 2.5)
+            // Durations whose microsecond count does not fit in Int32 are sent as uint.MaxValue.
+            // Shorter ones are sent in microseconds.
+            if (GetMaxDuration().Microseconds <= int.MaxValue)
             {
                 writer.WriteDoubleAsInt32(GetMaxDuration().Microseconds);
             }
