@@ -290,18 +290,18 @@ public sealed class StepSequenceBuilder
     // Current is scaled to a 12-bit signed code, where range × gain amperes equals 2047.
     int targetLevel = (int) (2047.0 * current.Amperes / (range * this.GetGain()));
     int delta = targetLevel - startLevel;
-    // Ramp sample count is truncated; a count of 1 would make the rampSamples - 1 divisor zero.
+    // Ramp sample count is truncated; a count of 1 writes the target level directly.
     ushort rampSamples = (ushort) (slewTime.Seconds * this.sampleRate.Hertz);
     int holdSamples = (int) (length.Seconds * this.sampleRate.Hertz);
     if (delta > 0)
     {
       for (int i = 0; i < rampSamples; ++i)
-        this.samples[index++] = (short) (i * delta / (rampSamples - 1) + startLevel);
+        this.samples[index++] = (short) (rampSamples == 1 ? targetLevel : i * delta / (rampSamples - 1) + startLevel);
     }
     else
     {
       for (int i = 0; i < rampSamples; ++i)
-        this.samples[index++] = (short) ((rampSamples - i - 1) * Math.Abs(delta) / (rampSamples - 1) + targetLevel);
+        this.samples[index++] = (short) (rampSamples == 1 ? targetLevel : (rampSamples - i - 1) * Math.Abs(delta) / (rampSamples - 1) + targetLevel);
     }
     bool first = true;
     int remaining;

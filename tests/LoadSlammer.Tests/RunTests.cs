@@ -170,12 +170,14 @@ public class RunTests
 
 	/// <summary>
 	/// A DC load or a waveform injection on the LSP-AD, the load instrument: it draws its current
-	/// (or plays its pattern) for the test's duration, reports the slam finished, and the run ends.
+	/// (or plays its pattern) for the test's duration, reports the slam finished, and the run ends;
+	/// a pattern's slew as short as one sample too.
 	/// </summary>
 	[Theory]
 	[InlineData(TestMode.DCLoad)]
 	[InlineData(TestMode.WaveformInjection)]
-	public void ALoadRunsOnTheLoadInstrumentForItsDuration(TestMode mode)
+	[InlineData(TestMode.WaveformInjection, 100)]
+	public void ALoadRunsOnTheLoadInstrumentForItsDuration(TestMode mode, double slewNanoseconds = 1000)
 	{
 		TestProgram.Run(() =>
 		{
@@ -196,6 +198,7 @@ public class RunTests
 			{
 				((WaveformInjectionTest)test.GetCurrentDevice()).GetHighCurrent().SetValue(ElectricCurrent.FromAmperes(2));
 				((WaveformInjectionTest)test.GetCurrentDevice()).GetDuration().SetValue(Duration.FromMilliseconds(500));
+				((WaveformInjectionTest)test.GetCurrentDevice()).GetSlewTime().SetValue(Duration.FromNanoseconds(slewNanoseconds));
 			}
 			bool finished = false;
 			((SlammerDevice2)ad.GetDevice()).AddActiveStateChangedHandler((sender, active) => finished |= !active);
