@@ -464,7 +464,7 @@ public sealed class SweepController : IDeviceConnection, IDisposable, ISerializa
         writer.Write(StringResolver.GetString(-1079744697));
         writer.Write(GetDeviceType().ToString());
         writer.Write(StringResolver.GetString(-1079744682));
-        writer.Write(GetAddress().ToString());
+        writer.Write(GetAddress() ?? string.Empty);
         CurrentSweep().WriteNamedValue(StringResolver.GetString(-1079744627), writer);
         CurrentBaseline().WriteNamedValue(StringResolver.GetString(-1079744799), writer);
         GetDelayTime().WriteNamedValue(StringResolver.GetString(-1079744669), writer);
