@@ -46,14 +46,14 @@ internal struct TaggedTimestamp : IDateStamped, ISerializableRecord, IEquatable<
         {
             return false;
         }
-        // When both tag sets are null the count check dereferences null and throws.
-        if (GetTags() != null && other.GetTags() == null || GetTags() == null && other.GetTags() != null || GetTags().Count != other.GetTags().Count)
+        // Tag sets must both be null, or both non-null with the same count.
+        if (GetTags() != null && other.GetTags() == null || GetTags() == null && other.GetTags() != null || GetTags() != null && GetTags().Count != other.GetTags().Count)
         {
             return false;
         }
         // Matching counts plus each pair found in the other dictionary means the same keys with
         // the same values.
-        foreach (var item in GetTags())
+        foreach (var item in GetTags() ?? Enumerable.Empty<KeyValuePair<string, string>>())
         {
             if (!other.GetTags().Contains(item))
             {
@@ -67,13 +67,13 @@ internal struct TaggedTimestamp : IDateStamped, ISerializableRecord, IEquatable<
     {
         var hash = new HashCode();
         hash.Add(Timestamp());
-        // Hash order follows dictionary enumeration order, so two equal sets filled in different
-        // orders may hash differently. Null tags throw here.
+        // Per-pair hashes are combined independently of enumeration order. Null tags throw here.
+        int tagHash = 0;
         foreach (var item in GetTags())
         {
-            hash.Add(item.Key);
-            hash.Add(item.Value);
+            tagHash ^= HashCode.Combine(item.Key, item.Value);
         }
+        hash.Add(tagHash);
         return hash.ToHashCode();
     }
 
