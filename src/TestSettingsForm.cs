@@ -40,11 +40,11 @@ public sealed partial class TestSettingsForm : DevExpress.XtraEditors.XtraForm
         InitializeComponent();
 
         gridView1.OptionsEditForm.CustomEditFormLayout = editFormPanel;
-        // Names starting with LSP_RS, and ME_HC_5A, are not offered in the device list. The
-        // fallback above can still select LSP_RS as the initial value.
+        // Invalid, names starting with LSP_RS, and ME_HC_5A are not offered in the device list.
+        // The fallback above can still select LSP_RS as the initial value.
         foreach (string Device_Name in Enum.GetNames(typeof(LSDeviceType)))
         {
-            if (!Device_Name.StartsWith("LSP_RS"))
+            if (!Device_Name.StartsWith("LSP_RS") && Device_Name != nameof(LSDeviceType.Invalid))
             {
                 if (Device_Name != "ME_HC_5A") { BoolRepo_DeviceEdit.Items.Add(Device_Name); }
             }

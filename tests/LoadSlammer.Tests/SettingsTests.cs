@@ -39,6 +39,8 @@ public class SettingsTests
 				GridView view = TestProgram.Field<GridView>(form, "gridView1");
 				Assert.Equal(3, view.RowCount);
 				Assert.All(form.settingsList, row => Assert.Equal(device, row.Device));
+				// The device list above the grid offers no Invalid type to give the rows.
+				Assert.DoesNotContain(nameof(LSDeviceType.Invalid), TestProgram.Field<DevExpress.XtraEditors.Repository.RepositoryItemComboBox>(form, "BoolRepo_DeviceEdit").Items.Cast<object>());
 
 				// The first row's delay is typed in the edit form, shown back in its unit and confirmed.
 				TestProgram.Answer(dialog =>
