@@ -13,7 +13,7 @@ public sealed class TransientController : ControllerBase
     /// Set when CanApply finishes. Start uses it to decide whether it may arm at once or must leave
     /// that to CanApply.
     /// </summary>
-    private bool applyCompleted;
+    private bool applyCompleted = true;
 
     /// <summary>
     /// Records a Start that arrived while CanApply was running. CanApply's finally block acts on
