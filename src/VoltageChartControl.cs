@@ -261,7 +261,7 @@ public sealed class VoltageChartControl : DevExpress.XtraEditors.XtraUserControl
         //segment graph 
         if (i == -1)
             i = 0;
-        if (metrics.IndexPairs.Length == 0) { return; }
+        if (metrics.IndexPairs.Length == 0) { this.chartControl.Annotations.Clear(); return; }
         var (actualRisingPts, actualFallingPts) = metrics.IndexPairs[i];
         var (risingCoordinate, fallingCoordinate) = metrics.VoltageSamples[i];
 
