@@ -152,10 +152,10 @@ internal static class WindowFunctions
         double[] result = new double[length];
         for (int i = 0; i < result.Length; i++)
         {
-            result[i] = 0.3635819 +
-                (-0.4891775 * Math.Cos(i * omega)) +
-                (0.1365995 * Math.Cos(i * omega2)) +
-                (-0.0106411 * Math.Cos(i * omega3));
+            result[i] = 0.355768 +
+                (-0.487396 * Math.Cos(i * omega)) +
+                (0.144232 * Math.Cos(i * omega2)) +
+                (-0.012604 * Math.Cos(i * omega3));
         }
         return result;
     }
@@ -196,10 +196,10 @@ internal static class WindowFunctions
         double[] result = new double[length];
         for (int i = 0; i < result.Length; i++)
         {
-            result[i] = 0.355768 +
-                (-0.487396 * Math.Cos(i * omega)) +
-                (0.144232 * Math.Cos(i * omega2)) +
-                (-0.012604 * Math.Cos(i * omega3));
+            result[i] = 0.3635819 +
+                (-0.4891775 * Math.Cos(i * omega)) +
+                (0.1365995 * Math.Cos(i * omega2)) +
+                (-0.0106411 * Math.Cos(i * omega3));
         }
         return result;
     }
