@@ -374,11 +374,11 @@ public sealed partial class ScenarioPanel : XtraUserControl
 
     private void OnRemoteSaveClick(object sender, ItemClickEventArgs e)
     {
-        if (MainForm.Current.session.aari())
+        if (MainForm.Current.session.IsLocked())
             return;
-        if (MainForm.Current.session.aarm().Count > 0)
+        if (MainForm.Current.session.GetTests().Count > 0)
         {
-            if (MainForm.Current.session.aarm()[0].GetDeviceHandle() as SlammerDevice3 is { } device)
+            if (MainForm.Current.session.GetTests()[0].GetDeviceHandle() as SlammerDevice3 is { } device)
             {
                 if (!device.IsRevisionAfterCutoffA())
                 {
@@ -387,6 +387,6 @@ public sealed partial class ScenarioPanel : XtraUserControl
                 }
             }
         }
-        MainForm.Current.session.aasb();
+        MainForm.Current.session.StartRun();
     }
 }

@@ -63,13 +63,13 @@ public sealed partial class ScenarioPanel : XtraUserControl, IChartForm
 
     private void OnAfterFocusNode(object sender, NodeEventArgs e)
     {
-        // While aari() is true the selection buttons keep the state SetBusy gave them, and focus
+        // While IsLocked() is true the selection buttons keep the state SetBusy gave them, and focus
         // changes do not re-enable them.
-        if (MainForm.Current.session.aari())
+        if (MainForm.Current.session.IsLocked())
         {
             return;
         }
-        SetSelectionButtonsEnabled(testTreeList.Selection.Count > 0 && !MainForm.Current.session.aari());
+        SetSelectionButtonsEnabled(testTreeList.Selection.Count > 0 && !MainForm.Current.session.IsLocked());
     }
 
     private void SetSelectionButtonsEnabled(bool enabled)
@@ -104,7 +104,7 @@ public sealed partial class ScenarioPanel : XtraUserControl, IChartForm
             {
                 // A null copy means the session did not create one, and then no node or menu item
                 // is added.
-                SlamTestSession copy = MainForm.Current.session.aasa(source);
+                SlamTestSession copy = MainForm.Current.session.CloneTest(source);
                 if (copy == null)
                 {
                     return;
@@ -167,10 +167,10 @@ public sealed partial class ScenarioPanel : XtraUserControl, IChartForm
         {
             MainForm.Current.testMenu.RemoveLink(menuLink);
         }
-        MainForm.Current.session.aasf(removed);
+        MainForm.Current.session.RemoveTest(removed);
         // The selection may now be empty, so the buttons are re-evaluated instead of being left
         // enabled.
-        SetSelectionButtonsEnabled(testTreeList.Selection.Count > 0 && !MainForm.Current.session.aari());
+        SetSelectionButtonsEnabled(testTreeList.Selection.Count > 0 && !MainForm.Current.session.IsLocked());
     }
 
     private void OnEditNameClick(object sender, ItemClickEventArgs e)
@@ -188,11 +188,11 @@ public sealed partial class ScenarioPanel : XtraUserControl, IChartForm
 
     private void OnPlayTestClick(object sender, ItemClickEventArgs e)
     {
-        // Playback is only sent while aari() reports true, the same state in which the selection
+        // Playback is only sent while IsLocked() reports true, the same state in which the selection
         // buttons are disabled.
-        if (!MainForm.Current.session.aari())
+        if (!MainForm.Current.session.IsLocked())
             return;
-        MainForm.Current.session.aase();
+        MainForm.Current.session.FinishRun();
     }
 
     public void RequestAdd()
@@ -202,13 +202,13 @@ public sealed partial class ScenarioPanel : XtraUserControl, IChartForm
             // The default name counts the existing nodes, so with three nodes the new one is "Test
             // 4". After a delete, this name can repeat one that is still present.
             string name = string.Format("Test {0}", testTreeList.Nodes.Count + 1);
-            SlamTestSession test = MainForm.Current.session.aarz(name);
+            SlamTestSession test = MainForm.Current.session.AddTest(name);
             if (test == null)
                 return;
             // New tests always start with state image 0.
             testTreeList.AppendNode(new object[] { name }, null, test).StateImageIndex = 0;
             MainForm.Current.AddTestMenuItem(test);
-            SetSelectionButtonsEnabled(testTreeList.Selection.Count > 0 && !MainForm.Current.session.aari());
+            SetSelectionButtonsEnabled(testTreeList.Selection.Count > 0 && !MainForm.Current.session.IsLocked());
         });
     }
 
@@ -217,7 +217,7 @@ public sealed partial class ScenarioPanel : XtraUserControl, IChartForm
         ControlExtensions.InvokeOnUiThread(this, (ScenarioPanel panel) =>
         {
             // Play is enabled only while busy, which is the reverse of the other buttons. This
-            // matches OnPlayTestClick, which acts only while aari() is true.
+            // matches OnPlayTestClick, which acts only while IsLocked() is true.
             playTestButton.Enabled = busy;
             remoteSaveButton.Enabled = !busy;
             addTestButton.Enabled = !busy;
@@ -319,9 +319,9 @@ public sealed partial class ScenarioPanel : XtraUserControl, IChartForm
         ControlExtensions.InvokeOnUiThread(this, (ScenarioPanel panel) =>
         {
             // The tree is rebuilt from scratch from the session list. This drops any row that is
-            // not in aarm() and resets the selection.
+            // not in GetTests() and resets the selection.
             testTreeList.Nodes.Clear();
-            foreach (SlamTestSession test in MainForm.Current.session.aarm())
+            foreach (SlamTestSession test in MainForm.Current.session.GetTests())
             {
                 TreeListNode node = testTreeList.AppendNode(new object[] { test.GetSessionName(), test.GetSessionId().ToString() }, null, test);
                 // Null sessions fall back to TestMode.None. Note that the AppendNode call above
@@ -329,7 +329,7 @@ public sealed partial class ScenarioPanel : XtraUserControl, IChartForm
                 TestMode mode = test == null ? TestMode.None : test.GetTestMode();
                 node.StateImageIndex = (int)mode;
             }
-            SetSelectionButtonsEnabled(testTreeList.Selection.Count > 0 && !MainForm.Current.session.aari());
+            SetSelectionButtonsEnabled(testTreeList.Selection.Count > 0 && !MainForm.Current.session.IsLocked());
         });
     }
 

@@ -592,13 +592,6 @@ public sealed class TestSession
     public SlamTestSession? AddGenericTest(GenericTestSettings settings) => AddTest(settings);
     internal void NotifyRunComplete() => RunNextTest();
     internal void NotifyFault() => FinishRun();
-    public bool aari() => IsLocked();
-    public List<SlamTestSession> aarm() => GetTests();
-    public SlamTestSession? aarz(string name) => AddTest(name);
-    public SlamTestSession? aasa(SlamTestSession source) => CloneTest(source);
-    public void aasf(SlamTestSession test) => RemoveTest(test);
-    internal void aasb() => StartRun();
-    internal void aase() => FinishRun();
 
     public void Initialize()
     {
