@@ -49,8 +49,6 @@ public class BoundedValue<T> : ITypeQuery where T : IComparable<T> {
 	}
 
 	public T GetValue() => this.value;
-	public T uqd() => this.GetValue();
-	public void uqe(T newValue) => this.SetValue(newValue);
 	public UnitsNet.Duration ToDuration() => (UnitsNet.Duration) (object) this.GetValue();
 
 	/// <summary>

@@ -604,12 +604,12 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 					{
 						SweepController controller = outputTest.GetOrCreateDeviceTest(TestMode.Transient, deviceType) as SweepController;
 						controller.Send(64, deviceType, 1, null);
-						controller.CurrentSweep().uqe(balanceForm.SumOutputCurrent);
-						controller.CurrentBaseline().uqe(balanceForm.SumInputCurrent);
-						controller.GetPulseDurationSweep().uqe(balanceForm.aiab);
+						controller.CurrentSweep().SetValue(balanceForm.SumOutputCurrent);
+						controller.CurrentBaseline().SetValue(balanceForm.SumInputCurrent);
+						controller.GetPulseDurationSweep().SetValue(balanceForm.aiab);
 						// Delay is 50 µs, so hold is 2.5 ms minus 0.05 ms, which is 2.45 ms.
-						controller.GetDelayTime().uqe(Duration.FromMicroseconds(50));
-						controller.GetHoldTime().uqe(Duration.FromMilliseconds(2.5) - controller.GetDelayTime().uqd());
+						controller.GetDelayTime().SetValue(Duration.FromMicroseconds(50));
+						controller.GetHoldTime().SetValue(Duration.FromMilliseconds(2.5) - controller.GetDelayTime().GetValue());
 					}
 				}
 				SlamTestSession test = session.AddTest(balanceForm.SelectedKey ?? string.Empty, TestMode.Transient);
@@ -617,14 +617,14 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 				{
 					SweepController controller = test.GetOrCreateDeviceTest(TestMode.Transient, deviceType) as SweepController;
 					controller.Send(64, deviceType, 1, null);
-					controller.CurrentSweep().uqe(balanceForm.SumDifferenceCurrent);
-					controller.CurrentBaseline().uqe(balanceForm.SumInputCurrent);
-					controller.GetPulseDurationSweep().uqe(balanceForm.aiab);
+					controller.CurrentSweep().SetValue(balanceForm.SumDifferenceCurrent);
+					controller.CurrentBaseline().SetValue(balanceForm.SumInputCurrent);
+					controller.GetPulseDurationSweep().SetValue(balanceForm.aiab);
 					// Delay is 1 ms here, so hold is 2.5 − 1 = 1.5 ms. Every pulse window
 					// therefore still totals 2.5 ms.
-					controller.GetDelayTime().uqe(Duration.FromMilliseconds(1));
-					controller.GetHoldTime().uqe(Duration.FromMilliseconds(2.5) - controller.GetDelayTime().uqd());
-					controller.GetSampleCount().uqe(100);
+					controller.GetDelayTime().SetValue(Duration.FromMilliseconds(1));
+					controller.GetHoldTime().SetValue(Duration.FromMilliseconds(2.5) - controller.GetDelayTime().GetValue());
+					controller.GetSampleCount().SetValue(100);
 				}
 				StringBuilder message = new StringBuilder(StringResolver.GetString(-1079625847) + balanceForm.SelectedKey + StringResolver.GetString(-1079625837));
 				foreach (LSDeviceType deviceType in deviceTypes)

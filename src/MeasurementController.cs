@@ -85,18 +85,18 @@ public sealed class MeasurementController : ControllerBase
 				if (!headerAdded)
 				{
 					headerAdded = true;
-					string text = UnitHelpers.FormatQuantity(ElectricCurrentUnit.Ampere, GetDevice().GetLowCurrent().uqd().Amperes, 4);
-					string text2 = UnitHelpers.FormatQuantity(ElectricCurrentUnit.Ampere, GetDevice().GetHighCurrent().uqd().Amperes, 4);
+					string text = UnitHelpers.FormatQuantity(ElectricCurrentUnit.Ampere, GetDevice().GetLowCurrent().GetValue().Amperes, 4);
+					string text2 = UnitHelpers.FormatQuantity(ElectricCurrentUnit.Ampere, GetDevice().GetHighCurrent().GetValue().Amperes, 4);
 					string text3;
-					if (GetDevice().GetFrequency().__n89bcaf20bb1b3aa7f5de26da())
+					if (GetDevice().GetFrequency().IsActive())
 					{
-						string lower = UnitHelpers.FormatQuantity(FrequencyUnit.Kilohertz, GetDevice().GetFrequency().pup().Kilohertz, 4);
-						string upper = UnitHelpers.FormatQuantity(FrequencyUnit.Kilohertz, GetDevice().GetFrequency().put().Kilohertz, 4);
+						string lower = UnitHelpers.FormatQuantity(FrequencyUnit.Kilohertz, GetDevice().GetFrequency().GetLowerBound().Kilohertz, 4);
+						string upper = UnitHelpers.FormatQuantity(FrequencyUnit.Kilohertz, GetDevice().GetFrequency().GetUpperBound().Kilohertz, 4);
 						text3 = lower + StringResolver.GetString(-1079747331) + upper;
 					}
 					else
 					{
-						text3 = UnitHelpers.FormatQuantity(FrequencyUnit.Kilohertz, GetDevice().GetFrequency().uqd().Kilohertz, 4);
+						text3 = UnitHelpers.FormatQuantity(FrequencyUnit.Kilohertz, GetDevice().GetFrequency().GetValue().Kilohertz, 4);
 					}
 					Session.TestForm?.activeView.BindDataSource();
 					Session.TestForm?.detailView.BindDataSource();
@@ -208,7 +208,7 @@ public sealed class MeasurementController : ControllerBase
 		}
 		// A single-frequency setting, or a finished sweep, completes the test and rewinds the step
 		// for the next run.
-		if (!GetDevice().GetFrequency().__n89bcaf20bb1b3aa7f5de26da() || GetDevice().IsSweepComplete())
+		if (!GetDevice().GetFrequency().IsActive() || GetDevice().IsSweepComplete())
 		{
 			GetDevice().ResetStep();
 			return true;

@@ -41,10 +41,7 @@ public class SweepParameter<T> : BoundedValue<T> where T : IComparable<T>
 	public bool IsActive() => active;
 	public void SetActive(bool value) => active = value;
 
-	public T pup() => GetLowerBound();
-	public T put() => GetUpperBound();
 	public bool IsSweepEnabled() => IsActive();
-	public bool __n89bcaf20bb1b3aa7f5de26da() => IsActive();
 	public bool IsSweep => IsActive();
 	public SweepType Value => GetSweepKind();
 

@@ -79,30 +79,30 @@ public sealed class TransientController : ControllerBase
                 {
                     this.headerWritten = true;
                     string text;
-                    if (this.GetCurrentState().CurrentSweep().__n89bcaf20bb1b3aa7f5de26da())
+                    if (this.GetCurrentState().CurrentSweep().IsActive())
                     {
-                        text = UnitHelpers.FormatQuantity(UnitsNet.Units.ElectricCurrentUnit.Ampere, this.GetCurrentState().CurrentSweep().pup().Amperes, 4);
-                        string text2 = UnitHelpers.FormatQuantity(UnitsNet.Units.ElectricCurrentUnit.Ampere, this.GetCurrentState().CurrentSweep().put().Amperes, 4);
+                        text = UnitHelpers.FormatQuantity(UnitsNet.Units.ElectricCurrentUnit.Ampere, this.GetCurrentState().CurrentSweep().GetLowerBound().Amperes, 4);
+                        string text2 = UnitHelpers.FormatQuantity(UnitsNet.Units.ElectricCurrentUnit.Ampere, this.GetCurrentState().CurrentSweep().GetUpperBound().Amperes, 4);
                         text = text + StringResolver.GetString(-1079747331) + text2;
                     }
                     else
                     {
-                        text = UnitHelpers.FormatQuantity(UnitsNet.Units.ElectricCurrentUnit.Ampere, this.GetCurrentState().CurrentSweep().uqd().Amperes, 4);
+                        text = UnitHelpers.FormatQuantity(UnitsNet.Units.ElectricCurrentUnit.Ampere, this.GetCurrentState().CurrentSweep().GetValue().Amperes, 4);
                     }
-                    string text3 = UnitHelpers.FormatQuantity(UnitsNet.Units.ElectricCurrentUnit.Ampere, this.GetCurrentState().CurrentBaseline().uqd().Amperes, 4);
+                    string text3 = UnitHelpers.FormatQuantity(UnitsNet.Units.ElectricCurrentUnit.Ampere, this.GetCurrentState().CurrentBaseline().GetValue().Amperes, 4);
                     string text4;
-                    if (this.GetCurrentState().GetPulseDurationSweep().__n89bcaf20bb1b3aa7f5de26da())
+                    if (this.GetCurrentState().GetPulseDurationSweep().IsActive())
                     {
-                        string text5 = UnitHelpers.FormatQuantity(UnitsNet.Units.DurationUnit.Nanosecond, this.GetCurrentState().GetPulseDurationSweep().pup().Nanoseconds, 4);
-                        string text6 = UnitHelpers.FormatQuantity(UnitsNet.Units.DurationUnit.Nanosecond, this.GetCurrentState().GetPulseDurationSweep().put().Nanoseconds, 4);
+                        string text5 = UnitHelpers.FormatQuantity(UnitsNet.Units.DurationUnit.Nanosecond, this.GetCurrentState().GetPulseDurationSweep().GetLowerBound().Nanoseconds, 4);
+                        string text6 = UnitHelpers.FormatQuantity(UnitsNet.Units.DurationUnit.Nanosecond, this.GetCurrentState().GetPulseDurationSweep().GetUpperBound().Nanoseconds, 4);
                         text4 = text5 + StringResolver.GetString(-1079747331) + text6;
                     }
                     else
                     {
-                        text4 = UnitHelpers.FormatQuantity(UnitsNet.Units.DurationUnit.Nanosecond, this.GetCurrentState().GetPulseDurationSweep().uqd().Nanoseconds, 4);
+                        text4 = UnitHelpers.FormatQuantity(UnitsNet.Units.DurationUnit.Nanosecond, this.GetCurrentState().GetPulseDurationSweep().GetValue().Nanoseconds, 4);
                     }
-                    string text7 = UnitHelpers.FormatQuantity(UnitsNet.Units.DurationUnit.Nanosecond, this.GetCurrentState().GetDelayTime().uqd().Nanoseconds, 4);
-                    string text8 = UnitHelpers.FormatQuantity(UnitsNet.Units.DurationUnit.Nanosecond, this.GetCurrentState().GetHoldTime().uqd().Nanoseconds, 4);
+                    string text7 = UnitHelpers.FormatQuantity(UnitsNet.Units.DurationUnit.Nanosecond, this.GetCurrentState().GetDelayTime().GetValue().Nanoseconds, 4);
+                    string text8 = UnitHelpers.FormatQuantity(UnitsNet.Units.DurationUnit.Nanosecond, this.GetCurrentState().GetHoldTime().GetValue().Nanoseconds, 4);
                     this.Host.TestForm?.fco(new object[]
                     {
                         string.Format(StringResolver.GetString(-1079741942), this.startTime),
@@ -206,7 +206,7 @@ public sealed class TransientController : ControllerBase
                 form2.fcn(request.moc, request);
             }
             // Counts only the readings filed under this reading's key.
-            if (group[request.mok].Count >= this.GetCurrentState().GetSampleCount().uqd())
+            if (group[request.mok].Count >= this.GetCurrentState().GetSampleCount().GetValue())
             {
                 this.stepHeaderWritten = false;
                 // AdvanceStep is called only when IsSweepComplete is true. If it returns false,
