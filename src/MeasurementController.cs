@@ -60,7 +60,7 @@ public sealed class MeasurementController : ControllerBase
 				{
 					SplashScreenManager.ShowForm(Session.TestForm, typeof(ProgressWaitForm), true, true, false);
 				}
-				if (device.fzt() == LSDeviceType.LSP_JR)
+				if (device.GetDeviceType() == LSDeviceType.LSP_JR)
 				{
 					device.SetMinChannel(5);
 					PowerModuleReading profile = Session.GetProfile();
@@ -110,7 +110,7 @@ public sealed class MeasurementController : ControllerBase
 				}
 			}
 			device.SetMeasurements(GetDevice());
-			return device.__n7b5e45e128e8ee2595e25ac4(OperationMode.SteadyState);
+			return device.SetOperationMode(OperationMode.SteadyState);
 		}
 		catch (Exception exc)
 		{
@@ -229,7 +229,7 @@ public sealed class MeasurementController : ControllerBase
 		SlammerDevice3 device = connection as SlammerDevice3;
 		if (device != null)
 		{
-			device.__n7b5e45e128e8ee2595e25ac4(OperationMode.Idle);
+			device.SetOperationMode(OperationMode.Idle);
 			device.SetVsnsCoupling(false);
 			device.SetMinChannel(0);
 		}

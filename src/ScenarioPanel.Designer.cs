@@ -382,7 +382,7 @@ public sealed partial class ScenarioPanel : XtraUserControl
             {
                 if (!device.IsRevisionAfterCutoffA())
                 {
-                    MessageBox.Show("Air samples less than " + device.fzs() + "cm are invalid because of air purge range.", "Load Slam Test Request", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("Air samples less than " + device.GetRevision() + "cm are invalid because of air purge range.", "Load Slam Test Request", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
             }

@@ -155,8 +155,6 @@ public sealed class SlammerDevice3 : DeviceBase
 		flagsChanged -= handler;
 	}
 
-	public LSDeviceType fzt() => GetDeviceType();
-
 	/// <summary>
 	/// The number of modules working in parallel; the current ranges scale with it.
 	/// </summary>
@@ -165,7 +163,7 @@ public sealed class SlammerDevice3 : DeviceBase
 	/// <summary>
 	/// The firmware revision.
 	/// </summary>
-	public int fzs() => revision;
+	public int GetRevision() => revision;
 
 	public bool IsRevisionAfterCutoffA() => revision >= 2;
 
@@ -281,8 +279,6 @@ public sealed class SlammerDevice3 : DeviceBase
 		WriteClassBytes<byte>(CommandCode.SET_OPERATION_MODE, (byte)mode);
 		return true;
 	}
-
-	public bool __n7b5e45e128e8ee2595e25ac4(OperationMode mode) => SetOperationMode(mode);
 
 	/// <summary>
 	/// AC-couples the voltage sense, for impedance captures.

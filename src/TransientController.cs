@@ -123,13 +123,13 @@ public sealed class TransientController : ControllerBase
                 device.SetLink(this.GetCurrentState());
                 // Actual only when the clamped duration step equals exactly 200 ns; any other
                 // clamped value uses Predefined.
-                OperationMode mode = (SlammerDevice3.ClampDuration(device.fzt(), this.GetCurrentState().CalculateDurationStep()) == Duration.FromNanoseconds(200.0)) ? OperationMode.Actual : OperationMode.Predefined;
-                if (device.fzt() == LSDeviceType.LSP_JR)
+                OperationMode mode = (SlammerDevice3.ClampDuration(device.GetDeviceType(), this.GetCurrentState().CalculateDurationStep()) == Duration.FromNanoseconds(200.0)) ? OperationMode.Actual : OperationMode.Predefined;
+                if (device.GetDeviceType() == LSDeviceType.LSP_JR)
                 {
                     // With no profile the rail falls back to byte.MaxValue.
                     device.DefaultRail = new byte?((this.Host.GetProfile() != null) ? this.Host.GetProfile().GetStatusCode() : byte.MaxValue);
                 }
-                bool flag = device.__n7b5e45e128e8ee2595e25ac4(mode);
+                bool flag = device.SetOperationMode(mode);
                 // A failed arm is reported to the window as the run stopping.
                 if (!flag && this.Host.TestForm != null)
                 {
@@ -246,7 +246,7 @@ public sealed class TransientController : ControllerBase
         SlammerDevice3 device;
         if ((device = (target as SlammerDevice3)) != null)
         {
-            device.__n7b5e45e128e8ee2595e25ac4(OperationMode.None);
+            device.SetOperationMode(OperationMode.None);
         }
     }
 
