@@ -565,9 +565,9 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 				{
 					return;
 				}
-				ElectricPotential firstVoltage = balanceForm.aiac;
-				ElectricPotential secondVoltage = balanceForm.aiad;
-				ElectricPotential thirdVoltage = balanceForm.aiae;
+				ElectricPotential firstVoltage = balanceForm.ExpectedVoltageDrop;
+				ElectricPotential secondVoltage = balanceForm.ExpectedMinimumVoltageLimit;
+				ElectricPotential thirdVoltage = balanceForm.ExpectedMaximumVoltageLimit;
 				// The new reading is the only channel in a new session, which is why index 0 is
 				// used.
 				session.GetChannels().Add(new PowerModuleReading());
@@ -606,7 +606,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 						controller.Send(64, deviceType, 1, null);
 						controller.CurrentSweep().SetValue(balanceForm.SumOutputCurrent);
 						controller.CurrentBaseline().SetValue(balanceForm.SumInputCurrent);
-						controller.GetPulseDurationSweep().SetValue(balanceForm.aiab);
+						controller.GetPulseDurationSweep().SetValue(balanceForm.BrushPeriod);
 						// Delay is 50 µs, so hold is 2.5 ms minus 0.05 ms, which is 2.45 ms.
 						controller.GetDelayTime().SetValue(Duration.FromMicroseconds(50));
 						controller.GetHoldTime().SetValue(Duration.FromMilliseconds(2.5) - controller.GetDelayTime().GetValue());
@@ -619,7 +619,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 					controller.Send(64, deviceType, 1, null);
 					controller.CurrentSweep().SetValue(balanceForm.SumDifferenceCurrent);
 					controller.CurrentBaseline().SetValue(balanceForm.SumInputCurrent);
-					controller.GetPulseDurationSweep().SetValue(balanceForm.aiab);
+					controller.GetPulseDurationSweep().SetValue(balanceForm.BrushPeriod);
 					// Delay is 1 ms here, so hold is 2.5 − 1 = 1.5 ms. Every pulse window
 					// therefore still totals 2.5 ms.
 					controller.GetDelayTime().SetValue(Duration.FromMilliseconds(1));

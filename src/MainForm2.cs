@@ -75,8 +75,6 @@ public sealed class MainForm2 : XtraForm
 			ShowRun(key);
 	});
 
-	public void fco(object[] values, string key) => AddHeaderRow(values, key);
-
 	public void QueueRowAppend(object[] values, string key) => AddHeaderRow(values, key);
 
 	/// <summary>
@@ -88,17 +86,11 @@ public sealed class MainForm2 : XtraForm
 			steps[stamp] = rowList.AppendNode(values, Run(key, key), stamp);
 	});
 
-	public void fcp(string key, object[] values, IDateStamped stamp) => UpdateSummaryRow(key, values, stamp);
-
 	public void AddRequestRow(string key, ActionRequest request) => Queue(() => AddEntry(key, request));
-
-	public void fcn(string key, ActionRequest request) => AddRequestRow(key, request);
 
 	public void QueueEntryUpdate(string key, ActionRequest request) => AddRequestRow(key, request);
 
 	public void MarkFinished(DateTime start) => QueueRefreshClear();
-
-	public void fcu(DateTime start) => MarkFinished(start);
 
 	/// <summary>
 	/// After a run: the selector is enabled again and the run shown is drawn again from all its

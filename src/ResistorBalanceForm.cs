@@ -23,10 +23,6 @@ public sealed class ResistorBalanceForm : DevExpress.XtraEditors.XtraForm
     public ElectricPotential ExpectedVoltageDrop;
     public ElectricPotential ExpectedMinimumVoltageLimit;
     public ElectricPotential ExpectedMaximumVoltageLimit;
-    public Duration          aiab => this.BrushPeriod;
-    public ElectricPotential aiac => this.ExpectedVoltageDrop;
-    public ElectricPotential aiad => this.ExpectedMinimumVoltageLimit;
-    public ElectricPotential aiae => this.ExpectedMaximumVoltageLimit;
 
     private readonly Dictionary< string, ElectricalReading > _gridTypeTable  = new Dictionary<string, ElectricalReading>();
     private readonly Dictionary< string, TestParameters >    _brushTypeTable = new Dictionary<string, TestParameters>();

@@ -103,7 +103,7 @@ public sealed class TransientController : ControllerBase
                     }
                     string text7 = UnitHelpers.FormatQuantity(UnitsNet.Units.DurationUnit.Nanosecond, this.GetCurrentState().GetDelayTime().GetValue().Nanoseconds, 4);
                     string text8 = UnitHelpers.FormatQuantity(UnitsNet.Units.DurationUnit.Nanosecond, this.GetCurrentState().GetHoldTime().GetValue().Nanoseconds, 4);
-                    this.Host.TestForm?.fco(new object[]
+                    this.Host.TestForm?.AddHeaderRow(new object[]
                     {
                         string.Format(StringResolver.GetString(-1079741942), this.startTime),
                         text3,
@@ -133,7 +133,7 @@ public sealed class TransientController : ControllerBase
                 // A failed arm is reported to the window as the run stopping.
                 if (!flag && this.Host.TestForm != null)
                 {
-                    this.Host.TestForm.fcu(this.startTime);
+                    this.Host.TestForm.MarkFinished(this.startTime);
                 }
                 return flag;
             }
@@ -188,7 +188,7 @@ public sealed class TransientController : ControllerBase
                     var form = this.Host.TestForm;
                     if (form != null)
                     {
-                        form.fcp(request.moc, new object[]
+                        form.UpdateSummaryRow(request.moc, new object[]
                         {
                             string.Empty,
                             text2,
@@ -203,7 +203,7 @@ public sealed class TransientController : ControllerBase
             var form2 = this.Host.TestForm;
             if (form2 != null)
             {
-                form2.fcn(request.moc, request);
+                form2.AddRequestRow(request.moc, request);
             }
             // Counts only the readings filed under this reading's key.
             if (group[request.mok].Count >= this.GetCurrentState().GetSampleCount().GetValue())
@@ -265,7 +265,7 @@ public sealed class TransientController : ControllerBase
         var form = this.Host.TestForm;
         if (form != null)
         {
-            form.fcu(this.startTime);
+            form.MarkFinished(this.startTime);
         }
     }
 

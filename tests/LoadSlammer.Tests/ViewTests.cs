@@ -234,15 +234,15 @@ public class ViewTests
 		{
 			SlamTestSession test = Open(TestMode.Transient);
 			MainForm2 form = test.TestForm;
-			form.fco(new object[] { "first" }, "first");
+			form.AddHeaderRow(new object[] { "first" }, "first");
 			form.fdb();
 			Assert.Equal("first", form.selectedKey);
-			form.fco(new object[] { "second" }, "second");
+			form.AddHeaderRow(new object[] { "second" }, "second");
 			form.fdb();
 			Assert.Equal("second", form.selectedKey);
 
 			TestProgram.Controls(form).OfType<TreeList>().Single().FocusedNode = TestProgram.Controls(form).OfType<TreeList>().Single().Nodes[0];
-			form.fco(new object[] { "third" }, "third");
+			form.AddHeaderRow(new object[] { "third" }, "third");
 			form.fdb();
 			Assert.Equal("first", form.selectedKey);
 			Assert.False(form.IsOverviewDown());
