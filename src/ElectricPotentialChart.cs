@@ -30,9 +30,9 @@ public sealed class ElectricPotentialChart : DevExpress.XtraEditors.XtraUserCont
         GetDiagram().SecondaryAxesY[0].Tag = ElectricPotentialUnit.Volt;
 
 
-        ElectricPotential mima = gui.session.GetVoltageLevels().ges();
+        ElectricPotential mima = gui.session.GetVoltageLevels().GetMinimum();
         double min = mima.Volts;
-        mima = gui.session.GetVoltageLevels().gev();
+        mima = gui.session.GetVoltageLevels().GetMaximum();
         double max = mima.Volts;
         MinLine = new ConstantLine("", min);
         MaxLine = new ConstantLine("", max);
@@ -60,8 +60,8 @@ public sealed class ElectricPotentialChart : DevExpress.XtraEditors.XtraUserCont
     /// The limits are read again from the session, so the argument is not used for the values.
     /// </summary>
     public void UpdateVoltageLimits(Measurement<ElectricPotential> x) {
-        double max = gui.session.GetVoltageLevels().gev().Volts;
-        double min = gui.session.GetVoltageLevels().ges().Volts;
+        double max = gui.session.GetVoltageLevels().GetMaximum().Volts;
+        double min = gui.session.GetVoltageLevels().GetMinimum().Volts;
         double wd = max - min;
         MaxLine.AxisValue = max;
         MinLine.AxisValue = min;
@@ -185,8 +185,8 @@ public sealed class ElectricPotentialChart : DevExpress.XtraEditors.XtraUserCont
         }
         BuildCurve(mx, reading.GetSecondCurrent(), diaob, reading.GetFirstCurrent(), walkthrough);
 
-        var maxv = gui.session.GetVoltageLevels().gev().Volts;
-        var minv = gui.session.GetVoltageLevels().ges().Volts;
+        var maxv = gui.session.GetVoltageLevels().GetMaximum().Volts;
+        var minv = gui.session.GetVoltageLevels().GetMinimum().Volts;
         var wd = maxv - minv;
 
         MaxLine.AxisValue = maxv;

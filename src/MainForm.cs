@@ -571,9 +571,9 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 				// The new reading is the only channel in a new session, which is why index 0 is
 				// used.
 				session.GetChannels().Add(new PowerModuleReading());
-				session.GetChannels()[0].Tail.gfb((decimal)firstVoltage.Volts);
-				session.GetChannels()[0].Tail.gez((decimal)secondVoltage.Volts);
-				session.GetChannels()[0].Tail.gfa((decimal)thirdVoltage.Volts);
+				session.GetChannels()[0].Tail.SetNominal((decimal)firstVoltage.Volts);
+				session.GetChannels()[0].Tail.SetMinimum((decimal)secondVoltage.Volts);
+				session.GetChannels()[0].Tail.SetMaximum((decimal)thirdVoltage.Volts);
 				List<LSDeviceType> deviceTypes = new List<LSDeviceType>();
 				// A device type is kept only when the difference current falls within that
 				// device's limit and step bounds. The input current is checked the same way only

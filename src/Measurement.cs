@@ -25,16 +25,10 @@ public sealed class Measurement<T> where T : struct, IQuantity
 	public void SetPositive(T value) => SetMinimum(value);
 	public void SetNegative(T value) => SetNominal(value);
 	public void SetZero(T value) => SetMaximum(value);
-	public T ges() => GetMinimum();
-	public T gev() => GetMaximum();
 
 	/// <summary>
 	/// These take the level in the quantity's base unit (volts for a voltage).
 	/// </summary>
-	public void gfb(decimal value) => SetNominal(FromBase((double)value));
-	public void gez(decimal value) => SetMinimum(FromBase((double)value));
-	public void gfa(decimal value) => SetMaximum(FromBase((double)value));
-
 	public void SetMinimum(decimal value) => SetMinimum(FromBase((double)value));
 	public void SetNominal(decimal value) => SetNominal(FromBase((double)value));
 	public void SetMaximum(decimal value) => SetMaximum(FromBase((double)value));

@@ -293,8 +293,8 @@ public class RunTests
 		session.GetTests()[1].GetCaptureGroups()["run"].Add(capture.TestName, capture);
 		session.GetChannels().Add(new PowerModuleReading());
 		session.GetChannels()[0].SetDeviceName("cell");
-		session.GetChannels()[0].Tail.gez(0.9m);
-		session.GetChannels()[0].Tail.gfa(1.1m);
+		session.GetChannels()[0].Tail.SetMinimum(0.9m);
+		session.GetChannels()[0].Tail.SetMaximum(1.1m);
 
 		MemoryStream file = new MemoryStream();
 		session.Serialize(new BinaryWriter(file), true);
