@@ -42,31 +42,24 @@ public sealed class ActionRequest
 		Settings = settings;
 	}
 
-	public string moc { get => RunId; set => RunId = value; }
 	public string Key { get => RunId; set => RunId = value; }
 	public string Name => RunId;
-	public IDateStamped mok { get => TestName; set => TestName = value; }
 	public IDateStamped Stamp { get => TestName; set => TestName = value; }
 	public IDateStamped Source => TestName;
-	public object mol { get => Result; set => Result = value; }
-	public ushort[][] moe => Samples;
 	public ushort[][] SweepPoints => Samples;
-	public int moh => PeriodCount;
-	public int mog => Sequence;
 	public object Restore_Metadata => Sequence;
 
 	public void SetTriggerChannel(byte channel) => triggerChannel = channel;
 	public void SetTriggerLevel(ushort level) => triggerLevel = level;
-	public byte mop() => triggerChannel;
-	public ushort mon() => triggerLevel;
-	public object GetRestoreTimeDomain() => mop();
-	public object GetRestoreFrequencyDomain() => mon();
+	public byte GetTriggerChannel() => triggerChannel;
+	public ushort GetTriggerLevel() => triggerLevel;
+	public object GetRestoreTimeDomain() => GetTriggerChannel();
+	public object GetRestoreFrequencyDomain() => GetTriggerLevel();
 
 	/// <summary>
 	/// Samples per channel.
 	/// </summary>
-	public int mor() => Samples.Length > 0 ? Samples[0].Length : 0;
-	public int GetLength() => mor();
+	public int GetLength() => Samples.Length > 0 ? Samples[0].Length : 0;
 
 	/// <summary>
 	/// Samples per second, from the sample interval in microseconds.

@@ -24,8 +24,8 @@ public sealed class ChartForm:DevExpress.XtraEditors.XtraUserControl,IChartForm
         //This control is reused for the docking window
         //To do that, we have to avoid it being serialized, hence this line
         DevExpress.Utils.WorkspaceManager.SetSerializationEnabled(chartControl1,false,false);
-        ImpedanceEntry entry=(ImpedanceEntry)loadSlammerData.mok;
-        ComplexRatio ratio=loadSlammerData.mol as ComplexRatio;
+        ImpedanceEntry entry=(ImpedanceEntry)loadSlammerData.Stamp;
+        ComplexRatio ratio=loadSlammerData.Result as ComplexRatio;
         DevExpress.XtraCharts.XYDiagram xyDiagram=chartControl1.Diagram as DevExpress.XtraCharts.XYDiagram;
         xyDiagram.AxisX.Tag=UnitsNet.Units.DurationUnit.Second;
         xyDiagram.AxisY.Tag=UnitsNet.Units.ElectricPotentialUnit.Volt;
@@ -37,7 +37,7 @@ public sealed class ChartForm:DevExpress.XtraEditors.XtraUserControl,IChartForm
         {
             UnitsNet.Frequency frequency=entry.ywx();
             // The frequency step is added after the calibrator, so it runs on calibrated data.
-            settings=settings.Append(new FrequencyStep(frequency.Hertz,loadSlammerData.moh)).ToArray();
+            settings=settings.Append(new FrequencyStep(frequency.Hertz,loadSlammerData.PeriodCount)).ToArray();
         }
         //Calculate the values to be shown
         DataSeries2[] latest=loadSlammerData.mou(settings);
@@ -47,12 +47,12 @@ public sealed class ChartForm:DevExpress.XtraEditors.XtraUserControl,IChartForm
         DevExpress.XtraCharts.SeriesPoint[] resultPoints=new DevExpress.XtraCharts.SeriesPoint[resultSD.GetLength()];
         DevExpress.XtraCharts.SeriesPoint[] currentPoints=new DevExpress.XtraCharts.SeriesPoint[currentSD.GetLength()];
         //Fill in the data logs, and create the points
-        for(int dataPoint=0;dataPoint<loadSlammerData.mor();dataPoint++)
+        for(int dataPoint=0;dataPoint<loadSlammerData.GetLength();dataPoint++)
         {
-            // The text logs list the raw samples from moe, while the chart points take the values
+            // The text logs list the raw samples from Samples, while the chart points take the values
             // returned by mou after the processors were applied.
-            ushort result=loadSlammerData.moe[0][dataPoint];
-            ushort current=loadSlammerData.moe[1][dataPoint];
+            ushort result=loadSlammerData.Samples[0][dataPoint];
+            ushort current=loadSlammerData.Samples[1][dataPoint];
             resultLog.Append(string.Format(StringResolver.GetString(-1079637630),result,Environment.NewLine));
             currentLog.Append(string.Format(StringResolver.GetString(-1079637630),current,Environment.NewLine));
             // The X value is the sample index times one over resultSD.GetDimension(), so both
@@ -67,12 +67,12 @@ public sealed class ChartForm:DevExpress.XtraEditors.XtraUserControl,IChartForm
         resultTextBox.Text=resultLog.ToString();
         currentTextBox.Text=currentLog.ToString();
         //Populate the info list
-        treeView1.Nodes.Add(string.Format(StringResolver.GetString(-1079637612),loadSlammerData.mop()));
-        treeView1.Nodes.Add(string.Format(StringResolver.GetString(-1079637829),loadSlammerData.mog));
-        treeView1.Nodes.Add(string.Format(StringResolver.GetString(-1079637571),loadSlammerData.mon()));
-        // When mol is not a ComplexRatio the entry's frequency in hertz is shown in its place.
+        treeView1.Nodes.Add(string.Format(StringResolver.GetString(-1079637612),loadSlammerData.GetTriggerChannel()));
+        treeView1.Nodes.Add(string.Format(StringResolver.GetString(-1079637829),loadSlammerData.Sequence));
+        treeView1.Nodes.Add(string.Format(StringResolver.GetString(-1079637571),loadSlammerData.GetTriggerLevel()));
+        // When Result is not a ComplexRatio the entry's frequency in hertz is shown in its place.
         treeView1.Nodes.Add(string.Format(StringResolver.GetString(-1079637942),ratio is null?entry.ywx().Hertz:ratio.Weight));
-        treeView1.Nodes.Add(string.Format(StringResolver.GetString(-1079637691),loadSlammerData.moh));
+        treeView1.Nodes.Add(string.Format(StringResolver.GetString(-1079637691),loadSlammerData.PeriodCount));
     }
     public Guid GetPanelId()
     {

@@ -152,10 +152,10 @@ public sealed class ElectricPotentialChart : DevExpress.XtraEditors.XtraUserCont
 
         // The point series are cleared before these checks, so a reading without a curve or signal
         // leaves the chart empty rather than stale.
-        if (!(part.mol is CurveResult curve)) {
+        if (!(part.Result is CurveResult curve)) {
             return;
         }
-        if (!(part.mok is SignalReading reading)) {
+        if (!(part.Stamp is SignalReading reading)) {
             return;
         }
 
@@ -165,7 +165,7 @@ public sealed class ElectricPotentialChart : DevExpress.XtraEditors.XtraUserCont
         // The sample count is the whole step profile length in 100 ns steps plus two, capped at
         // the captured sample count so indexing yc and yv cannot run past the data. For example, 1
         // µs of total profile gives 10 + 2 = 12 points.
-        var pnts3 = (int)Math.Min((decimal)(BaseDuration + diaob + walkthrough + diaob + SlamTestSession.DefaultOffDuration).Nanoseconds / 100m + 2m, part.moe[0].Length);
+        var pnts3 = (int)Math.Min((decimal)(BaseDuration + diaob + walkthrough + diaob + SlamTestSession.DefaultOffDuration).Nanoseconds / 100m + 2m, part.Samples[0].Length);
         // Each sample is 100 ns, so the visible X range ends at pnts3 times 1e-7 seconds; 12
         // points end the axis at 1.2 µs.
         diagr.AxisX.VisualRange.MaxValue = pnts3 * 0.0000001d;
@@ -241,17 +241,17 @@ public sealed class ElectricPotentialChart : DevExpress.XtraEditors.XtraUserCont
         DataSeries2[] waves = x.mou(Array.Empty<IBulkProcessor>());
         DataSeries2 yc = waves[0];
         DataSeries2 yv = waves[1];
-        if (!(x.mok is SignalReading reading)) {
+        if (!(x.Stamp is SignalReading reading)) {
             return;
         }
         var walkthrough = reading.GetFirstDuration();
         var diaob = reading.GetThirdDuration();
-        var pnts3 = (int)Math.Min((decimal)(BaseDuration + diaob + walkthrough + diaob + SlamTestSession.DefaultOffDuration).Nanoseconds / 100m + 2m, x.moe[0].Length);
+        var pnts3 = (int)Math.Min((decimal)(BaseDuration + diaob + walkthrough + diaob + SlamTestSession.DefaultOffDuration).Nanoseconds / 100m + 2m, x.Samples[0].Length);
 
-        // Overlay series are named by the reading's moc, and HandleReadingRemoved builds the same
+        // Overlay series are named by the reading's Key, and HandleReadingRemoved builds the same
         // names to find them again, so both must change together.
-        var dat1 = new Series("loadCur@" + x.moc, ViewType.Line);
-        var dat2 = new Series("VofPsu@Load" + x.moc, ViewType.Line);
+        var dat1 = new Series("loadCur@" + x.Key, ViewType.Line);
+        var dat2 = new Series("VofPsu@Load" + x.Key, ViewType.Line);
         if (dat1.View is LineSeriesView view1) {
             view1.Pane = diagr.Panes[0];
         }
@@ -270,8 +270,8 @@ public sealed class ElectricPotentialChart : DevExpress.XtraEditors.XtraUserCont
     }
     public void HandleSourceChanged(string loadtype) { }
     public void HandleReadingRemoved(ActionRequest part) {
-        var con1 = "loadCur@" + part.moc;
-        var con2 = "VofPsu@Load" + part.moc;
+        var con1 = "loadCur@" + part.Key;
+        var con2 = "VofPsu@Load" + part.Key;
 
         var ds1 = plotLoad.Series[con1];
         var ds2 = plotLoad.Series[con2];

@@ -176,8 +176,8 @@ public sealed class MeasurementController : ControllerBase
 		retryCount = 0;
 		// The start time string keys the capture group, so all captures from one run share one
 		// group and one results row.
-		request.moc = startTime.ToString();
-		request.mok = new ImpedanceEntry(startTime, GetDevice());
+		request.Key = startTime.ToString();
+		request.Stamp = new ImpedanceEntry(startTime, GetDevice());
 		DataSeries2[] series = request.mou(new IBulkProcessor[1] { Session.GetRunState() });
 		DataSeries2 first = series[0];
 		float minimum = Aggregator.yan(first.aaub());
@@ -191,14 +191,14 @@ public sealed class MeasurementController : ControllerBase
 			return false;
 		}
 		SampleSet estimate = SpectralEstimator.EstimateSinusoid(request, series, GetDevice().GetCurrentFrequency());
-		request.mol = estimate;
+		request.Result = estimate;
 		// Creates the group on first use; TryAdd leaves any group already stored under the key in
 		// place.
-		if (!Session.GetCaptureGroups().TryGetValue(request.moc, out var group))
+		if (!Session.GetCaptureGroups().TryGetValue(request.Key, out var group))
 		{
-			Session.GetCaptureGroups().TryAdd(request.moc, group = new CaptureGroup<IDateStamped, ActionRequest>());
+			Session.GetCaptureGroups().TryAdd(request.Key, group = new CaptureGroup<IDateStamped, ActionRequest>());
 		}
-		group.aina(request.mok, request);
+		group.aina(request.Stamp, request);
 		Session.TestForm?.QueueEntryUpdate(string.Format(StringResolver.GetString(-1079741942), startTime), request);
 		GetDevice().AdvanceStep();
 		if (!titleUpdated)

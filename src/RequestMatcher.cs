@@ -5,7 +5,7 @@ internal static class RequestMatcher
 {
 	/// <summary>
 	/// Finds the pulses of a pulse-train capture and measures the voltage under each into a
-	/// SerializedSignal on request.mol. A pulse runs from a rising to the next
+	/// SerializedSignal on request.Result. A pulse runs from a rising to the next
 	/// falling crossing of the current's mid level; its pair holds the voltage at its middle and
 	/// the lowest voltage within it. Null when the capture holds no whole pulse.
 	/// </summary>
@@ -27,7 +27,7 @@ internal static class RequestMatcher
 			VoltageSamples = pairs.Select(p => (ElectricPotential.FromVolts(voltage[(p.Item1 + p.Item2) / 2]), ElectricPotential.FromVolts(voltage.GetValues().Skip(p.Item1).Take(p.Item2 - p.Item1).Min()))).ToArray(),
 			TimeWindow = (current.IndexToDuration(on), current.IndexToDuration(off))
 		};
-		request.mol = signal;
+		request.Result = signal;
 		return signal;
 	}
 }

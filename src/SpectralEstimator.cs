@@ -22,10 +22,10 @@ internal static class SpectralEstimator
 		Complex impedance = current.Magnitude > 0 ? -voltage / current : Complex.Zero;
 		request.PeriodCount = request.SampleRate;
 		SampleSet result = new SampleSet(frequency, impedance, current.Magnitude > 0);
-		if (request.mok is ImpedanceEntry entry)
+		if (request.Stamp is ImpedanceEntry entry)
 		{
 			entry.SetFit(result.GetPhase(), result.GetResistance(), result.GetReactance());
-			request.mok = entry;
+			request.Stamp = entry;
 		}
 		return result;
 	}

@@ -158,23 +158,23 @@ public sealed class TransientController : ControllerBase
         try
         {
             // Every reading of one run shares a group key built from the run's start time.
-            request.moc = this.startTime.ToString(StringResolver.GetString(-1079656140));
-            request.mok = new SignalReading(this.startTime, this.GetCurrentState());
+            request.Key = this.startTime.ToString(StringResolver.GetString(-1079656140));
+            request.Stamp = new SignalReading(this.startTime, this.GetCurrentState());
             IBulkProcessor[] processors = new IBulkProcessor[]
             {
                 this.Host.GetRunState()
             };
             CurveParser.ExtractCurves(request, processors);
             CaptureGroup<IDateStamped, ActionRequest> group;
-            if (!this.Host.GetCaptureGroups().TryGetValue(request.moc, out group))
+            if (!this.Host.GetCaptureGroups().TryGetValue(request.Key, out group))
             {
                 ConcurrentDictionary<string, CaptureGroup<IDateStamped, ActionRequest>> concurrentDictionary = this.Host.GetCaptureGroups();
-                string moc = request.moc;
+                string key = request.Key;
                 CaptureGroup<IDateStamped, ActionRequest> value = new CaptureGroup<IDateStamped, ActionRequest>();
-                concurrentDictionary.TryAdd(moc, value);
+                concurrentDictionary.TryAdd(key, value);
                 group = value;
             }
-            group.aina(request.mok, request);
+            group.aina(request.Stamp, request);
             if (this.GetCurrentState().IsSweepComplete())
             {
                 if (!this.stepHeaderWritten)
@@ -188,7 +188,7 @@ public sealed class TransientController : ControllerBase
                     var form = this.Host.TestForm;
                     if (form != null)
                     {
-                        form.UpdateSummaryRow(request.moc, new object[]
+                        form.UpdateSummaryRow(request.Key, new object[]
                         {
                             string.Empty,
                             text2,
@@ -196,17 +196,17 @@ public sealed class TransientController : ControllerBase
                             text3,
                             text4,
                             text5
-                        }, request.mok);
+                        }, request.Stamp);
                     }
                 }
             }
             var form2 = this.Host.TestForm;
             if (form2 != null)
             {
-                form2.AddRequestRow(request.moc, request);
+                form2.AddRequestRow(request.Key, request);
             }
             // Counts only the readings filed under this reading's key.
-            if (group[request.mok].Count >= this.GetCurrentState().GetSampleCount().GetValue())
+            if (group[request.Stamp].Count >= this.GetCurrentState().GetSampleCount().GetValue())
             {
                 this.stepHeaderWritten = false;
                 // AdvanceStep is called only when IsSweepComplete is true. If it returns false,

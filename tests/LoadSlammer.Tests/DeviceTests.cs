@@ -101,7 +101,7 @@ public class DeviceTests
 			TestProgram.Until(() => capture != null);
 			device.RemoveConfigChangedHandler(captured);
 			DataSeries2[] series = capture.mou(new IBulkProcessor[0]);
-			Assert.Equal(32768, capture.mor());
+			Assert.Equal(32768, capture.GetLength());
 			Assert.InRange(series[1][0], 0.9395, 0.9405);
 			Assert.InRange(series[0][15000], 5.99, 6.01);
 			Assert.InRange(series[1][15000], 0.6395, 0.6405);

@@ -193,7 +193,7 @@ public class ViewTests
 			typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Left, 2, row.X, row.Y, 0) });
 			ChartForm chart = Application.OpenForms.Cast<Form>().SelectMany(form => TestProgram.Controls(form).OfType<ChartForm>()).Last();
 			ActionRequest capture = test.GetCaptureGroups().Values.Single().Single().Value.Single();
-			Assert.Equal(2 * capture.mor(), Chart(chart).Series.Sum(series => series.Points.Count));
+			Assert.Equal(2 * capture.GetLength(), Chart(chart).Series.Sum(series => series.Points.Count));
 		});
 	}
 
