@@ -35,7 +35,7 @@ public sealed class ChartForm:DevExpress.XtraEditors.XtraUserControl,IChartForm
         IBulkProcessor[] settings=new IBulkProcessor[]{new DeviceCalibrator()};
         if(between)
         {
-            UnitsNet.Frequency frequency=entry.ywx();
+            UnitsNet.Frequency frequency=entry.GetFrequency();
             // The frequency step is added after the calibrator, so it runs on calibrated data.
             settings=settings.Append(new FrequencyStep(frequency.Hertz,loadSlammerData.PeriodCount)).ToArray();
         }
@@ -71,7 +71,7 @@ public sealed class ChartForm:DevExpress.XtraEditors.XtraUserControl,IChartForm
         treeView1.Nodes.Add(string.Format(StringResolver.GetString(-1079637829),loadSlammerData.Sequence));
         treeView1.Nodes.Add(string.Format(StringResolver.GetString(-1079637571),loadSlammerData.GetTriggerLevel()));
         // When Result is not a ComplexRatio the entry's frequency in hertz is shown in its place.
-        treeView1.Nodes.Add(string.Format(StringResolver.GetString(-1079637942),ratio is null?entry.ywx().Hertz:ratio.Weight));
+        treeView1.Nodes.Add(string.Format(StringResolver.GetString(-1079637942),ratio is null?entry.GetFrequency().Hertz:ratio.Weight));
         treeView1.Nodes.Add(string.Format(StringResolver.GetString(-1079637691),loadSlammerData.PeriodCount));
     }
     public Guid GetPanelId()
@@ -148,7 +148,7 @@ public sealed class ChartForm:DevExpress.XtraEditors.XtraUserControl,IChartForm
         {
             base.Site=value;
             // The new site is also handed on to SiteHelper whenever the control is sited.
-            SiteHelper.dzv(value);
+            SiteHelper.Register(value);
         }
         get
         {

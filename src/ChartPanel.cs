@@ -322,7 +322,7 @@ public sealed class ChartPanel : XtraUserControl, IEventRouter
         {
             // The base site is set before the helper is called with the new value.
             base.Site = value;
-            SiteHelper.dzv(value);
+            SiteHelper.Register(value);
         }
         get => base.Site;
     }

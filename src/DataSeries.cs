@@ -28,6 +28,4 @@ public class DataSeries : DiscreteSignal
 	public float[] GetValues() => Samples;
 
 	public int GetLength() => Length;
-
-	public float[] aaub() => Samples;
 }

@@ -19,8 +19,6 @@ public sealed class DataSeries2 : DataSeries {
     public DataSeries2(int dimension, IEnumerable<int> values, float scale = 1f) : base(dimension, values, scale) {
         Initialize();
     }
-    public float gtg => LowerBound;
-    public float gth => UpperBound;
     public int TryGetResampledLen() => GetLength();
     public UnitsNet.Duration GetSampleTimeInData(int index) => IndexToDuration(index);
     public int GetSampleNumInDataRange(UnitsNet.Duration duration) => DurationToIndex(duration);

@@ -194,8 +194,8 @@ public sealed class ElectricPotentialChart : DevExpress.XtraEditors.XtraUserCont
 
         // Unlike UpdateVoltageLimits, the range also widens to include the measured extremes of
         // yv, so an excursion past a limit stays visible.
-        var b1 = Math.Min((double)yv.gtg, minv) - wd * 0.2d;
-        var b2 = Math.Max((double)yv.gth, maxv) + wd * 0.2d;
+        var b1 = Math.Min((double)yv.LowerBound, minv) - wd * 0.2d;
+        var b2 = Math.Max((double)yv.UpperBound, maxv) + wd * 0.2d;
 
         diagr.SecondaryAxesY[0].VisualRange.SetMinMaxValues(b1, b2);
         diagr.SecondaryAxesY[0].WholeRange.SetMinMaxValues(b1, b2);
@@ -296,7 +296,7 @@ public sealed class ElectricPotentialChart : DevExpress.XtraEditors.XtraUserCont
         plotLoad.Series["loadCur"].Points.Clear();
     }
 
-    public override ISite Site { set { base.Site = value; SiteHelper.dzv(value); } get { return base.Site; } }
+    public override ISite Site { set { base.Site = value; SiteHelper.Register(value); } get { return base.Site; } }
 
     private struct ChartSample {
         private Duration duration;

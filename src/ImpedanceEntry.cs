@@ -26,7 +26,6 @@ public struct ImpedanceEntry : IDateStamped, IEquatable<IDateStamped>
 
 	public DateTime Timestamp() => timestamp;
 	public Frequency GetFrequency() => frequency;
-	public Frequency ywx() => GetFrequency();
 	public ElectricCurrent GetLowCurrent() => lowCurrent;
 	public ElectricCurrent GetHighCurrent() => highCurrent;
 	public Angle GetTargetPhase() => targetPhase;

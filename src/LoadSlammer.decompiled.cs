@@ -432,7 +432,7 @@ public sealed class UpdateProgressForm : XtraForm
 		{
 			base.Site = value;
 			// Besides the normal siting, the site is also passed to SiteHelper.
-			SiteHelper.dzv(value);
+			SiteHelper.Register(value);
 		}
 		get
 		{

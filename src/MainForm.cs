@@ -222,7 +222,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 		set
 		{
 			base.Site = value;
-			SiteHelper.dzv(value);
+			SiteHelper.Register(value);
 		}
 	}
 
@@ -1156,7 +1156,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 	/// </summary>
 	protected override void WndProc(ref Message m)
 	{
-		if (m.Msg == NativeMethods2.kpw)
+		if (m.Msg == NativeMethods2.RegisteredMessageId)
 		{
 			if (WindowState == FormWindowState.Minimized)
 			{

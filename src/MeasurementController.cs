@@ -180,12 +180,12 @@ public sealed class MeasurementController : ControllerBase
 		request.Stamp = new ImpedanceEntry(startTime, GetDevice());
 		DataSeries2[] series = request.mou(new IBulkProcessor[1] { Session.GetRunState() });
 		DataSeries2 first = series[0];
-		float minimum = Aggregator.yan(first.aaub());
-		float maximum = Aggregator.yao(first.aaub());
-		// Rejects the capture when the gap from the series' gth value down to its maximum exceeds
-		// the sample spread (max minus min). For example, min 1.0, max 1.2 and gth 2.0 give 0.8 >
+		float minimum = Aggregator.yan(first.GetValues());
+		float maximum = Aggregator.yao(first.GetValues());
+		// Rejects the capture when the gap from the series' UpperBound down to its maximum exceeds
+		// the sample spread (max minus min). For example, min 1.0, max 1.2 and UpperBound 2.0 give 0.8 >
 		// 0.2, so nothing is stored and the step is not advanced.
-		if (first.gth - maximum > maximum - minimum)
+		if (first.UpperBound - maximum > maximum - minimum)
 		{
 			Logger.LogAttention(string.Format(StringResolver.GetString(-1079628121), frequency), string.Empty);
 			return false;

@@ -39,6 +39,4 @@ internal static class NativeMethods2
     /// Registered message for messaging between host windows.
     /// </summary>
     public static readonly int RegisteredMessageId = System.Environment.OSVersion.Platform == System.PlatformID.Win32NT ? RegisterWindowMessage("MibezoDC-HOST-MESSAGE") : -1;
-
-    public static int kpw => RegisteredMessageId;
 }

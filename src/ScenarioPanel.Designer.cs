@@ -15,7 +15,7 @@ public sealed partial class ScenarioPanel : XtraUserControl
         set
         {
             base.Site = value;
-            SiteHelper.dzv(value);
+            SiteHelper.Register(value);
         }
         get
         {

@@ -11,8 +11,6 @@ public static class SiteHelper
 	{
 	}
 
-	public static void dzv(ISite site) => Register(site);
-
 	public static void Apply(ISite site) => Register(site);
 
 	public static void Attach(ISite site) => Register(site);
