@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading;
 using DevExpress.XtraSplashScreen;
 using LibSlammer;
@@ -180,8 +181,8 @@ public sealed class MeasurementController : ControllerBase
 		request.Stamp = new ImpedanceEntry(startTime, GetDevice());
 		DataSeries2[] series = request.mou(new IBulkProcessor[1] { Session.GetRunState() });
 		DataSeries2 first = series[0];
-		float minimum = Aggregator.yan(first.GetValues());
-		float maximum = Aggregator.yao(first.GetValues());
+		float minimum = first.GetValues().Min();
+		float maximum = first.GetValues().Max();
 		// Rejects the capture when the gap from the series' UpperBound down to its maximum exceeds
 		// the sample spread (max minus min). For example, min 1.0, max 1.2 and UpperBound 2.0 give 0.8 >
 		// 0.2, so nothing is stored and the step is not advanced.
