@@ -7,7 +7,7 @@ using LibSlammer;
 /// <summary>
 /// Base of the instrument classes. Sends BinaryPacketWriter packets on the device's pipe, reads the
 /// device's messages on a thread of its own and hands each to HandleMessage and then HandleResponse,
-/// calls OnPollTimer every 100 ms, and raises the disconnect handlers (fzl) when the pipe fails.
+/// calls OnPollTimer every 100 ms, and raises the disconnect handlers (AddDisconnectedHandler) when the pipe fails.
 /// A message from the device is a length of headerSize bytes (little-endian, the count of bytes
 /// after it) and its payload; with a headerSize of 0 each transfer is one message.
 /// </summary>
@@ -51,7 +51,7 @@ public abstract class DeviceBase : IDisposable
 		deviceType = value;
 	}
 
-	public void fzl(EventHandler value)
+	public void AddDisconnectedHandler(EventHandler value)
 	{
 		disconnected += value;
 	}

@@ -609,7 +609,7 @@ public sealed class DeviceConnection
 
 				// Disconnect handling is attached on every newly built device so that the device
 				// is disposed and the state reset.
-				device.fzl(OnDisconnected);
+				device.AddDisconnectedHandler(OnDisconnected);
 			}
 
 			var lsb = device as SlammerDevice;

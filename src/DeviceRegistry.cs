@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 
 /// <summary>
-/// The instruments present, one DeviceConnection per device path. From hax on, the bus is looked at
+/// The instruments present, one DeviceConnection per device path. From StartScanning on, the bus is looked at
 /// every second: a new path gets a connection (DeviceAdded) that is then initialized, a connection
 /// whose device was lost is initialized again when its path is back, and a path that is gone is
 /// dropped (DeviceRemoved) unless its connection is busy restarting the device, which comes back
@@ -27,15 +27,10 @@ public static class DeviceRegistry
 	/// <summary>
 	/// Starts looking at the bus. The window handle is not needed, since the bus is polled.
 	/// </summary>
-	public static void hax(IntPtr handle)
+	public static void StartScanning(IntPtr handle)
 	{
 		if (scanTimer == null)
 			scanTimer = new Timer(state => Scan(), null, 0, 1000);
-	}
-
-	public static void hau(EventHandler<DeviceConnection> value)
-	{
-		AddDeviceRemoved(value);
 	}
 
 	public static void AddDeviceAdded(EventHandler<DeviceConnection> value)

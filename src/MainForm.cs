@@ -209,7 +209,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 		ImageRenderer.wrt();
 		worker.DoWork += WorkerDoWork;
 		worker.WorkerSupportsCancellation = true;
-		DeviceRegistry.hau(new EventHandler<DeviceConnection>(OnDeviceRemoved));
+		DeviceRegistry.AddDeviceRemoved(new EventHandler<DeviceConnection>(OnDeviceRemoved));
 		tabbedView.QueryControl += OnQueryControl;
 	}
 
@@ -385,7 +385,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 		{
 			RefreshLogo();
 		}
-		DeviceRegistry.hax(Handle);
+		DeviceRegistry.StartScanning(Handle);
 		AccountPanel.GetCurrent()?.RefreshSessions();
 		DockPanelHost.GetInstance()?.Reload();
 		// The background loop starts only after sign-in and panel setup have finished.

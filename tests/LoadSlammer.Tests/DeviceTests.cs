@@ -28,7 +28,7 @@ public class DeviceTests
 	/// </summary>
 	private static DeviceConnection Connection(string path)
 	{
-		DeviceRegistry.hax(IntPtr.Zero);
+		DeviceRegistry.StartScanning(IntPtr.Zero);
 		TestProgram.Until(() => DeviceRegistry.GetDevices().TryGetValue(path, out DeviceConnection found) && found.GetState() == ConnectionState.Firmware);
 		return DeviceRegistry.GetDevices()[path];
 	}

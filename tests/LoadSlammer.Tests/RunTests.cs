@@ -20,7 +20,7 @@ public class RunTests
 	internal static TestSession Session()
 	{
 		TestSession session = MainForm.Current.session;
-		DeviceRegistry.hax(IntPtr.Zero);
+		DeviceRegistry.StartScanning(IntPtr.Zero);
 		TestProgram.Until(() => DeviceRegistry.GetDevices().Values.Any(c => c.GetDevice() is SlammerDevice3 && c.GetState() == ConnectionState.Firmware));
 		DeviceConnection connection = DeviceRegistry.GetDevices().Values.First(c => c.GetDevice() is SlammerDevice3);
 		if (!session.HasDevice(connection.modelCode))

@@ -156,7 +156,7 @@ public class ServiceTests : IDisposable
 	[Fact]
 	public void DeviceCallsReachTheBackendAndAFlashCompletes()
 	{
-		DeviceRegistry.hax(IntPtr.Zero);
+		DeviceRegistry.StartScanning(IntPtr.Zero);
 		TestProgram.Until(() => DeviceRegistry.GetDevices().Values.Any(c => c.GetDevice() is SlammerDevice2));
 		DeviceConnection connection = DeviceRegistry.GetDevices().Values.First(c => c.GetDevice() is SlammerDevice2);
 		string image = Path.Combine(store, "image.bin");
