@@ -4,9 +4,9 @@ using System.IO;
 using System.Linq;
 
 /// <summary>
-/// An opened instrument: its identity (seh), its string descriptors (sfc: 2 the product name, 3
+/// An opened instrument: its identity, its string descriptors (GetField: 2 the product name, 3
 /// the model code, 4 the firmware build date, 5 its time, 6 the serial number bits), control
-/// transfers (sev) and the two bulk pipes DeviceBase reads and writes. The link is WinUSB
+/// transfers (SendControl) and the two bulk pipes DeviceBase reads and writes. The link is WinUSB
 /// (WinUsbDevice) where winusb.dll exists, and the simulated instrument (stubs/Instrument)
 /// elsewhere.
 /// </summary>
@@ -38,8 +38,8 @@ public sealed class DeviceArgs : IDisposable
 			DeviceDescriptor descriptor = usb.GetDeviceDescriptor();
 			info.VendorId = descriptor.Slot7;
 			info.ProductId = descriptor.Slot8;
-			info.Product = sfc(descriptor.Slot11);
-			info.SerialNumber = sfc(descriptor.Slot12);
+			info.Product = GetField(descriptor.Slot11);
+			info.SerialNumber = GetField(descriptor.Slot12);
 			usb.GetPipes(0, out _, out EndpointInfo[] pipes);
 			// Bit 7 of a pipe id marks the pipe into the host.
 			readPipe = pipes.First(pipe => pipe.Handle == EndpointType.Bulk && (pipe.Flags & 0x80) != 0).Flags;
@@ -50,8 +50,8 @@ public sealed class DeviceArgs : IDisposable
 		{
 			simulated = SimulatedLink.Open(path);
 			info.ProductId = simulated.ProductId;
-			info.Product = sfc(2);
-			info.SerialNumber = sfc(3);
+			info.Product = GetField(2);
+			info.SerialNumber = GetField(3);
 		}
 	}
 
@@ -65,26 +65,22 @@ public sealed class DeviceArgs : IDisposable
 		return NativeMethods.GetUsbDevicePaths().Where(path => ProductIds.Any(id => path.ToLowerInvariant().Contains("pid_" + id.ToString("x4")))).ToList();
 	}
 
-	public DeviceArgs seh() => this;
+	public string GetProduct() => info.Product;
 
-	public string uyt() => info.Product;
+	public string GetSerialNumber() => info.SerialNumber;
 
-	public string uyr() => info.SerialNumber;
+	public int GetProductId() => info.ProductId;
 
-	public int uyl() => info.ProductId;
+	public string GetPath() => info.Path;
 
-	public string uyh() => info.Path;
+	public string GetField(int index) => usb != null ? usb.GetString((byte)index, language) : simulated.GetString(index);
 
-	public string sfc(int index) => usb != null ? usb.GetString((byte)index, language) : simulated.GetString(index);
-
-	public string GetField(int index) => sfc(index);
-
-	public string GetSignatureField(int index) => sfc(index);
+	public string GetSignatureField(int index) => GetField(index);
 
 	/// <summary>
 	/// A control transfer out with no data.
 	/// </summary>
-	public void sev(int requestType, int request, int value, int index)
+	public void SendControl(int requestType, int request, int value, int index)
 	{
 		if (usb != null)
 			usb.SendControl((byte)requestType, (byte)request, (ushort)value, (ushort)index, 0, new byte[0]);

@@ -33,12 +33,12 @@ public sealed class DeviceConnection
 
 		using(var args = new DeviceArgs(data))
 		{
-			SetRawName(args.seh().uyt());
-			modelCode 	= args.seh().uyr().ToUpperInvariant();
-			SetPointerWidth(args.seh() != null?args.seh().uyl():-1);
-			SetVendorName(args.seh().uyh().ToLowerInvariant());
-			SetPathPrefix(args.seh().uyh().ToLowerInvariant());
-			SetPathSuffix(args.seh().uyh().ToLowerInvariant());
+			SetRawName(args.GetProduct());
+			modelCode 	= args.GetSerialNumber().ToUpperInvariant();
+			SetPointerWidth(args != null?args.GetProductId():-1);
+			SetVendorName(args.GetPath().ToLowerInvariant());
+			SetPathPrefix(args.GetPath().ToLowerInvariant());
+			SetPathSuffix(args.GetPath().ToLowerInvariant());
 			SetDeviceVersion( "NA");
 			// The model code needs at least 6 characters, since the type switch below reads
 			// Substring(4, 2). A shorter code throws out of the constructor.
@@ -130,7 +130,7 @@ public sealed class DeviceConnection
 
 			// Widths 32 and 64, or families 1 to 4, take this branch. Width 65 or family 5 take
 			// the one below only when this one is not taken.
-			if (args.seh().uyl() == 32 || args.seh().uyl() == 64 || (GetModelFamily() > 0 && GetModelFamily() < 5))
+			if (args.GetProductId() == 32 || args.GetProductId() == 64 || (GetModelFamily() > 0 && GetModelFamily() < 5))
 			{
 				var s = string.Format("({0})", GetExpectedPointerWidth()).ToLowerInvariant();
 
@@ -144,14 +144,14 @@ public sealed class DeviceConnection
 				ReadSerialNumber(args);
 				// In this branch only width 32 announces the device and asks for firmware. The
 				// other branch always does both.
-				if (args.seh().uyl() == 32)
+				if (args.GetProductId() == 32)
 				{
 					DeviceSession.SendDeviceConnected(this);
 					DeviceSession.SendRequestFirmware(this);
 				}
 
 			}
-			else if (args.seh().uyl() == 65 || GetModelFamily() == 5)
+			else if (args.GetProductId() == 65 || GetModelFamily() == 5)
 			{
 				ReadDevicePath(args);
 				ReadSerialNumber(args);
@@ -515,8 +515,8 @@ public sealed class DeviceConnection
 	{
 		try
 		{
-			var buildDate = args.sfc(4);
-			var buildTime = args.sfc(5);
+			var buildDate = args.GetField(4);
+			var buildTime = args.GetField(5);
 
 			// Substring(0, 10) throws on a build date shorter than 10 characters; the catch then
 			// sets the path to "NA". Otherwise spaces in the date and colons in the time become
@@ -545,7 +545,7 @@ public sealed class DeviceConnection
 
 		try
 		{
-			var digits = args.sfc(6);
+			var digits = args.GetField(6);
 
 			var value = 0;
 
@@ -573,10 +573,10 @@ public sealed class DeviceConnection
 				// pointer width chooses the device class.
 				var pkt = new DeviceArgs(GetVendorName());
 
-				SetRawName(pkt.seh().uyt());
-				SetPointerWidth(pkt.seh() != null?pkt.seh().uyl():-1);
+				SetRawName(pkt.GetProduct());
+				SetPointerWidth(pkt != null?pkt.GetProductId():-1);
 
-				pkt.sev(33, 34, 1, 1);
+				pkt.SendControl(33, 34, 1, 1);
 
 				switch (GetPointerWidth())
 				{
