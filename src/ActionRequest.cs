@@ -71,25 +71,24 @@ public sealed class ActionRequest
 	/// order. With no processors the capture's calibrated series are returned (calibrated once, for
 	/// its device type), so views show volts and amperes.
 	/// </summary>
-	public DataSeries2[] mou(IBulkProcessor[] processors)
+	public DataSeries2[] GetSeries(IBulkProcessor[] processors)
 	{
 		if (processors.Length == 0)
-			return series ??= mou(new IBulkProcessor[] { new DeviceCalibrator() });
+			return series ??= GetSeries(new IBulkProcessor[] { new DeviceCalibrator() });
 		var result = Samples.Select(channel => new DataSeries2(SampleRate, channel.Select(sample => (float)sample))).ToArray();
 		foreach (var processor in processors)
 			processor.Process(this, result);
 		return result;
 	}
 
-	public DataSeries2[] GetSeries(IBulkProcessor[] processors) => mou(processors);
-	public DataSeries2[] SplitObjects(IBulkProcessor[] processors) => mou(processors);
+	public DataSeries2[] SplitObjects(IBulkProcessor[] processors) => GetSeries(processors);
 
 	/// <summary>
 	/// Checks the capture for lost samples, taken as samples pinned at either end of the ADC range.
 	/// The counts are per channel (in the order of Samples): the longest run of lost samples and the number
 	/// of runs. A capture with a run longer than MaxLostRun is refused.
 	/// </summary>
-	public bool mov(out int consecutiveNeeded, out int nonConsecutiveNeeded, out int consecutiveWorst, out int nonConsecutiveWorst)
+	public bool CheckLostSamples(out int consecutiveNeeded, out int nonConsecutiveNeeded, out int consecutiveWorst, out int nonConsecutiveWorst)
 	{
 		CountLost(0, out consecutiveNeeded, out nonConsecutiveNeeded);
 		CountLost(1, out consecutiveWorst, out nonConsecutiveWorst);

@@ -1,5 +1,5 @@
 /// <summary>
-/// The instrument of USB id 35, a loader that runs as firmware; ypw restarts it into the firmware
+/// The instrument of USB id 35, a loader that runs as firmware; Restart restarts it into the firmware
 /// update bootloader (USB id 32), as SlammerDevice3.RestartDevice does.
 /// </summary>
 internal sealed class BootloaderDevice : DeviceBase
@@ -8,7 +8,7 @@ internal sealed class BootloaderDevice : DeviceBase
 	{
 	}
 
-	public void ypw()
+	public void Restart()
 	{
 		WriteClassBytes(SlammerDevice3.CommandCode.RESTART);
 	}

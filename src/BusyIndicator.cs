@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 /// <summary>
 /// Shows a small progress window over the main window while a long job (reading or writing a
-/// session) runs off the UI thread. The job reports steps with Tick and closes the window with ivu.
+/// session) runs off the UI thread. The job reports steps with Tick and closes the window with Close.
 /// </summary>
 public static class BusyIndicator
 {
@@ -20,7 +20,7 @@ public static class BusyIndicator
 	/// Shows the window and starts the work on a worker thread. A negative maxSteps shows a
 	/// progress bar without an end.
 	/// </summary>
-	public static void ivs(string caption, string text, Action work, int maxSteps)
+	public static void Show(string caption, string text, Action work, int maxSteps)
 	{
 		steps = 0;
 		window = new Form
@@ -66,7 +66,7 @@ public static class BusyIndicator
 	/// <summary>
 	/// Closes the window; called by the job itself when it ends, from its worker thread.
 	/// </summary>
-	public static void ivu()
+	public static void Close()
 	{
 		Form form = window;
 		window = null;

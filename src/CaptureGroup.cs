@@ -42,8 +42,6 @@ public sealed class CaptureGroup<K, V> : IEnumerable<KeyValuePair<K, IReadOnlyCo
 		}
 	}
 
-	public void aina(K key, V value) => Add(key, value);
-
 	public bool Contains(K key, V value)
 	{
 		lock (groups) return groups.TryGetValue(key, out var list) && list.Contains(value);

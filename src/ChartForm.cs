@@ -40,7 +40,7 @@ public sealed class ChartForm:DevExpress.XtraEditors.XtraUserControl,IChartForm
             settings=settings.Append(new FrequencyStep(frequency.Hertz,loadSlammerData.PeriodCount)).ToArray();
         }
         //Calculate the values to be shown
-        DataSeries2[] latest=loadSlammerData.mou(settings);
+        DataSeries2[] latest=loadSlammerData.GetSeries(settings);
         DataSeries2 resultSD=latest[0];
         DataSeries2 currentSD=latest[1];
         //Create the series to be shown
@@ -50,7 +50,7 @@ public sealed class ChartForm:DevExpress.XtraEditors.XtraUserControl,IChartForm
         for(int dataPoint=0;dataPoint<loadSlammerData.GetLength();dataPoint++)
         {
             // The text logs list the raw samples from Samples, while the chart points take the values
-            // returned by mou after the processors were applied.
+            // returned by GetSeries after the processors were applied.
             ushort result=loadSlammerData.Samples[0][dataPoint];
             ushort current=loadSlammerData.Samples[1][dataPoint];
             resultLog.Append(string.Format(StringResolver.GetString(-1079637630),result,Environment.NewLine));

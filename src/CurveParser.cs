@@ -9,7 +9,7 @@ internal static class CurveParser
 	/// </summary>
 	public static void ExtractCurves(ActionRequest request, IBulkProcessor[] processors)
 	{
-		DataSeries2[] series = request.mou(processors);
+		DataSeries2[] series = request.GetSeries(processors);
 		DataSeries2 voltage = series[1];
 		int[] edges = ArrayOps.FindMedianCrossings(series[0], 1, true);
 		int start = edges.Length > 0 ? edges[0] : 0;

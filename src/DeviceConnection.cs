@@ -436,7 +436,7 @@ public sealed class DeviceConnection
 			if(bootloader != null)
 			{
 				SetBusy(true); 
-				bootloader.ypw();
+				bootloader.Restart();
 				return true;
 			}
 

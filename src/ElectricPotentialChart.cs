@@ -144,7 +144,7 @@ public sealed class ElectricPotentialChart : DevExpress.XtraEditors.XtraUserCont
         }
 
         var diagr = plotLoad.Diagram as XYDiagram;
-        DataSeries2[] waves = part.mou(new IBulkProcessor[] { gui.session.GetRunState() });
+        DataSeries2[] waves = part.GetSeries(new IBulkProcessor[] { gui.session.GetRunState() });
         DataSeries2 yc = waves[0];
         DataSeries2 yv = waves[1];
         plotLoad.Series["myldps"].Points.Clear();
@@ -238,7 +238,7 @@ public sealed class ElectricPotentialChart : DevExpress.XtraEditors.XtraUserCont
 
     public void HandleReadingAdded(ActionRequest x) {
         var diagr = plotLoad.Diagram as XYDiagram;
-        DataSeries2[] waves = x.mou(Array.Empty<IBulkProcessor>());
+        DataSeries2[] waves = x.GetSeries(Array.Empty<IBulkProcessor>());
         DataSeries2 yc = waves[0];
         DataSeries2 yv = waves[1];
         if (!(x.Stamp is SignalReading reading)) {

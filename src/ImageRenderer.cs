@@ -13,12 +13,12 @@ internal static class ImageRenderer
 	/// <summary>
 	/// Prepares the text layout the avatars use; called once at start.
 	/// </summary>
-	internal static void wrt()
+	internal static void Initialize()
 	{
 		centered = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
 	}
 
-	internal static Image wrw(string text, int fontSize, Size size, in Color? foreground)
+	internal static Image RenderInitials(string text, int fontSize, Size size, in Color? foreground)
 	{
 		Bitmap image = new Bitmap(size.Width, size.Height);
 		string initials = new string((text ?? string.Empty).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Take(2).Select(word => char.ToUpperInvariant(word[0])).ToArray());

@@ -206,7 +206,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 		DeviceConnection.AddStatusChanged(new EventHandler<ProgressKind>(OnDeviceStatusChanged));
 		DeviceSession.AddStatusChanged(new EventHandler<EventArgs>(OnConnectionStatusChanged));
 		DeviceSession.ValidateLicense();
-		ImageRenderer.wrt();
+		ImageRenderer.Initialize();
 		worker.DoWork += WorkerDoWork;
 		worker.WorkerSupportsCancellation = true;
 		DeviceRegistry.AddDeviceRemoved(new EventHandler<DeviceConnection>(OnDeviceRemoved));
@@ -678,7 +678,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 		session?.Shutdown();
 		session = null;
 		session = new TestSession(true);
-		BusyIndicator.ivs(StringResolver.GetString(-1079626002), StringResolver.GetString(-1079626016), () => ReadSession(filePath), -1);
+		BusyIndicator.Show(StringResolver.GetString(-1079626002), StringResolver.GetString(-1079626016), () => ReadSession(filePath), -1);
 	}
 
 	/// <summary>
@@ -750,7 +750,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 			// the busy indicator always closes.
 			SequencePanel.Instance?.QueueRefresh();
 			EnableForm();
-			BusyIndicator.ivu();
+			BusyIndicator.Close();
 		}
 	}
 
@@ -805,11 +805,11 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 		// its current state.
 		foreach (SlamTestSession test in session.GetTests())
 		{
-			test.TestForm?.fdb();
+			test.TestForm?.RunPending();
 		}
 		// The step total passed here is the progress maximum. OpenClick passes -1 because the
 		// length of a read is not known in advance.
-		BusyIndicator.ivs(StringResolver.GetString(-1079626130), StringResolver.GetString(-1079626143), () => WriteSession(filePath), session.SumTestSteps());
+		BusyIndicator.Show(StringResolver.GetString(-1079626130), StringResolver.GetString(-1079626143), () => WriteSession(filePath), session.SumTestSteps());
 	}
 
 	/// <summary>
@@ -862,7 +862,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 		{
 			EnableForm();
 			modified = false;
-			BusyIndicator.ivu();
+			BusyIndicator.Close();
 		}
 	}
 
@@ -1688,7 +1688,7 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 		if (SignInService.HasCachedResult())
 		{
 			Color? foreground = UiSettingsStore.ForegroundColor;
-			accountItem.ImageOptions.Image = ImageRenderer.wrw(SignInService.GetStoredToken(), 20, new Size(32, 32), in foreground);
+			accountItem.ImageOptions.Image = ImageRenderer.RenderInitials(SignInService.GetStoredToken(), 20, new Size(32, 32), in foreground);
 			return;
 		}
 		accountItem.ImageOptions.Image = IconResources.gqn();

@@ -16,7 +16,7 @@ using UnitsNet;
 /// The window of one test, shown as a tab document: a mode selector, the views of the test's mode
 /// and the rows of its runs (a header row per run, a summary row per sweep step, a row per capture).
 /// The runners call the row methods from the device thread; those calls are queued and run on the
-/// UI thread by a timer, or at once by fdb before the session is saved.
+/// UI thread by a timer, or at once by RunPending before the session is saved.
 /// </summary>
 public sealed class MainForm2 : XtraForm
 {
@@ -123,7 +123,7 @@ public sealed class MainForm2 : XtraForm
 	/// <summary>
 	/// Runs the queued row and view updates now, on the UI thread.
 	/// </summary>
-	public void fdb()
+	public void RunPending()
 	{
 		while (pending.TryDequeue(out Action action))
 		{
@@ -385,7 +385,7 @@ public sealed class MainForm2 : XtraForm
 		// 
 		queueTimer.Enabled = true;
 		queueTimer.Interval = 100;
-		queueTimer.Tick += (sender, e) => fdb();
+		queueTimer.Tick += (sender, e) => RunPending();
 		// 
 		// MainForm2
 		// 

@@ -133,7 +133,7 @@ public sealed class MeasurementController : ControllerBase
 			return true;
 		}
 		Frequency frequency = GetDevice().GetCurrentFrequency();
-		if (!request.mov(out var consecutiveNeeded, out var nonConsecutiveNeeded, out var consecutiveWorst, out var nonConsecutiveWorst))
+		if (!request.CheckLostSamples(out var consecutiveNeeded, out var nonConsecutiveNeeded, out var consecutiveWorst, out var nonConsecutiveWorst))
 		{
 			string text = StringResolver.GetString(-1079628003) + UnitHelpers.FormatQuantity(frequency) + StringResolver.GetString(-1079764627);
 			if (consecutiveWorst > 0 || consecutiveNeeded > 0)
@@ -179,7 +179,7 @@ public sealed class MeasurementController : ControllerBase
 		// group and one results row.
 		request.Key = startTime.ToString();
 		request.Stamp = new ImpedanceEntry(startTime, GetDevice());
-		DataSeries2[] series = request.mou(new IBulkProcessor[1] { Session.GetRunState() });
+		DataSeries2[] series = request.GetSeries(new IBulkProcessor[1] { Session.GetRunState() });
 		DataSeries2 first = series[0];
 		float minimum = first.GetValues().Min();
 		float maximum = first.GetValues().Max();
@@ -199,7 +199,7 @@ public sealed class MeasurementController : ControllerBase
 		{
 			Session.GetCaptureGroups().TryAdd(request.Key, group = new CaptureGroup<IDateStamped, ActionRequest>());
 		}
-		group.aina(request.Stamp, request);
+		group.Add(request.Stamp, request);
 		Session.TestForm?.QueueEntryUpdate(string.Format(StringResolver.GetString(-1079741942), startTime), request);
 		GetDevice().AdvanceStep();
 		if (!titleUpdated)

@@ -11,7 +11,7 @@ internal static class RequestMatcher
 	/// </summary>
 	public static SerializedSignal Match(ActionRequest request, IBulkProcessor[] processors)
 	{
-		DataSeries2[] series = request.mou(processors);
+		DataSeries2[] series = request.GetSeries(processors);
 		DataSeries2 current = series[0], voltage = series[1];
 		int[] crossings = ArrayOps.FindMedianCrossings(current, 0, true);
 		int pulses = crossings.Length / 2;

@@ -174,7 +174,7 @@ public sealed class TransientController : ControllerBase
                 concurrentDictionary.TryAdd(key, value);
                 group = value;
             }
-            group.aina(request.Stamp, request);
+            group.Add(request.Stamp, request);
             if (this.GetCurrentState().IsSweepComplete())
             {
                 if (!this.stepHeaderWritten)

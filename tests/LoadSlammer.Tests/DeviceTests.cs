@@ -100,7 +100,7 @@ public class DeviceTests
 			Assert.True(device.SetOperationMode(OperationMode.Actual));
 			TestProgram.Until(() => capture != null);
 			device.RemoveConfigChangedHandler(captured);
-			DataSeries2[] series = capture.mou(new IBulkProcessor[0]);
+			DataSeries2[] series = capture.GetSeries(new IBulkProcessor[0]);
 			Assert.Equal(32768, capture.GetLength());
 			Assert.InRange(series[1][0], 0.9395, 0.9405);
 			Assert.InRange(series[0][15000], 5.99, 6.01);

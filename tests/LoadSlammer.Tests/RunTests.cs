@@ -267,7 +267,7 @@ public class RunTests
 		// An impedance capture has its voltage first.
 		request.Tag = (int)OperationMode.SteadyState;
 		Array.Reverse(request.Samples);
-		SampleSet found = SpectralEstimator.EstimateSinusoid(request, request.mou(Calibration), Frequency.FromKilohertz(10));
+		SampleSet found = SpectralEstimator.EstimateSinusoid(request, request.GetSeries(Calibration), Frequency.FromKilohertz(10));
 		Assert.Equal(0.005, found.GetResistance().Ohms, 4);
 		Assert.Equal(-0.002, found.GetReactance().Ohms, 4);
 	}

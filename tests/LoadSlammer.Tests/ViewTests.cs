@@ -39,7 +39,7 @@ public class ViewTests
 		SlamTestSession test = Open(mode);
 		settings(test.GetCurrentDevice());
 		RunTests.Run(MainForm.Current.session, MainForm.Current.session.StartRun);
-		test.TestForm.fdb();
+		test.TestForm.RunPending();
 		return test;
 	}
 
@@ -64,7 +64,7 @@ public class ViewTests
 			Assert.Null(form.activeView);
 
 			TestProgram.Controls(form).OfType<ComboBoxEdit>().Single().EditValue = TestMode.Transient;
-			form.fdb();
+			form.RunPending();
 			Assert.True(test.IsActive());
 			Assert.IsType<SweepController>(test.GetCurrentDevice());
 			Assert.NotEmpty(Chart(Assert.IsType<ChartPanel>(form.ActivePanel)).Series.SelectMany(series => series.Points));
@@ -175,7 +175,7 @@ public class ViewTests
 			((SweepController)first.GetCurrentDevice()).CurrentSweep().SetValue(ElectricCurrent.FromAmperes(6));
 			RunTests.Add(MainForm.Current.session, TestMode.Transient).EnsureForm();
 			RunTests.Run(MainForm.Current.session, MainForm.Current.session.StartRun);
-			first.TestForm.fdb();
+			first.TestForm.RunPending();
 			ChartControl chart = Chart(first.TestForm.detailView);
 			double lowest = chart.Series["loadCur"].Points.Min(point => point.Values[0]);
 			Assert.InRange(lowest, Convert.ToDouble(((XYDiagram)chart.Diagram).SecondaryAxesY[0].VisualRange.MinValue), 0.85);
@@ -235,15 +235,15 @@ public class ViewTests
 			SlamTestSession test = Open(TestMode.Transient);
 			MainForm2 form = test.TestForm;
 			form.AddHeaderRow(new object[] { "first" }, "first");
-			form.fdb();
+			form.RunPending();
 			Assert.Equal("first", form.selectedKey);
 			form.AddHeaderRow(new object[] { "second" }, "second");
-			form.fdb();
+			form.RunPending();
 			Assert.Equal("second", form.selectedKey);
 
 			TestProgram.Controls(form).OfType<TreeList>().Single().FocusedNode = TestProgram.Controls(form).OfType<TreeList>().Single().Nodes[0];
 			form.AddHeaderRow(new object[] { "third" }, "third");
-			form.fdb();
+			form.RunPending();
 			Assert.Equal("first", form.selectedKey);
 			Assert.False(form.IsOverviewDown());
 		});
