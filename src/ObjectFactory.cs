@@ -192,7 +192,7 @@ internal sealed partial class ObjectFactory
                     Type argumentType = argumentTypes[num];
                     if (argumentType == parameterType)
                     {
-                        quality = quality == MatchQuality.Compatible ? MatchQuality.Compatible : MatchQuality.Exact;
+                        // An exact parameter keeps the quality the earlier ones left (Exact or Compatible).
                     }
                     else
                     {
