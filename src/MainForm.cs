@@ -853,6 +853,8 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 					}
 				}
 			}
+			// Only a written file clears the flag; after a failed save the changes still prompt.
+			modified = false;
 		}
 		catch (Exception ex)
 		{
@@ -861,7 +863,6 @@ public sealed class MainForm : DevExpress.XtraBars.ToolbarForm.ToolbarForm
 		finally
 		{
 			EnableForm();
-			modified = false;
 			BusyIndicator.Close();
 		}
 	}

@@ -298,13 +298,14 @@ public sealed class SlamTestSession : ISerializableRecord
         }
 
         // After loading, the test keyed by LSDeviceType.Invalid is preferred as the current
-        // device; otherwise the first loaded entry is used. A loaded active session with no device
-        // tests is a format error.
+        // device; otherwise the first loaded entry is used. An active session saved with no device
+        // tests (given a mode before any instrument) has none; an active session with no mode is a
+        // format error.
         if (deviceTests.TryGetValue(LSDeviceType.Invalid, out IDeviceConnection hardware))
             SetCurrentDevice(hardware);
         else if (deviceTests.Count > 0)
             SetCurrentDevice(deviceTests.Values.First());
-        else
+        else if (GetTestMode() == TestMode.None)
             throw new FileFormatException("The test configuration file does not contain external test device settings");
 
         // This flag mirrors "includeResults" in WriteTo; when false, the file ends after the

@@ -158,6 +158,34 @@ public class ShellTests
 			Assert.Empty(TestProgram.Field<BarSubItem>(Main, "testMenu").ItemLinks);
 			Assert.Contains(DiagnosticsHost.Log2.Entries.Skip(logged), entry => entry.Item1 == LogLevel5.Error);
 			File.Delete(file);
+
+			// A save that fails, here into a missing folder, leaves the session marked modified.
+			Main.MarkModified();
+			Main.session.Description = Path.Combine(file, "session.lss");
+			Click("saveButton");
+			TestProgram.Until(() => Main.Enabled && typeof(BusyIndicator).GetField("window", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null);
+			Assert.True(TestProgram.Field<bool>(Main, "modified"));
+		});
+	}
+
+	/// <summary>
+	/// A test given its mode before any instrument has no device test yet; it is saved and opened
+	/// back with its mode.
+	/// </summary>
+	[Fact]
+	public void ATestWithNoInstrumentYetOpensBack()
+	{
+		TestProgram.Run(() =>
+		{
+			RunTests.Session().AddTest("new", TestMode.Impedance);
+			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".lss");
+			Main.session.Description = file;
+			Main.MarkModified();
+			Click("saveButton");
+			TestProgram.Until(() => !TestProgram.Field<bool>(Main, "modified"));
+			Open(file);
+			Assert.Equal(TestMode.Impedance, Main.session.GetTests().Single().GetTestMode());
+			File.Delete(file);
 		});
 	}
 
