@@ -74,7 +74,7 @@ public sealed partial class MeasurementChartView : XtraUserControl, IEventRouter
             if (curMax < impedance.Magnitude) {
                 curMax = impedance.Magnitude;
                 // The maximum is one decade above NextDecade, so a magnitude of 500 sets the
-                // maximum to 100.
+                // maximum to 1000.
                 diagram.AxisY.WholeRange.MaxValue = NextDecade(curMax) * 10;
 
             }
@@ -99,14 +99,13 @@ public sealed partial class MeasurementChartView : XtraUserControl, IEventRouter
     }
 
     /// <summary>
-    /// Returns a power-of-ten bound used for the logarithmic Y range. Above 1 it returns the first
-    /// decade, from 10 upward, that the value exceeds, so 500 gives 10. A value from 1 up to 10
-    /// gives 0. At or below 1 it returns the first of 0.1, 0.01 and so on that the value exceeds,
-    /// so 0.05 gives 0.01.
+    /// Returns a power-of-ten bound used for the logarithmic Y range. Above 1 it returns the largest
+    /// decade, from 1 upward, that the value exceeds, so 500 gives 100 and 5 gives 1. At or below 1
+    /// it returns the first of 0.1, 0.01 and so on that the value exceeds, so 0.05 gives 0.01.
     /// </summary>
     private double NextDecade(double value) {
         if (value > 1) {
-            for (int i = 10; i < 1000000000; i = i * 10) {
+            for (int i = 100000000; i >= 1; i = i / 10) {
                 if (value > i) {
                     return i;
                 }

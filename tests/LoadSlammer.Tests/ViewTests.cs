@@ -99,6 +99,13 @@ public class ViewTests
 			Assert.Equal(captures.Count, TestProgram.Controls(form).OfType<ImpedanceTreeView>().Single().NodeCount);
 			Assert.Equal(captures.Select(capture => ((SampleSet)capture.Result).GetFrequency().Hertz), Chart(form.activeView, "chartFrequencyResponse").Series["Series 1"].Points.Select(point => point.NumericalArgument));
 			Assert.NotEmpty(Chart(form.detailView, "chartDynamicResponse").Series["Voltage"].Points);
+			// A magnitude above 1 Ω raises the Y maximum to the decade above it.
+			DevExpress.XtraCharts.Range range = ((XYDiagram)Chart(form.activeView, "chartFrequencyResponse").Diagram).AxisY.WholeRange;
+			foreach ((double ohms, double maximum) in new[] { (5.0, 10.0), (500.0, 1000.0) })
+			{
+				((MeasurementChartView)form.activeView).HandleReadingUpdated(new ActionRequest { Result = new SampleSet(Frequency.FromKilohertz(1), ohms, true) });
+				Assert.Equal(maximum, Convert.ToDouble(range.MaxValue));
+			}
 		});
 	}
 
