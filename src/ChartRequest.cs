@@ -24,7 +24,7 @@ public sealed class ChartRequest : XtraUserControl, IChartForm
     private TreeView treeView2;
     private ChartControl chartControl1;
 
-    public Guid Id => Guid.Parse(code);
+    public Guid Id => Guid.Parse(code.PadLeft(32, '0'));
     public Guid GetPanelId() => Id;
     private DevExpress.XtraBars.Docking.DockPanel messageBox;
     public DevExpress.XtraBars.Docking.DockPanel DockPanel { get => messageBox; }

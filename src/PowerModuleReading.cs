@@ -142,8 +142,6 @@ public sealed class PowerModuleReading : ISerializableRecord
             SetPower(Power.FromPetawatts(1));
             return;
         }
-        // Entries is never created in this class, so this check throws unless a caller has
-        // assigned the list first.
         if (source.GetDeviceType() == LSDeviceType.LSP_AD && Entries.Count > 0)
         {
             SetPower(Power.Zero);

@@ -248,9 +248,9 @@ public sealed class ResistorBalanceForm : DevExpress.XtraEditors.XtraForm
             string outputCurrent     = UnitHelpers.FormatQuantity( ElectricCurrentUnit.Milliampere, reading.OutputCurrent.Milliamperes, 4 );
             string voltageDropVolt   = UnitHelpers.FormatQuantity( ElectricPotentialUnit.Millivolt, reading.VoltageDrop.Millivolts, 4 );
 
-            // Dictionary.Add throws on a repeated designation, so each designation in the document
-            // must be unique.
-            this._gridTypeTable.Add( designation, reading );
+            // A repeated designation (two nodes without one share the fallback) keeps the later
+            // reading in the table; each node still gets its own row.
+            this._gridTypeTable[ designation ] = reading;
 
             // The reading travels as the node tag; CalculateBrush reads it back from there and
             // ignores nodes whose tag is not an ElectricalReading.

@@ -677,6 +677,12 @@ internal sealed partial class SvdDecomposition : MatrixSolver
     /// </summary>
     public override void Solve(Matrix<float> input, Matrix<float> result)
     {
+        // Without the singular vectors U and VT are zero, and the solve would give zeros.
+        if (!VectorsComputed)
+        {
+            throw new InvalidOperationException();
+        }
+
         if (!IsFullRank)
         {
             throw new InvalidOperationException(StringResolver.GetString(-1079729830));
@@ -742,6 +748,12 @@ internal sealed partial class SvdDecomposition : MatrixSolver
     /// </summary>
     public override void Solve(Vector<float> input, Vector<float> result)
     {
+        // Without the singular vectors U and VT are zero, and the solve would give zeros.
+        if (!VectorsComputed)
+        {
+            throw new InvalidOperationException();
+        }
+
         if (!IsFullRank)
         {
             throw new InvalidOperationException(StringResolver.GetString(-1079729830));
