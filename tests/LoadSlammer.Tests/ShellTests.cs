@@ -163,7 +163,7 @@ public class ShellTests
 			Main.MarkModified();
 			Main.session.Description = Path.Combine(file, "session.lss");
 			Click("saveButton");
-			TestProgram.Until(() => Main.Enabled && typeof(BusyIndicator).GetField("window", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null);
+			WaitIdle();
 			Assert.True(TestProgram.Field<bool>(Main, "modified"));
 		});
 	}
@@ -210,12 +210,17 @@ public class ShellTests
 	}
 
 	/// <summary>
+	/// Waits until the session file's job has ended: the window is enabled and the busy indicator closed.
+	/// </summary>
+	private static void WaitIdle() => TestProgram.Until(() => Main.Enabled && typeof(BusyIndicator).GetField("window", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null);
+
+	/// <summary>
 	/// File ▸ Open on the file, once it is read.
 	/// </summary>
 	private static void Open(string file)
 	{
 		TestProgram.Answer(dialog => TestProgram.AnswerFileDialog(dialog, file));
 		Click("openButton");
-		TestProgram.Until(() => Main.Enabled && typeof(BusyIndicator).GetField("window", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null);
+		WaitIdle();
 	}
 }
